@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class BackButtonEvents : EventReceiver
+{
+	public int			_RemoveLastActions;
+	public int			_RemoveBreadCrumbTrail;
+	public bool			_Back					= true;
+
+	/// <summary>
+	/// Pops actions and screens first, then optionally runs a back press on what remains.
+	/// </summary>
+	public override void Trigger ()
+	{
+		SceneSingleton<BackButton>.Instance.RemoveLastAction(_RemoveLastActions);
+		PrefabSingleton<UIScreenController>.Instance.RemoveScreenFromStack(_RemoveBreadCrumbTrail);
+		if (_Back)
+		{
+			SceneSingleton<BackButton>.Instance.Back();
+		}
+	}
+}

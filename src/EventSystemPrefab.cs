@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class EventSystemPrefab : PrefabSingleton<EventSystemPrefab>
+{
+    public EventSystem _EventSystem;
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class ImportantPrefab : MonoBehaviour
+{
+	void Start()
+	{		
+		
+	}
+	
+	void Update()
+	{			
+		
+	}
+}

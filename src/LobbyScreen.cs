@@ -1,0 +1,115 @@
+using System.Collections.Generic;
+
+using UnityEngine;
+using UnityEngine.UI;
+
+
+
+public class LobbyScreen : SceneSingleton<LobbyScreen>
+{
+    public Button _StartButton;
+    public PlayerUIGroup _TemplateItem;
+    public Timeline _RemoteStateTimeline;
+    public IntDebugVariable _DebugNumberOfPlayers;
+
+    private TrackDisplayItem[] _trackDisplayItems;
+    private EventDisplayItem[] _eventDisplayItems;
+    private List<PlayerUIGroup> _playerUIs = new List<PlayerUIGroup>();
+
+    private int _lastPlayerCount = -1;
+
+    private TrackDisplayItem[] TrackDisplayItems{
+            get{
+                if( _trackDisplayItems == null ){
+                    _trackDisplayItems = GetComponentsInChildren<TrackDisplayItem>();
+                }
+
+                return _trackDisplayItems;
+            }
+        }
+    private EventDisplayItem[] EventDisplayItems{
+            get{
+                if( _eventDisplayItems == null ){
+                    _eventDisplayItems = GetComponentsInChildren<EventDisplayItem>();
+                }
+
+                return _eventDisplayItems;
+            }
+        }
+
+    protected override void Awake()
+    {
+        base.Awake();
+
+        PrefabSingleton<PlayerManager>.Instance.DebugAddPlayers( _DebugNumberOfPlayers.Value );
+
+        PlayerUIGroup lastItem = _TemplateItem;
+
+        for( int i = 0; i < PrefabSingleton<QualityManager>.Instance.MaxNumberOfPlayers; i++ ){
+
+            GameObject playerUIObject = lastItem.gameObject;
+
+            if( i != 0 ){
+                playerUIObject = GameObjectUtils.InstantiateAndAttach( lastItem.gameObject, lastItem.transform.parent.gameObject, false );
+            }
+
+            _playerUIs.Add( playerUIObject.GetComponent<PlayerUIGroup>() );
+        }
+    }
+
+
+
+    public void InitScreen()
+    {
+        for( int i = 0; i < EventDisplayItems.Length; i++ ){
+            EventDisplayItems[i].Initialise( SingletonAsset<EventDatas>.Instance._EventDatas[(int)EventConfig._GameMode] );
+        }
+
+        for( int i = 0; i < TrackDisplayItems.Length; i++ ){
+            TrackDisplayItems[i].Initialise( EventConfig._Track );
+        }
+    }
+
+
+
+    void Update()
+    {
+        if( PrefabSingleton<UIScreenController>.Instance.CurrentScreenKey == "Lobby" ){
+            SceneSingleton<ControllerManager>.Instance.CheckForControllerRemoval();
+            
+            if( _lastPlayerCount != PrefabSingleton<PlayerManager>.Instance.ConnectedPlayers.Count ){
+                
+                if( PrefabSingleton<PlayerManager>.Instance.ConnectedPlayers.Count > 0 ){
+                    _StartButton.interactable = true;
+
+                    PrefabSingleton<EventSystemPrefab>.Instance._EventSystem.SetSelectedGameObject( _StartButton.gameObject );
+                }
+                else{
+                    _StartButton.interactable = false;
+
+                    PrefabSingleton<EventSystemPrefab>.Instance._EventSystem.SetSelectedGameObject( null );
+                }
+            }
+
+            _lastPlayerCount = PrefabSingleton<PlayerManager>.Instance.ConnectedPlayers.Count;
+        }
+
+        int listIndex = 0;
+        foreach( Player p in PrefabSingleton<PlayerManager>.Instance.GridSortedPlayers ){
+            // prevent delegate overwriting
+            Player cashedPlayer = p;
+            _playerUIs[listIndex].Initialise( cashedPlayer, cashedPlayer._Controller );
+
+            listIndex++;
+        }
+
+        int unassignedControllerIndex = 0;
+        while( listIndex < _playerUIs.Count ){
+            
+            _playerUIs[listIndex].Initialise( null, SceneSingleton<ControllerManager>.Instance.GetUnassignedController( unassignedControllerIndex ) );
+
+            listIndex++;
+            unassignedControllerIndex++;
+        }
+    }
+}

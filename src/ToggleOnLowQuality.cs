@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ToggleOnLowQuality : MonoBehaviour {
+	public bool _EnabledInLowQuality = false;
+
+	void Awake()
+	{
+		// Active only when this object's flag matches the quality setting.
+		gameObject.SetActive( (_EnabledInLowQuality && PrefabSingleton<QualityManager>.Instance.LowQualityEnabled) || (!_EnabledInLowQuality && !PrefabSingleton<QualityManager>.Instance.LowQualityEnabled) );
+	}
+}
