@@ -29,7 +29,7 @@ public class AndroidRemoteCustomController : MonoBehaviour
     void Initialize()
     {
         // Get the Rewired Player object
-        Player player = ReInput.players.SystemPlayer;
+        Rewired.Player player = ReInput.players.SystemPlayer;
 
         // Get the Controller with the matching tag
         controller = player.controllers.GetControllerWithTag<CustomController>(controllerTag);

@@ -189,9 +189,9 @@ public abstract class CarController2D : MonoBehaviour {
 
 
     //INPUTS
-    Player _playerInput;
+    Rewired.Player _playerInput;
     public int playerNum;
-    public Player PlayerInput
+    public Rewired.Player PlayerInput
     {
         get { return _playerInput; }
     }

@@ -16,7 +16,7 @@ public abstract class Controller
 		SystemPlayer = ReInput.players.GetSystemPlayer();
 	}
 	
-	protected Player SystemPlayer
+	protected Rewired.Player SystemPlayer
 	{
 		get; private set;
 	}
@@ -88,7 +88,7 @@ public abstract class Controller
 		}
 	}
 
-	protected Player Player
+	protected Rewired.Player Player
 	{
 		get; private set;
 	}

@@ -169,8 +169,8 @@ public class JumpBox : MonoBehaviour
 			// Past the hard-end line the car is left alone. Otherwise each step the force cancels
 			// 60% of its local x/y velocity: m·v·0.6/dt·dt/m = 0.6v. Its x position is also pulled
 			// 5% toward that line.
-			float exit = (pos.x) - (halfExtents.x - hardEnd);
-			if (exit > 0)
+			float exitDistance = (pos.x) - (halfExtents.x - hardEnd);
+			if (exitDistance > 0)
 			{
 				return;
 			}

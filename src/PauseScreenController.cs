@@ -20,7 +20,7 @@ public class PauseScreenController : SceneSingleton<PauseScreenController>
 	protected override void Awake()
 	{
 		base.Awake();
-		IList<Player> allPlayers = ReInput.players.AllPlayers;
+		IList<Rewired.Player> allPlayers = ReInput.players.AllPlayers;
 		playerIds = new int[allPlayers.Count];
 		for (int i = 0; i < allPlayers.Count; i++)
 		{
@@ -76,7 +76,7 @@ public class PauseScreenController : SceneSingleton<PauseScreenController>
 		}
 		for (int i = 0; i < playerIds.Length; i++)
 		{
-			Player player = ReInput.players.GetPlayer(playerIds[i]);
+			Rewired.Player player = ReInput.players.GetPlayer(playerIds[i]);
 			if (player == null)
 			{
 				continue;

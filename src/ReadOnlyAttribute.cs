@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Inspector only: shows the field greyed out.
+/// </summary>
+public class ReadOnlyAttribute : PropertyAttribute
+{
+}

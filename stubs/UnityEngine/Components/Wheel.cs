@@ -1,0 +1,57 @@
+// Stand-in for Unity's WheelCollider, WheelHit and WheelFrictionCurve (UnityEngine): ground found by a short ray down; no tyre forces.
+namespace UnityEngine
+{
+	public struct WheelFrictionCurve
+	{
+		public float extremumSlip, extremumValue, asymptoteSlip, asymptoteValue, stiffness;
+	}
+
+	public struct WheelHit
+	{
+		public Collider collider;
+		public Vector3 point, normal, forwardDir, sidewaysDir;
+		public float forwardSlip, sidewaysSlip;
+	}
+
+	public class WheelCollider : Collider
+	{
+		public Vector3 center;
+		public float radius = 0.5f, suspensionDistance = 0.3f, mass = 20;
+		public float motorTorque, brakeTorque, steerAngle;
+		public WheelFrictionCurve forwardFriction = new WheelFrictionCurve { extremumSlip = 0.4f, extremumValue = 1, asymptoteSlip = 0.8f, asymptoteValue = 0.5f, stiffness = 1 };
+		public WheelFrictionCurve sidewaysFriction = new WheelFrictionCurve { extremumSlip = 0.2f, extremumValue = 1, asymptoteSlip = 0.5f, asymptoteValue = 0.75f, stiffness = 1 };
+		protected override Bounds LocalBounds => new Bounds(center, Vector3.one * radius * 2);
+
+		Vector3 Top => transform.TransformPoint(center);
+		Quaternion Steered => transform.rotation * Quaternion.Euler(0, steerAngle, 0);
+		Vector3 GroundVelocity { get { Rigidbody r = attachedRigidbody; return r != null ? r.GetPointVelocity(Top) : Vector3.zero; } }
+
+		// Revolutions a minute of a wheel rolling without slip at the body's speed along the steered heading.
+		public float rpm => Vector3.Dot(GroundVelocity, Steered * Vector3.forward) / (2 * Mathf.PI * radius) * 60f;
+		public bool isGrounded { get { WheelHit h; return GetGroundHit(out h); } }
+
+		public bool GetGroundHit(out WheelHit hit)
+		{
+			hit = default(WheelHit);
+			if (!enabled || !gameObject.activeInHierarchy) return false;
+			var hits = Physics.Cast(new Ray(Top, -transform.up), suspensionDistance + radius, Physics.DefaultRaycastLayers, false, attachedRigidbody);
+			if (hits.Count == 0) return false;
+			RaycastHit h = hits[0];
+			Vector3 fwd = Vector3.ProjectOnPlane(Steered * Vector3.forward, h.normal).normalized, side = Vector3.Cross(h.normal, fwd);
+			hit = new WheelHit
+			{
+				collider = h.collider, point = h.point, normal = h.normal, forwardDir = fwd, sidewaysDir = side,
+				sidewaysSlip = Vector3.Dot(GroundVelocity, side)
+			};
+			return true;
+		}
+
+		public void GetWorldPose(out Vector3 pos, out Quaternion quat)
+		{
+			WheelHit h;
+			float drop = GetGroundHit(out h) ? Mathf.Clamp(Vector3.Dot(Top - h.point, transform.up) - radius, 0, suspensionDistance) : suspensionDistance;
+			pos = Top - transform.up * drop;
+			quat = Steered;
+		}
+	}
+}

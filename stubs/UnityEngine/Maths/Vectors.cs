@@ -1,0 +1,175 @@
+// Stand-in for Unity's Vector2, Vector3, Vector4 and Vector2Int (UnityEngine): plain float maths.
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+	[Serializable]
+	public struct Vector2 : IEquatable<Vector2>
+	{
+		public float x, y;
+		public Vector2(float x, float y) { this.x = x; this.y = y; }
+		public float this[int i] { get { return i == 0 ? x : i == 1 ? y : throw new IndexOutOfRangeException(); } set { if (i == 0) x = value; else if (i == 1) y = value; else throw new IndexOutOfRangeException(); } }
+		public static Vector2 zero => new Vector2(0, 0);
+		public static Vector2 one => new Vector2(1, 1);
+		public static Vector2 up => new Vector2(0, 1);
+		public static Vector2 down => new Vector2(0, -1);
+		public static Vector2 left => new Vector2(-1, 0);
+		public static Vector2 right => new Vector2(1, 0);
+		public float sqrMagnitude => x * x + y * y;
+		public float magnitude => (float)Math.Sqrt(sqrMagnitude);
+		public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
+		public void Normalize() { this = normalized; }
+		public void Set(float x, float y) { this.x = x; this.y = y; }
+		public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { return LerpUnclamped(a, b, Mathf.Clamp01(t)); }
+		public static Vector2 LerpUnclamped(Vector2 a, Vector2 b, float t) { return a + (b - a) * t; }
+		public static Vector2 MoveTowards(Vector2 a, Vector2 b, float d) { Vector2 v = b - a; float m = v.magnitude; return m <= d || m == 0 ? b : a + v / m * d; }
+		public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
+		public static float Dot(Vector2 a, Vector2 b) { return a.x * b.x + a.y * b.y; }
+		public static Vector2 Scale(Vector2 a, Vector2 b) { return new Vector2(a.x * b.x, a.y * b.y); }
+		public static Vector2 Min(Vector2 a, Vector2 b) { return new Vector2(Math.Min(a.x, b.x), Math.Min(a.y, b.y)); }
+		public static Vector2 Max(Vector2 a, Vector2 b) { return new Vector2(Math.Max(a.x, b.x), Math.Max(a.y, b.y)); }
+		public static float Angle(Vector2 a, Vector2 b) { return Vector3.Angle(a, b); }
+		public static Vector2 ClampMagnitude(Vector2 v, float m) { return v.sqrMagnitude > m * m ? v.normalized * m : v; }
+		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
+		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
+		public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
+		public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
+		public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
+		public static Vector2 operator *(Vector2 a, Vector2 b) { return new Vector2(a.x * b.x, a.y * b.y); }
+		public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
+		public static Vector2 operator /(Vector2 a, Vector2 b) { return new Vector2(a.x / b.x, a.y / b.y); }
+		public static bool operator ==(Vector2 a, Vector2 b) { return (a - b).sqrMagnitude < 1e-10f; }
+		public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
+		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
+		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
+		public bool Equals(Vector2 o) { return x.Equals(o.x) && y.Equals(o.y); }
+		public override bool Equals(object o) { return o is Vector2 v && Equals(v); }
+		public override int GetHashCode() { return HashCode.Combine(x, y); }
+		public override string ToString() { return "(" + Vectors.F(x) + ", " + Vectors.F(y) + ")"; }
+	}
+
+	[Serializable]
+	public struct Vector3 : IEquatable<Vector3>
+	{
+		public float x, y, z;
+		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
+		public Vector3(float x, float y) { this.x = x; this.y = y; z = 0; }
+		public float this[int i] { get { return i == 0 ? x : i == 1 ? y : i == 2 ? z : throw new IndexOutOfRangeException(); } set { if (i == 0) x = value; else if (i == 1) y = value; else if (i == 2) z = value; else throw new IndexOutOfRangeException(); } }
+		public static Vector3 zero => new Vector3(0, 0, 0);
+		public static Vector3 one => new Vector3(1, 1, 1);
+		public static Vector3 up => new Vector3(0, 1, 0);
+		public static Vector3 down => new Vector3(0, -1, 0);
+		public static Vector3 left => new Vector3(-1, 0, 0);
+		public static Vector3 right => new Vector3(1, 0, 0);
+		public static Vector3 forward => new Vector3(0, 0, 1);
+		public static Vector3 back => new Vector3(0, 0, -1);
+		public float sqrMagnitude => x * x + y * y + z * z;
+		public float magnitude => (float)Math.Sqrt(sqrMagnitude);
+		public Vector3 normalized => Normalize(this);
+		public void Normalize() { this = Normalize(this); }
+		public static Vector3 Normalize(Vector3 v) { float m = v.magnitude; return m > 1e-5f ? v / m : zero; }
+		public void Set(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
+		public void Scale(Vector3 s) { x *= s.x; y *= s.y; z *= s.z; }
+		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
+		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { return LerpUnclamped(a, b, Mathf.Clamp01(t)); }
+		public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) { return a + (b - a) * t; }
+		public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
+		{
+			t = Mathf.Clamp01(t);
+			float ma = a.magnitude, mb = b.magnitude, ang = Angle(a, b) * Mathf.Deg2Rad;
+			if (ma < 1e-5f || mb < 1e-5f || ang < 1e-4f) return LerpUnclamped(a, b, t);
+			Vector3 axis = Cross(a, b);
+			if (axis.sqrMagnitude < 1e-10f) axis = Cross(a, Math.Abs(a.x) < 0.9f * ma ? right : up);
+			return Quaternion.AngleAxis(ang * t * Mathf.Rad2Deg, axis) * (a / ma) * Mathf.Lerp(ma, mb, t);
+		}
+		public static Vector3 MoveTowards(Vector3 a, Vector3 b, float d) { Vector3 v = b - a; float m = v.magnitude; return m <= d || m == 0 ? b : a + v / m * d; }
+		public static Vector3 SmoothDamp(Vector3 cur, Vector3 target, ref Vector3 vel, float time, float maxSpeed = float.PositiveInfinity)
+		{
+			return new Vector3(Mathf.SmoothDamp(cur.x, target.x, ref vel.x, time, maxSpeed), Mathf.SmoothDamp(cur.y, target.y, ref vel.y, time, maxSpeed), Mathf.SmoothDamp(cur.z, target.z, ref vel.z, time, maxSpeed));
+		}
+		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
+		public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
+		public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
+		public static float Angle(Vector3 a, Vector3 b)
+		{
+			float d = (float)Math.Sqrt(a.sqrMagnitude * b.sqrMagnitude);
+			return d < 1e-15f ? 0 : (float)Math.Acos(Mathf.Clamp(Dot(a, b) / d, -1, 1)) * Mathf.Rad2Deg;
+		}
+		public static float SignedAngle(Vector3 a, Vector3 b, Vector3 axis) { float s = Dot(axis, Cross(a, b)); return Angle(a, b) * (s < 0 ? -1 : 1); }
+		public static Vector3 Project(Vector3 v, Vector3 n) { float s = n.sqrMagnitude; return s < 1e-15f ? zero : n * (Dot(v, n) / s); }
+		public static Vector3 ProjectOnPlane(Vector3 v, Vector3 n) { return v - Project(v, n); }
+		public static Vector3 Reflect(Vector3 v, Vector3 n) { return v - 2 * Dot(v, n) * n; }
+		public static Vector3 ClampMagnitude(Vector3 v, float m) { return v.sqrMagnitude > m * m ? v.normalized * m : v; }
+		public static Vector3 Min(Vector3 a, Vector3 b) { return new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z)); }
+		public static Vector3 Max(Vector3 a, Vector3 b) { return new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z)); }
+		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
+		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
+		public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
+		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
+		public static Vector3 operator *(float d, Vector3 a) { return new Vector3(a.x * d, a.y * d, a.z * d); }
+		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
+		public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).sqrMagnitude < 1e-10f; }
+		public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
+		public bool Equals(Vector3 o) { return x.Equals(o.x) && y.Equals(o.y) && z.Equals(o.z); }
+		public override bool Equals(object o) { return o is Vector3 v && Equals(v); }
+		public override int GetHashCode() { return HashCode.Combine(x, y, z); }
+		public override string ToString() { return "(" + Vectors.F(x) + ", " + Vectors.F(y) + ", " + Vectors.F(z) + ")"; }
+	}
+
+	[Serializable]
+	public struct Vector4 : IEquatable<Vector4>
+	{
+		public float x, y, z, w;
+		public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+		public Vector4(float x, float y, float z) : this(x, y, z, 0) { }
+		public float this[int i] { get { return i == 0 ? x : i == 1 ? y : i == 2 ? z : i == 3 ? w : throw new IndexOutOfRangeException(); } set { if (i == 0) x = value; else if (i == 1) y = value; else if (i == 2) z = value; else if (i == 3) w = value; else throw new IndexOutOfRangeException(); } }
+		public static Vector4 zero => new Vector4(0, 0, 0, 0);
+		public static Vector4 one => new Vector4(1, 1, 1, 1);
+		public float sqrMagnitude => x * x + y * y + z * z + w * w;
+		public float magnitude => (float)Math.Sqrt(sqrMagnitude);
+		public Vector4 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
+		public static Vector4 Lerp(Vector4 a, Vector4 b, float t) { return LerpUnclamped(a, b, Mathf.Clamp01(t)); }
+		public static Vector4 LerpUnclamped(Vector4 a, Vector4 b, float t) { return a + (b - a) * t; }
+		public static float Dot(Vector4 a, Vector4 b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
+		public static Vector4 operator +(Vector4 a, Vector4 b) { return new Vector4(a.x + b.x, a.y + b.y, a.z + b.z, a.w + b.w); }
+		public static Vector4 operator -(Vector4 a, Vector4 b) { return new Vector4(a.x - b.x, a.y - b.y, a.z - b.z, a.w - b.w); }
+		public static Vector4 operator -(Vector4 a) { return new Vector4(-a.x, -a.y, -a.z, -a.w); }
+		public static Vector4 operator *(Vector4 a, float d) { return new Vector4(a.x * d, a.y * d, a.z * d, a.w * d); }
+		public static Vector4 operator *(float d, Vector4 a) { return a * d; }
+		public static Vector4 operator /(Vector4 a, float d) { return new Vector4(a.x / d, a.y / d, a.z / d, a.w / d); }
+		public static bool operator ==(Vector4 a, Vector4 b) { return (a - b).sqrMagnitude < 1e-10f; }
+		public static bool operator !=(Vector4 a, Vector4 b) { return !(a == b); }
+		public static implicit operator Vector4(Vector3 v) { return new Vector4(v.x, v.y, v.z, 0); }
+		public static implicit operator Vector3(Vector4 v) { return new Vector3(v.x, v.y, v.z); }
+		public static implicit operator Vector4(Vector2 v) { return new Vector4(v.x, v.y, 0, 0); }
+		public static implicit operator Vector2(Vector4 v) { return new Vector2(v.x, v.y); }
+		public bool Equals(Vector4 o) { return x.Equals(o.x) && y.Equals(o.y) && z.Equals(o.z) && w.Equals(o.w); }
+		public override bool Equals(object o) { return o is Vector4 v && Equals(v); }
+		public override int GetHashCode() { return HashCode.Combine(x, y, z, w); }
+		public override string ToString() { return "(" + Vectors.F(x) + ", " + Vectors.F(y) + ", " + Vectors.F(z) + ", " + Vectors.F(w) + ")"; }
+	}
+
+	[Serializable]
+	public struct Vector2Int : IEquatable<Vector2Int>
+	{
+		public int x, y;
+		public Vector2Int(int x, int y) { this.x = x; this.y = y; }
+		public static Vector2Int zero => new Vector2Int(0, 0);
+		public static Vector2Int one => new Vector2Int(1, 1);
+		public static Vector2Int operator +(Vector2Int a, Vector2Int b) { return new Vector2Int(a.x + b.x, a.y + b.y); }
+		public static Vector2Int operator -(Vector2Int a, Vector2Int b) { return new Vector2Int(a.x - b.x, a.y - b.y); }
+		public static bool operator ==(Vector2Int a, Vector2Int b) { return a.x == b.x && a.y == b.y; }
+		public static bool operator !=(Vector2Int a, Vector2Int b) { return !(a == b); }
+		public static implicit operator Vector2(Vector2Int v) { return new Vector2(v.x, v.y); }
+		public bool Equals(Vector2Int o) { return this == o; }
+		public override bool Equals(object o) { return o is Vector2Int v && this == v; }
+		public override int GetHashCode() { return HashCode.Combine(x, y); }
+		public override string ToString() { return "(" + x + ", " + y + ")"; }
+	}
+
+	static class Vectors
+	{
+		internal static string F(float f) { return f.ToString("F2", CultureInfo.InvariantCulture); }
+	}
+}

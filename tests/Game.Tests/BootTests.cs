@@ -1,0 +1,14 @@
+using UnityEngine;
+using Xunit;
+
+public class BootTests : GameTest
+{
+	[Fact]
+	public void BootShowsMainMenuThenHelpOnce()
+	{
+		Boot();
+		Assert.Contains("[Play] PLAY", Log.ToString());
+		Assert.Equal("Help", UIScreenController.Instance.CurrentScreenKey);
+		Assert.Equal(2, PlayerPrefs.GetInt("SeenHelp"));
+	}
+}
