@@ -1,6 +1,7 @@
 // The start: registers the track scenes, loads the first and runs 60 frames a second with the
 // console's keys fed to Input, until Application.Quit. With input from a pipe, each line is a key
-// name (KeyCode) to press, or "wait <seconds>".
+// name (KeyCode) to press, "wait <seconds>", or "click <label>" (a mouse click on the IMGUI button
+// so labelled, e.g. in the F1 cheat menu).
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
@@ -32,6 +33,7 @@ public static class Program
 				while (clock.Elapsed.TotalSeconds >= waitUntil && piped.TryDequeue(out line))
 				{
 					if (line.StartsWith("wait ")) waitUntil = clock.Elapsed.TotalSeconds + double.Parse(line.Substring(5), System.Globalization.CultureInfo.InvariantCulture);
+					else if (line.StartsWith("click ")) GUI.StandInClick(line.Substring(6));
 					else if (line == "quit") StandIn.QuitRequested = true;
 					else if (line.Length > 0) StandIn.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), line, true));
 				}

@@ -1,6 +1,8 @@
 // Builds a track scene as its Unity scene file would hold it, with only the objects the code looks
-// for: the scene singletons, TrackSceneHelper (debug game mode Boot) and a Track with a small
-// closed spline, 8 grid slots, ground and a camera for each direction.
+// for: the scene singletons, the TV remote's AndroidRemoteCustomController, the FabricSpringBoard
+// (loads the audio prefab), the CheatSystem debug menu (F1), TrackSceneHelper (debug
+// game mode Boot) and a Track with a small closed spline, 8 grid slots, ground and a camera for
+// each direction.
 using UnityEngine;
 
 public static class TrackScene
@@ -21,9 +23,13 @@ public static class TrackScene
 		new GameObject("NetworkControllerServer", typeof(NetworkControllerServer));
 		new GameObject("BackButton", typeof(BackButton));
 		new GameObject("PauseScreenController", typeof(PauseScreenController));
-		new GameObject("AchievementController", typeof(AchievementController));
+		// Kept across scene loads (DontDestroyOnLoad), so only the first scene makes it.
+		if (!AchievementController.IsInitialised) new GameObject("AchievementController", typeof(AchievementController));
 		new GameObject("SelectionChangeTrigger", typeof(SelectionChangeTrigger));
 		new GameObject("TrackColourMap", typeof(TrackColourMap));
+		new GameObject("AndroidRemoteCustomController", typeof(AndroidRemoteCustomController));
+		new GameObject("FabricSpringBoard", typeof(FabricSpringBoard));
+		new GameObject("CheatSystem", typeof(CheatSystem));
 
 		Track track = new GameObject("Track").AddComponent<Track>();
 		track._Forward = Direction(track.transform, false);
@@ -31,6 +37,8 @@ public static class TrackScene
 		track._GameCamera = track._Forward._GameCamera;
 		track._MainMenuCameras = new GameObject("MainMenuCameras").AddComponent<Timeline>();
 		track._MainMenuCameras.transform.SetParent(track.transform, false);
+		// In an event Track parks the menu sweep at its "Safe" label.
+		track._MainMenuCameras._Labels = new System.Collections.Generic.List<Timeline.Label> { new Timeline.Label("Safe", 0f) };
 		track._ImageBackground = new GameObject("ImageBackground");
 		track._ImageBackground.transform.SetParent(track.transform, false);
 

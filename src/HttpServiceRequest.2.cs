@@ -119,7 +119,7 @@ public class HttpServiceRequest<T> : BaseHttpWebServiceRequest
 		//doesn't impact on performance.
 		if (!Equals(FakeResponseDataObject, default(T))) {
 			result = FakeResponseDataObject;
-		} else if (FakeResponseDataString != null) {
+		} else if (!string.IsNullOrEmpty(FakeResponseDataString)) {
 			result = GetValueFromString(FakeResponseDataString);
 		} else {
 			throw new InvalidOperationException("No offline data supplied when initiating fake offline service response");

@@ -169,6 +169,8 @@ public class Localisation
     /// </summary>
     void RefreshTranslators()
     {
+        foreach (Translator translator in GameObject.FindObjectsOfType<Translator>())
+            translator.SendMessage("OnTranslate");
     }
 
     public string DeviceLocale
@@ -330,7 +332,7 @@ public class Localisation
                     category = ePluralCategory.one;
                 else if (i >= 2 && i <= 4 && (j < 12 || j > 14))
                     category = ePluralCategory.few;
-                else if (i == 0 || (i > 4 || j < 11 || j > 14))
+                else if (i == 0 || i > 4 || (j >= 11 && j <= 14))
                     category = ePluralCategory.many;
                 break;
             // These always fall through to other.

@@ -22,6 +22,7 @@ public class RemoteInput : IDisposable
     Thread _thread;
     int _lastWebcamUpdateFrame = 0;
     bool _webCamTextureUpdated = false;
+    volatile bool _disposed;
 
     List<AccelerationEvent> _pendingAccelerationEvents = new List<AccelerationEvent>();
 
@@ -40,7 +41,9 @@ public class RemoteInput : IDisposable
     {
         AccelerationEvents = new AccelerationEvent[0];
 
-        _thread = new System.Threading.Thread( NetworkThread );
+        // The thread ends when Dispose closes the listener or stream (or the device disconnects).
+        _thread = new System.Threading.Thread( () => { try{ NetworkThread(); } catch( Exception e ){ if( !_disposed ) Debug.Log( "Remote input stopped: " + e.Message ); } } );
+        _thread.IsBackground = true;
         _thread.Start();
     }
 
@@ -73,7 +76,8 @@ public class RemoteInput : IDisposable
 
     void NetworkThread()
     {
-        _tcpListener = new TcpListener( IPAddress.Parse( "192.168.1.95" ), 7654 );
+        // The address to listen on is a setting: the REMOTE_INPUT_IP environment variable, else this machine.
+        _tcpListener = new TcpListener( IPAddress.Parse( Environment.GetEnvironmentVariable( "REMOTE_INPUT_IP" ) ?? "127.0.0.1" ), 7654 );
         _tcpListener.Start();
 
         var tcpClient = _tcpListener.AcceptTcpClient();
@@ -188,7 +192,9 @@ public class RemoteInput : IDisposable
 
     public void Dispose()
     {
-        _thread.Abort();
+        _disposed = true;
+        if( _tcpListener != null ) _tcpListener.Stop();
+        if( _networkStream != null ) _networkStream.Close();
     }
 
     #region Structs

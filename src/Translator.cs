@@ -46,6 +46,9 @@ public class Translator : MonoBehaviour
     /// </summary>
     public void DoTranslation(bool force = false)
     {
+        Text text = GetComponent<Text>();
+        if (text != null)
+            text.text = Localisation.Instance.Localise(_ID);
     }
 
 }

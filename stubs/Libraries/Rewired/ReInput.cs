@@ -54,7 +54,19 @@ namespace Rewired
 					p.controllers.maps.LoadMap(ControllerType.Custom, c.id, 0, 0);
 				}
 			StandIn.BeforeUpdate += Poll;
+			StandIn.Resetting += Restart;
 			isReady = true;
+		}
+
+		// A fresh engine (StandIn.Reset): nobody playing, no keyboard map held, and the scene objects that listened are gone.
+		static void Restart()
+		{
+			foreach (Player p in players.AllPlayers)
+			{
+				p.isPlaying = p.id == SystemPlayerId;
+				p.controllers.maps.list.RemoveAll(m => m.controllerType == ControllerType.Keyboard);
+			}
+			ControllerConnectedEvent = null; ControllerPreDisconnectEvent = null; ControllerDisconnectedEvent = null; InputSourceUpdateEvent = null;
 		}
 
 		public static bool isReady { get; private set; }

@@ -129,7 +129,8 @@ namespace UnityEngine
 	public static class QualitySettings
 	{
 		static int level = 3;
-		public static string[] names { get; } = { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" };
+		// Unity's default levels, then the game's own two that QualityManager looks up by name.
+		public static string[] names { get; } = { "Very Low", "Low", "Medium", "High", "Very High", "Ultra", "FireStick", "NVIDIA" };
 		public static int GetQualityLevel() { return level; }
 		public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) { level = Mathf.Clamp(index, 0, names.Length - 1); }
 	}

@@ -131,11 +131,15 @@ namespace UnityEngine
 			g.tag = (string)node["tag"] ?? "Untagged";
 			g.layer = (int?)node["layer"] ?? 0;
 			g.SetActive((bool?)node["active"] ?? true);
+			var listed = new List<Component>();
 			foreach (JObject c in node["components"] ?? new JArray())
 			{
 				var type = Serial.TypeByName((string)c["$type"]);
 				if (type == null || !typeof(Component).IsAssignableFrom(type)) { Debug.LogError("Resources: unknown component " + c["$type"] + " on " + g.name); continue; }
-				var comp = g.AddComponent(type);
+				// A component that a RequireComponent of an earlier one already added is that one, as in Unity.
+				var comp = g.GetComponent(type);
+				if (comp == null || listed.Contains(comp)) comp = g.AddComponent(type);
+				listed.Add(comp);
 				if (comp is Behaviour b) b.enabled = (bool?)c["$enabled"] ?? true;
 				fills.Add((comp, c));
 			}

@@ -12,11 +12,13 @@ namespace UnityEngine
 	public static class StandIn
 	{
 		public static event Action BeforeUpdate, FixedStep, AfterFrame;
+		// Raised at the start of Reset, so library stand-ins with static state can start afresh.
+		public static event Action Resetting;
 		public static bool QuitRequested { get; set; }
 		public static string ResourcesFolder { get; set; } = Environment.GetEnvironmentVariable("GAME_RESOURCES") ?? Path.Combine(AppContext.BaseDirectory, "Resources");
 		static string prefsFolder = Environment.GetEnvironmentVariable("GAME_PLAYERPREFS") ?? Path.Combine(AppContext.BaseDirectory, "PlayerPrefs");
 		public static string PlayerPrefsFolder { get { return prefsFolder; } set { prefsFolder = value; PlayerPrefs.Forget(); } }
-		public static string DeviceModel { get; set; } = "PC";
+		public static string DeviceModel { get; set; } = Environment.GetEnvironmentVariable("GAME_DEVICE_MODEL") ?? "PC";
 
 		internal static int assetMode, suspend;
 		static readonly List<GameObject> objects = new List<GameObject>();
@@ -79,6 +81,7 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
+			Resetting?.Invoke();
 			foreach (var g in objects.Where(g => g.transform.parent == null).ToArray()) DestroyNow(g);
 			objects.Clear(); deferred.Clear(); pendingDestroys.Clear();
 			pendingScene = null; pendingSceneOp = null; suspend = 0; assetMode = 0; inFrame = false;

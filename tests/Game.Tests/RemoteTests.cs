@@ -1,0 +1,192 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Sockets;
+using System.Threading;
+using Rewired;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Issue 15: the remote device stream (RemoteInput), the TV remote (AndroidRemoteCustomController),
+/// asset references (AssetRef, InstantiatedAsset, ManagedAssets) and car record/replay (CarRecorder).
+/// </summary>
+public class RemoteTests : GameTest
+{
+	// The device side of RemoteInput: connects to the listen address and writes the tagged messages.
+	static TcpClient Device(string ip)
+	{
+		for (int i = 0; ; i++)
+		{
+			try { return new TcpClient(ip, 7654); }
+			catch (SocketException) { if (i == 100) throw; Thread.Sleep(20); }
+		}
+	}
+
+	static void Send(BinaryWriter w, string tag, params float[] values)
+	{
+		w.Write(tag);
+		foreach (float v in values) w.Write(v);
+		w.Flush();
+	}
+
+	// Runs frames with the owner's Update until the condition holds (the stream is read on a thread).
+	static void UpdateUntil(RemoteInput remote, List<RemoteInput.AccelerationEvent> events, Func<bool> done)
+	{
+		for (int i = 0; i < 200 && !done(); i++)
+		{
+			Thread.Sleep(10);
+			StandIn.Step();
+			remote.Update();
+			events.AddRange(remote.AccelerationEvents);
+		}
+	}
+
+	[Fact]
+	public void RemoteInputTurnsDeviceMessagesIntoTextureGyroAndAccelerationAndDisposeEndsIt()
+	{
+		var events = new List<RemoteInput.AccelerationEvent>();
+		RemoteInput remote = new RemoteInput();
+		using (TcpClient device = Device("127.0.0.1"))
+		{
+			BinaryWriter w = new BinaryWriter(device.GetStream());
+			w.Write("CAM"); w.Write(2); w.Write(1); w.Write(6); w.Write(new byte[] { 255, 0, 0, 0, 0, 255 });
+			Send(w, "GYRO", 0f, 0.7071f, 0f, 0.7071f, 1f, 2f, 3f, 4f, 5f, 6f, 0f, -1f, 0f);
+			Send(w, "ACCEL", 0.02f, 0.1f, 0.2f, -1f);
+			Send(w, "ACCEL", 0.03f, 0f, 0f, -2f);
+			UpdateUntil(remote, events, () => remote.CurrentIndex > 0 && events.Count == 2);
+
+			Assert.True(remote.IsConnected);
+			Texture2D texture = (Texture2D)remote.Texture;
+			Assert.Equal(new Vector2(2, 1), new Vector2(texture.width, texture.height));
+			Assert.Equal(new Color32(255, 0, 0, 255), remote._RawWebCamTextureData[0]);
+			Assert.Equal(Color.blue, texture.GetPixel(1, 0));
+			Assert.Equal(new Quaternion(0f, 0.7071f, 0f, 0.7071f), remote.GyroscopeAttitude);
+			Assert.Equal(new Vector3(1, 2, 3), remote.GyroscopeRotationRate);
+			Assert.Equal(new Vector3(4, 5, 6), remote.GyroscopeRotationRateUnbiased);
+			Assert.Equal(new Vector3(0, -1, 0), remote.GyroscopeGravity);
+			Assert.Equal(new Vector3(0.1f, 0.2f, -1f), events[0].acceleration);
+			Assert.Equal(0.03f, events[1].deltaTime);
+
+			// Dispose closes the device's connection (the reading thread ends) without an error line.
+			remote.Dispose();
+			device.GetStream().ReadTimeout = 2000;
+			Assert.Equal(0, device.GetStream().Read(new byte[1], 0, 1));
+		}
+		Thread.Sleep(50);
+		Assert.Contains("Remote input connected", Log.ToString());
+		Assert.DoesNotContain("Remote input stopped", Log.ToString());
+	}
+
+	[Fact]
+	public void RemoteInputListensOnTheSetAddressAndADeviceLeavingEndsTheThreadWithoutACrash()
+	{
+		Environment.SetEnvironmentVariable("REMOTE_INPUT_IP", "127.0.0.2");
+		try
+		{
+			RemoteInput remote = new RemoteInput();
+			using (TcpClient device = Device("127.0.0.2"))
+			{
+				Send(new BinaryWriter(device.GetStream()), "GYRO", 0f, 0f, 0f, 1f, 0f, 0f, 0f, 0f, 0f, 0f, 0f, 0f, -1f);
+				var events = new List<RemoteInput.AccelerationEvent>();
+				UpdateUntil(remote, events, () => remote.GyroscopeGravity.z == -1f);
+				Assert.Equal(new Vector3(0, 0, -1), remote.GyroscopeGravity);
+			}
+			for (int i = 0; i < 100 && !Log.ToString().Contains("Remote input stopped"); i++) Thread.Sleep(20);
+			Assert.Contains("Remote input stopped", Log.ToString());
+			remote.Dispose();
+		}
+		finally { Environment.SetEnvironmentVariable("REMOTE_INPUT_IP", null); }
+	}
+
+	[Fact]
+	public void TvRemoteKeysDriveTheAndroidRemoteButtonsOfTheSystemPlayer()
+	{
+		Boot(60);
+		Assert.Contains("Found CustomController AndroidRemote", Log.ToString());
+		Rewired.Player system = ReInput.players.SystemPlayer;
+		CustomController remote = system.controllers.GetControllerWithTag<CustomController>("AndroidRemote");
+		KeyCode[] keys = { KeyCode.UpArrow, KeyCode.DownArrow, KeyCode.LeftArrow, KeyCode.RightArrow,
+			KeyCode.JoystickButton0, KeyCode.Escape, KeyCode.Menu, KeyCode.KeypadEnter };
+		for (int i = 0; i < keys.Length; i++)
+		{
+			StandIn.PressKey(keys[i]);
+			StandIn.Step(1);
+			for (int b = 0; b < keys.Length; b++) Assert.Equal(b == i, remote.GetButton(b));
+			// The remote's menu key is the system player's Pause (the game's Rewired data).
+			Assert.Equal(i == 6, system.GetButtonDown("Pause"));
+			StandIn.Step(10);
+		}
+	}
+
+	[Fact]
+	public void AssetRefLoadsByLoadMethodAndInstantiatedAssetReleasesIt()
+	{
+		var text = new AssetRef<TextAsset>("Rewired/InputData", LoadMethod.Sync, "input");
+		TextAsset loaded = null;
+		text.WhenLoaded(a => loaded = a);
+		Assert.Contains("AndroidRemote", loaded.text);
+		text.Dispose();
+		Assert.Null(ManagedAssets.GetLoadedAsset(text.ManagedAsset));
+		Assert.Throws<InvalidOperationException>(() => text.WhenLoaded(a => { }));
+
+		var prefab = new AssetRef<GameObject>("CameraManager", LoadMethod.Async, "camera", "cameras");
+		var second = new AssetRef<GameObject>("CameraManager", LoadMethod.Async, "camera");
+		GameObject camera = null;
+		int calls = 0;
+		prefab.WhenLoaded(p => { camera = UnityEngine.Object.Instantiate(p); calls++; });
+		second.WhenLoaded(p => calls++);
+		Assert.True(prefab.IsLoading);
+		Assert.Null(camera);
+		StandIn.Step(3);
+		Assert.Equal(2, calls);
+		Assert.Equal("CameraManager(Clone)", camera.name);
+
+		camera.AddComponent<InstantiatedAsset>().Setup(prefab);
+		UnityEngine.Object.Destroy(camera);
+		StandIn.Step();
+		Assert.Throws<InvalidOperationException>(() => prefab.WhenLoaded(p => { }));
+		Assert.NotNull(ManagedAssets.GetLoadedAsset(second.ManagedAsset));
+		second.Dispose();
+		Assert.Null(ManagedAssets.GetLoadedAsset(second.ManagedAsset));
+	}
+
+	[Fact]
+	public void CarRecorderRecordsADrivenCarAndPlaysTheFramesBackInALoop()
+	{
+		Boot(60);
+		Press(KeyCode.Slash);
+		Car car = PlayerManager.Instance.ConnectedPlayers.Find(p => p._Controller is KeyboardController).CreateCar();
+		CarRecorder recorder = car.gameObject.AddComponent<CarRecorder>();
+		recorder._LeftWheel = car.transform.Find("Wheels/RearLeft").GetComponent<Wheel2D>();
+		recorder._RightWheel = car.transform.Find("Wheels/RearRight").GetComponent<Wheel2D>();
+		StandIn.Step(5);
+		// Without frames to fill (the track scene hands them over) the recorder stays idle.
+		Assert.Equal(0, recorder.CurrentFrame);
+		recorder.Frames = new CarRecorderData.CarFrames();
+		StandIn.Step(3);
+		for (int i = 0; i < 4; i++) { StandIn.PressKey(KeyCode.UpArrow); StandIn.PressKey(KeyCode.LeftArrow); StandIn.Step(5); }
+		StandIn.Step(30);
+		var frames = recorder.Frames._Frames;
+		Assert.InRange(frames.Count, 30, 50);
+		Assert.Contains(frames, f => f._Accel && f._Left && !f._Right && !f._Brake);
+		Assert.True(frames[frames.Count - 1]._Position.x > frames[0]._Position.x + 0.5f);
+
+		// Played back in a loop over frames 10..20: the car takes the recorded state and the
+		// recorded buttons reach its inputs.
+		recorder._PlayBack = true;
+		recorder._Loop = true;
+		recorder._StartFrame = 10;
+		recorder._EndFrame = 20;
+		StandIn.Step(1);
+		Assert.Equal(frames[0]._Position, car.transform.position - frames[0]._Velocity * Time.fixedDeltaTime);
+		StandIn.Step(60);
+		Assert.Equal(frames.Count, recorder.Frames._Frames.Count);
+		Assert.InRange(recorder.CurrentFrame, 10, 20);
+		CarFrame last = frames[recorder.CurrentFrame == 10 ? 20 : recorder.CurrentFrame - 1];
+		CarInputs2D inputs = car.GetComponent<CarInputs2D>();
+		Assert.Equal(last._Accel, inputs._NetworkThrottle);
+		Assert.Equal(last._Left, inputs._NetworkLeft);
+		Assert.True(recorder._LeftWheel._OverrideDrift);
+	}
+}
