@@ -157,6 +157,7 @@ public class BackButton : SceneSingleton<BackButton>
 
 	private void SetAllowExitToHome(bool value)
 	{
+		Input.backButtonLeavesApp = value;
 	}
 
 }

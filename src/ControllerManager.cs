@@ -31,6 +31,12 @@ public class ControllerManager : SceneSingleton<ControllerManager>
 			// Null marks a free slot; AssignController searches for these.
 			_controllerSlots[i] = null;
 		}
+		// Seats kept from the scene before keep their slots, so a phone that reconnects after a
+		// track loads gets its own seat back whatever order the phones come back in.
+		foreach( Player player in PlayerManager.Instance.ConnectedPlayers )
+		{
+			if( player._Controller != null ) _controllerSlots[player._PlayerNumber] = player._Controller.Id;
+		}
 		
 		Rewired.ReInput.ControllerConnectedEvent += OnControllerConnected;
 		Rewired.ReInput.ControllerDisconnectedEvent += OnControllerDisconnected;
@@ -298,6 +304,13 @@ public class ControllerManager : SceneSingleton<ControllerManager>
 		_controllerSlots[slot] = controller.Id;
 		
 		controller.AssignedControllerToPlayer( slot );
+		
+		// A seat kept from the scene before takes the controller that came back for it, so
+		// messages to the player (the finishing position) reach the new connection.
+		if( PlayerManager.Instance.ConnectedPlayersDict.ContainsKey( slot ) )
+		{
+			PlayerManager.Instance.ConnectedPlayersDict[slot]._Controller = controller;
+		}
 		
 		PlayerManager.Instance.Update();
 	}

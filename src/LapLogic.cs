@@ -127,9 +127,7 @@ public class LapLogic : MonoBehaviour
 		_FixedCharArray[i++] = (char) ('0' + ((milliseconds % 100) / 10));
 		if(minutes < 10)
 			_FixedCharArray[i++] = (char) ('0' + (milliseconds % 10));
-		// Builds from all 9 chars; with one-digit minutes only 8 are written, so the 9th keeps
-		// whatever the last call left there.
-		return new string(_FixedCharArray);
+		return new string(_FixedCharArray, 0, i);
 	}
 
 	/// <summary>

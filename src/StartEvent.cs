@@ -11,6 +11,16 @@ public class StartEvent : EventReceiver
 		Invoke("StartEventImpl", 1.0f);
 	}
 
+	private void LateUpdate()
+	{
+		// UIScreenController enables the event system again every frame, so the lock is renewed
+		// until the load.
+		if (IsInvoking("StartEventImpl"))
+		{
+			EventSystemPrefab.Instance._EventSystem.enabled = false;
+		}
+	}
+
 	private void StartEventImpl()
 	{
 		EventConfig._Testing = false;

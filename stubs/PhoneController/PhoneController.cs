@@ -28,22 +28,13 @@ public static class PhoneController
 		byte channel = config.AddChannel(QosType.AllCostDelivery);
 		int host = NetworkTransport.AddHost(new HostTopology(config, 1), kPhonePort, args.Length > 2 ? args[2] : "127.0.0.1");
 		if (host < 0) return 1;
-		byte error;
-		if (args[0] == "discover")
-		{
-			NetworkTransport.StartBroadcastDiscovery(host, kGamePort, 1000, 1, 1, null, 0, 1000, out error);
-			Console.WriteLine("Looking for a game");
-		}
-		else
-		{
-			NetworkTransport.Connect(host, args[0], kGamePort, 0, out error);
-			Console.WriteLine("Connecting to " + args[0] + ":" + kGamePort);
-		}
+		Look(host, args[0]);
 
 		ConcurrentQueue<string> lines = new ConcurrentQueue<string>();
 		new Thread(() => { string l; while ((l = Console.ReadLine()) != null) lines.Enqueue(l.Trim()); lines.Enqueue("quit"); }) { IsBackground = true }.Start();
 		Console.CancelKeyPress += (s, e) => { e.Cancel = true; lines.Enqueue("quit"); };
 
+		byte error;
 		Stopwatch clock = Stopwatch.StartNew();
 		byte[] buffer = new byte[1024];
 		int connection = -1;
@@ -65,8 +56,11 @@ public static class PhoneController
 				}
 				else if (e == NetworkEventType.DisconnectEvent)
 				{
+					// The game drops every phone when it loads a track; the app looks for it again.
 					Console.WriteLine(connection == -1 ? "No answer from the game" : "Disconnected by the game");
-					return 0;
+					if (connection == -1 && args[0] != "discover") return 1;
+					connection = -1;
+					Look(host, args[0]);
 				}
 				else if (e == NetworkEventType.DataEvent && size >= 5 && buffer[0] == 3)
 					Console.WriteLine("Colour " + buffer[1] + " " + buffer[2] + " " + buffer[3] + " " + buffer[4]);
@@ -99,7 +93,7 @@ public static class PhoneController
 					Console.WriteLine("Holding " + (held == 0 ? "nothing" : string.Join(" ", Array.FindAll(kButtons, b => (held & (1 << Array.IndexOf(kButtons, b))) != 0))) + " for " + seconds + " s");
 				}
 			}
-			else if (connection == -1 && lines.TryPeek(out line) && line == "quit") return 0;
+			else if (connection == -1 && now >= holdUntil && lines.TryPeek(out line) && line == "quit") return 0;
 
 			// Held buttons are sent when they change and every 0.2 s, as datagrams can be lost.
 			if (connection != -1 && (held != sent || now >= nextSend))
@@ -110,6 +104,21 @@ public static class PhoneController
 				nextSend = now + 0.2;
 			}
 			Thread.Sleep(20);
+		}
+	}
+
+	static void Look(int host, string game)
+	{
+		byte error;
+		if (game == "discover")
+		{
+			NetworkTransport.StartBroadcastDiscovery(host, kGamePort, 1000, 1, 1, null, 0, 1000, out error);
+			Console.WriteLine("Looking for a game");
+		}
+		else
+		{
+			NetworkTransport.Connect(host, game, kGamePort, 0, out error);
+			Console.WriteLine("Connecting to " + game + ":" + kGamePort);
 		}
 	}
 }

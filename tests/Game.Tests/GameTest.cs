@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -17,12 +18,24 @@ public abstract class GameTest : IDisposable
 
 	protected GameTest()
 	{
-		StandIn.Reset();
 		StandIn.PlayerPrefsFolder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		Restart(0);
+		Console.SetOut(TextWriter.Synchronized(Log));
+	}
+
+	/// <summary>
+	/// The program started again on the same PlayerPrefs: a fresh engine, and the saved games
+	/// (plain singletons that live as long as the program) read again; then Boot(frames).
+	/// </summary>
+	protected void Restart(int frames = 400)
+	{
+		StandIn.Reset();
+		foreach (Type saved in new[] { typeof(SelfInstantiatingSingleton<GameStats>), typeof(SelfInstantiatingSingleton<AchievementsSaveGame>) })
+			saved.GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 		EventConfig._Testing = true;
 		EventConfig._Track = null;
 		EventConfig._Reverse = false;
-		Console.SetOut(TextWriter.Synchronized(Log));
+		if (frames > 0) Boot(frames);
 	}
 
 	protected void Boot(int frames = 400)
@@ -36,6 +49,29 @@ public abstract class GameTest : IDisposable
 	{
 		StandIn.PressKey(key);
 		StandIn.Step(frames);
+	}
+
+	// What the physics would do on a real track: puts the car s metres along the active spline,
+	// facing along it.
+	protected static void Place(Car car, float s)
+	{
+		TrackSpline spline = Track.Instance.ActiveTrackSpline;
+		s = Mathf.Repeat(s, spline.lapLength);
+		TrackSplineNode node = spline.trackNodes.Last(n => n.distance <= s);
+		car.transform.position = Vector3.Lerp(node.nodePos, node.nextNode.nodePos, (s - node.distance) / node.length);
+		car.transform.rotation = Quaternion.LookRotation(node.tangent);
+		car.GetComponent<Rigidbody>().velocity = Vector3.zero;
+	}
+
+	// Moves each car along the spline by its own metres per frame until done says stop.
+	protected static void Drive(Car[] cars, float[] perFrame, int maxFrames, Func<bool> done)
+	{
+		float[] s = cars.Select(c => c.TotalRaceDistance).ToArray();
+		for (int f = 0; f < maxFrames && !done(); f++)
+		{
+			for (int i = 0; i < cars.Length; i++) { s[i] += perFrame[i]; Place(cars[i], s[i]); }
+			StandIn.Step();
+		}
 	}
 
 	public void Dispose()

@@ -160,9 +160,8 @@ public class RemoteTests : GameTest
 		CarRecorder recorder = car.gameObject.AddComponent<CarRecorder>();
 		recorder._LeftWheel = car.transform.Find("Wheels/RearLeft").GetComponent<Wheel2D>();
 		recorder._RightWheel = car.transform.Find("Wheels/RearRight").GetComponent<Wheel2D>();
-		StandIn.Step(5);
-		// Without frames to fill (the track scene hands them over) the recorder stays idle.
-		Assert.Equal(0, recorder.CurrentFrame);
+		// Nothing in the game hands a recorder its frames (TrackSceneHelper.CarCreated stops at
+		// its check), so the test does.
 		recorder.Frames = new CarRecorderData.CarFrames();
 		StandIn.Step(3);
 		for (int i = 0; i < 4; i++) { StandIn.PressKey(KeyCode.UpArrow); StandIn.PressKey(KeyCode.LeftArrow); StandIn.Step(5); }

@@ -1,30 +1,111 @@
+using System.Linq;
+using EasyWiFi.Core;
+using EasyWiFi.ServerControls;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class StartEventTests : GameTest
 {
-	[Fact]
-	public void Explore()
+	// Boots to the main menu, closes the help, joins Keyboard1 ("/") and Keyboard2 (Space), sets the
+	// mode and laps as the lobby does and opens track select, where the first track is selected.
+	void ToTrackSelect(GameMode mode)
 	{
-		var sw = System.Diagnostics.Stopwatch.StartNew();
-		string t = "";
-		Boot(); t += "boot " + sw.ElapsedMilliseconds + "\n";
-		Press(KeyCode.Escape, 60);
-		Press(KeyCode.Slash);
-		Press(KeyCode.Space); t += "join " + sw.ElapsedMilliseconds + "\n";
-		EventConfig._GameMode = GameMode.Race;
+		Boot(120);
+		Press(KeyCode.Escape);
+		Press(KeyCode.Slash, 5);
+		Press(KeyCode.Space, 5);
+		EventConfig._GameMode = mode;
 		EventConfig._NumberOfLaps = 3;
 		UIScreenController.Instance.DoTransition("TrackSelect");
+		StandIn.Step(30);
+	}
+
+	static Car[] JoinedCars()
+	{
+		return PlayerManager.Instance.ConnectedPlayers.Select(p => p._Car).ToArray();
+	}
+
+	[Fact]
+	public void RaceOnTheSecondReversedTrackHoldsBothCarsOnTheGridUntilTheCountdown()
+	{
+		ToTrackSelect(GameMode.Race);
+		Press(KeyCode.UpArrow, 5);
+		Press(KeyCode.UpArrow, 5);
+		Press(KeyCode.Return, 10);
+		Assert.Contains("[Reversed] REVERSE TRACKS", Log.ToString());
+		Assert.Contains("[Button] Sunset Valley Reverse", Log.ToString());
+		Press(KeyCode.DownArrow, 5);
+		Press(KeyCode.DownArrow, 5);
+		Press(KeyCode.DownArrow, 5);
+		Press(KeyCode.Return, 10);
+		Assert.Same(Tracks.Instance._ReverseTracks[1], EventConfig._Track);
+		Assert.True(EventConfig._Reverse);
+
 		StandIn.Step(60);
-		Press(KeyCode.UpArrow);
-		Press(KeyCode.UpArrow);
-		Press(KeyCode.Return);
-		Press(KeyCode.DownArrow);
-		Press(KeyCode.DownArrow);
-		Press(KeyCode.DownArrow);
-		Press(KeyCode.Return); t += "select " + sw.ElapsedMilliseconds + "\n";
-		StandIn.Step(100); t += "load " + sw.ElapsedMilliseconds + "\n";
-		StandIn.Step(200); t += "race " + sw.ElapsedMilliseconds + "\n";
-		System.IO.File.WriteAllText("/tmp/explore.txt", t + Log.ToString());
+		Assert.False(EventConfig._Testing);
+		Assert.Equal("SunsetValley", SceneManager.GetActiveScene().name);
+		Assert.Contains("GameAnalytics: EventStarted:Race:SunsetValley_Reverse 2", Log.ToString());
+		Assert.Contains("[Lap] LAP 0/3", Log.ToString());
+		Assert.Equal("Event", UIScreenController.Instance.CurrentScreenKey);
+		GridSlot[] slots = Object.FindObjectsOfType<GridSlot>().Where(s => s.reverse).OrderBy(s => s.gridSlotIndex).ToArray();
+		Car[] cars = JoinedCars();
+		Assert.Equal(2, cars.Length);
+		for (int i = 0; i < cars.Length; i++)
+		{
+			Assert.Equal(slots[i].transform.position, cars[i].transform.position);
+			Assert.True(cars[i].Frozen);
+			Assert.Equal(Cars.Instance._Colours[i], cars[i]._CarController._CarRenderers[0].material.color);
+			Assert.All(cars[i].GetComponents<CustomButtonServerController>(), c => Assert.Equal((EasyWiFiConstants.PLAYER_NUMBER)i, c.player));
+		}
+
+		StandIn.Step(200);
+		Assert.Contains("[Count] GO!", Log.ToString());
+		Assert.Equal(RaceEventLogic.RaceState.Racing, RaceEventLogic.Instance.State);
+		Assert.All(cars, c => Assert.False(c.Frozen));
+	}
+
+	[Fact]
+	public void RandomPracticeLoadsAListedTrackWithGhostCarsHeldUntilTheCountdown()
+	{
+		ToTrackSelect(GameMode.Practice);
+		Press(KeyCode.UpArrow, 5);
+		Press(KeyCode.Return, 70);
+		Assert.Contains(EventConfig._Track, Tracks.Instance._Tracks);
+		Assert.False(EventConfig._Reverse);
+		Assert.Equal(EventConfig._Track._Scene, SceneManager.GetActiveScene().name);
+		Car[] cars = JoinedCars();
+		Assert.Equal(2, cars.Length);
+		Assert.All(cars, c => Assert.True(c.Frozen));
+		Assert.All(cars, c => Assert.Equal(LayerMask.NameToLayer("RespotCar"), c._RespotLogic._BodyCollider.gameObject.layer));
+
+		StandIn.Step(200);
+		Assert.All(cars, c => Assert.False(c.Frozen));
+	}
+
+	[Fact]
+	public void MenuInputStaysLockedUntilTheChosenTrackLoads()
+	{
+		ToTrackSelect(GameMode.Race);
+		Press(KeyCode.Return, 10);
+		// Up twice then Return would reach and flip the Reverse toggle if input were not locked.
+		Press(KeyCode.UpArrow, 5);
+		Press(KeyCode.UpArrow, 5);
+		Press(KeyCode.Return, 60);
+		Assert.Same(Tracks.Instance._Tracks[0], EventConfig._Track);
+		Assert.False(EventConfig._Reverse);
+		Assert.False(EventConfig._Testing);
+		Assert.True(EventSystemPrefab.Instance._EventSystem.enabled);
+	}
+
+	[Fact]
+	public void TrackSelectReopensOnTheChosenTrack()
+	{
+		ToTrackSelect(GameMode.Race);
+		EventConfig._Track = Tracks.Instance._Tracks[1];
+		Press(KeyCode.Escape);
+		UIScreenController.Instance.DoTransition("TrackSelect");
+		StandIn.Step(30);
+		Assert.Same(EventConfig._Track, EventSystemPrefab.Instance._EventSystem.currentSelectedGameObject.GetComponentInParent<TrackUIGroup>().Track);
 	}
 }

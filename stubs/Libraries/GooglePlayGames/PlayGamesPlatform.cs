@@ -6,7 +6,8 @@ namespace GooglePlayGames
 {
 	public class PlayGamesPlatform : Local
 	{
-		public static PlayGamesPlatform Instance { get; } = new PlayGamesPlatform();
+		public static PlayGamesPlatform Instance { get; private set; } = new PlayGamesPlatform();
+		static PlayGamesPlatform() { StandIn.Resetting += () => Instance = new PlayGamesPlatform(); }
 
 		public static PlayGamesPlatform Activate()
 		{

@@ -41,6 +41,7 @@ namespace UnityEngine
 		public static bool GetKey(string name) { return GetKey(Parse(name)); }
 		public static bool GetKeyDown(string name) { return GetKeyDown(Parse(name)); }
 		public static bool GetKeyUp(string name) { return GetKeyUp(Parse(name)); }
+		public static bool backButtonLeavesApp { get; set; }	// Android's back button sends the app home; no Android here
 		public static bool anyKey { get { return pressed.Keys.Any(GetKey); } }
 		public static bool anyKeyDown { get { return pressed.Keys.Any(GetKeyDown); } }
 

@@ -14,20 +14,28 @@ namespace UnityEngine
 		static readonly HashSet<Type> engineBases = new HashSet<Type> { typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(ScriptableObject), typeof(Transform), typeof(RectTransform), typeof(GameObject) };
 		static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
 
+		static List<Type> all;
+		static int assemblyCount;
 		internal static Type TypeByName(string name)
 		{
 			if (name == null) return null;
-			if (types.TryGetValue(name, out var t)) return t;
-			var all = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a =>
+			var assemblies = AppDomain.CurrentDomain.GetAssemblies();
+			if (types.TryGetValue(name, out var t) && (t != null || assemblies.Length == assemblyCount)) return t;
+			if (all == null || assemblies.Length != assemblyCount)
 			{
-				try { return a.GetTypes(); }
-				catch (ReflectionTypeLoadException e) { return e.Types.Where(x => x != null).ToArray(); }
-			}).ToList();
+				assemblyCount = assemblies.Length;
+				foreach (var miss in types.Where(p => p.Value == null).ToList()) types.Remove(miss.Key);
+				all = assemblies.SelectMany(a =>
+				{
+					try { return a.GetTypes(); }
+					catch (ReflectionTypeLoadException e) { return e.Types.Where(x => x != null).ToArray(); }
+				}).ToList();
+			}
 			t = all.FirstOrDefault(x => x.Namespace == null && x.Name == name)
 				?? all.FirstOrDefault(x => x.Name == name && x.Namespace.StartsWith("UnityEngine"))
 				?? all.FirstOrDefault(x => x.Name == name)
 				?? all.FirstOrDefault(x => x.FullName == name);
-			if (t != null) types[name] = t;
+			types[name] = t;
 			return t;
 		}
 

@@ -9,6 +9,7 @@ namespace UnityEngine
 	public static class Social
 	{
 		public static ISocialPlatform Active { get; set; } = new Local();
+		static Social() { StandIn.Resetting += () => Active = new Local(); }
 		public static ILocalUser localUser => Active.localUser;
 		public static void ReportScore(long score, string board, Action<bool> callback) { Active.ReportScore(score, board, callback); }
 		public static void ReportProgress(string achievementID, double progress, Action<bool> callback) { Active.ReportProgress(achievementID, progress, callback); }
@@ -67,7 +68,7 @@ namespace UnityEngine.SocialPlatforms
 		public void ReportScore(long score, string board, Action<bool> callback)
 		{
 			Debug.Log("Social: ReportScore " + score + " to " + board + (user.authenticated ? "" : " refused, not signed in"));
-			if (user.authenticated && (!Scores.ContainsKey(board) || Scores[board] < score)) Scores[board] = score;
+			if (user.authenticated) Scores[board] = score;
 			callback?.Invoke(user.authenticated);
 		}
 

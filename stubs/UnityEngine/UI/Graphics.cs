@@ -1,6 +1,7 @@
-// Stand-in for Unity's UI graphics (UnityEngine.UI): Graphic, Text, Image, RawImage, CanvasScaler; the renderer prints changed texts.
+// Stand-in for Unity's UI graphics (UnityEngine.UI): Graphic, Text, Image, RawImage, CanvasScaler, CanvasGroup; the renderer prints changed texts and fades.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -74,10 +75,36 @@ namespace UnityEngine.UI
 
 namespace UnityEngine
 {
+	// The renderer stand-in shows fades too: when an active group's alpha stops changing, or the group is hidden
+	// while it changes, one line "[object] alpha from -> to in N frames".
 	public sealed class CanvasGroup : Behaviour
 	{
+		static readonly List<CanvasGroup> _groups = new List<CanvasGroup>();
+		static CanvasGroup() { StandIn.AfterFrame += Render; }
+		public CanvasGroup() { _groups.Add(this); }
+
 		public float alpha = 1f;
 		public bool interactable = true;
 		public bool ignoreParentGroups;
+		float _shown = float.NaN, _from;
+		int _frames;
+
+		static void Render()
+		{
+			for (int i = 0; i < _groups.Count; i++)
+			{
+				CanvasGroup g = _groups[i];
+				if (g == null) { _groups.RemoveAt(i--); continue; }
+				bool changed = !float.IsNaN(g._shown) && g.alpha != g._shown;
+				if (changed && g._frames++ == 0) g._from = g._shown;
+				if (g._frames > 0 && (!changed || !g.isActiveAndEnabled))
+				{
+					Console.WriteLine("[" + g.gameObject.name + "] alpha " + g._from.ToString("0.##", CultureInfo.InvariantCulture) + " -> "
+						+ g.alpha.ToString("0.##", CultureInfo.InvariantCulture) + " in " + g._frames + " frames");
+					g._frames = 0;
+				}
+				g._shown = g.isActiveAndEnabled ? g.alpha : float.NaN;
+			}
+		}
 	}
 }

@@ -1,0 +1,98 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class LobbyTests : GameTest
+{
+	void ToLobby()
+	{
+		EventConfig._NumberOfLaps = 5;
+		Boot();
+		Press(KeyCode.Return, 60); // the help screen's OK
+		Press(KeyCode.Return, 60); // Play
+		Assert.Equal("Lobby", UIScreenController.Instance.CurrentScreenKey);
+	}
+
+	[Fact]
+	public void KeyboardsJoinLeaveAndRejoinThenModeAndLapsAreSet()
+	{
+		ToLobby();
+		Button start = LobbyScreen.Instance._StartButton;
+		Assert.False(start.interactable);
+
+		Press(KeyCode.Slash);
+		Press(KeyCode.Space);
+		Assert.Equal(2, PlayerManager.Instance.ConnectedPlayers.Count);
+		Assert.Contains("[Joined] Joined: Player 1", Log.ToString());
+		Assert.Contains("[Joined] Joined: Player 2", Log.ToString());
+		Assert.True(start.interactable);
+		Transform slot = LobbyScreen.Instance._TemplateItem.transform;
+		Player first = PlayerManager.Instance.GridSortedPlayers[0];
+		Assert.Equal("P" + (first._PlayerNumber + 1), slot.Find("Joined/Number").GetComponent<Text>().text);
+		Assert.Equal(Cars.Instance._UIColours[first._PlayerNumber], slot.Find("Joined/Colour").GetComponent<Image>().color);
+
+		Player one = PlayerManager.Instance.ConnectedPlayersDict[0];
+		one._Points = 7;
+		Press(KeyCode.Slash);
+		Assert.Single(PlayerManager.Instance.ConnectedPlayers);
+		Assert.Contains("[Left] Left: Player 1", Log.ToString());
+		Press(KeyCode.Slash);
+		Assert.Same(one, PlayerManager.Instance.ConnectedPlayersDict[0]);
+		Assert.Equal(7, one._Points);
+
+		// Start is selected again on the rejoin: up to More, Fewer, Practice.
+		Press(KeyCode.UpArrow); Press(KeyCode.UpArrow); Press(KeyCode.UpArrow);
+		Press(KeyCode.Return);
+		Assert.Equal(GameMode.Practice, EventConfig._GameMode);
+		Assert.Contains("[Name] Practice", Log.ToString());
+		GameObject laps = start.transform.parent.Find("Laps").gameObject;
+		Assert.False(laps.activeSelf);
+		Press(KeyCode.UpArrow);
+		Press(KeyCode.Return);
+		Assert.Equal(GameMode.Race, EventConfig._GameMode);
+		Assert.True(laps.activeSelf);
+
+		Press(KeyCode.DownArrow); Press(KeyCode.DownArrow); // Fewer
+		for (int i = 0; i < 4; i++) Press(KeyCode.Return);
+		Assert.Equal(2, EventConfig._NumberOfLaps);
+		Press(KeyCode.DownArrow); // More
+		Press(KeyCode.Return);
+		Assert.Equal(3, EventConfig._NumberOfLaps);
+		// The lobby's laps text went 5, 4, 3, 2, 3 and never showed 1.
+		Assert.EndsWith("5 4 3 2 3", string.Join(" ", Regex.Matches(Log.ToString(), @"\[Count\] Laps: (\d+)").Select(m => m.Groups[1].Value)));
+	}
+
+	[Fact]
+	public void LeavingOnlyInTheLobbyAndARejoinTakesTheOldSlot()
+	{
+		Boot();
+		Press(KeyCode.Slash);
+		Press(KeyCode.Slash); // not in the lobby: no leaving
+		Assert.Single(PlayerManager.Instance.ConnectedPlayers);
+		Press(KeyCode.Return, 60);
+		Press(KeyCode.Return, 60);
+		Press(KeyCode.Space);
+		Press(KeyCode.Slash);
+		Press(KeyCode.Space);
+		Assert.Empty(PlayerManager.Instance.ConnectedPlayers);
+		Assert.False(LobbyScreen.Instance._StartButton.interactable);
+
+		// Keyboard2 held slot 1; slot 0 is free, but it comes back to slot 1.
+		Press(KeyCode.Space);
+		Player p = Assert.Single(PlayerManager.Instance.ConnectedPlayers);
+		Assert.Equal(1, p._PlayerNumber);
+		Assert.Equal("Player 2", p.Name);
+	}
+
+	[Fact]
+	public void LapsStopAt99()
+	{
+		EventConfig._NumberOfLaps = 99;
+		NumberOfLapsEvent more = new GameObject("More").AddComponent<NumberOfLapsEvent>();
+		more._Type = NumberOfLapsEvent.EventType.Up;
+		more.Trigger();
+		Assert.Equal(99, EventConfig._NumberOfLaps);
+	}
+}

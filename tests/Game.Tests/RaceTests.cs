@@ -1,0 +1,171 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+
+public class RaceTests : GameTest
+{
+	readonly ITestOutputHelper _output;
+	public RaceTests(ITestOutputHelper output) { _output = output; }
+
+	static Car[] Cars { get { return PlayerManager.Instance.ConnectedPlayers.Select(p => p._Car).ToArray(); } }
+
+	// The track scene opened on its own in testing mode, as a race, with the debug players.
+	void BootRace(int debugPlayers)
+	{
+		TrackScene.Register();
+		StandIn.RegisterScene(TrackScene.FirstScene, () =>
+		{
+			TrackScene.Build();
+			TrackSceneHelper helper = Object.FindObjectOfType<TrackSceneHelper>();
+			helper._DebugGameMode._Value = (int)GameMode.Race;
+			helper._DebugNumberOfPlayers = new IntDebugVariable { _Value = debugPlayers };
+		});
+		EventConfig._NumberOfLaps = 2;
+		UnityEngine.SceneManagement.SceneManager.LoadScene(TrackScene.FirstScene);
+		StandIn.Step(5);
+	}
+
+	[Fact]
+	public void TwoKeyboardPlayersRaceTwoLapsFromTheStartToTheFinalStandings()
+	{
+		Boot(120);
+		Press(KeyCode.Escape);
+		Press(KeyCode.Slash, 5);
+		Press(KeyCode.Space, 5);
+		EventConfig._GameMode = GameMode.Race;
+		EventConfig._NumberOfLaps = 2;
+		UIScreenController.Instance.DoTransition("TrackSelect");
+		StandIn.Step(30);
+		Press(KeyCode.Return, 300);
+		Assert.Contains("[Count] GO!", Log.ToString());
+
+		// Throttle alone (Keyboard1's Up) drives player 1's car forward; player 2's car stays.
+		Car[] cars = Cars;
+		for (int i = 0; i < 4; i++) Press(KeyCode.UpArrow, 5);
+		Assert.True(Vector3.Dot(cars[0].GetComponent<Rigidbody>().velocity, cars[0].transform.forward) > 3f);
+		Assert.True(cars[1].GetComponent<Rigidbody>().velocity.magnitude < 0.1f);
+
+		// Player 2 goes faster and wins.
+		Drive(cars, new[] { 0.5f, 0.6f }, 1500, () => UIScreenController.Instance.CurrentScreenKey == "RaceResults");
+		string log = Log.ToString();
+		_output.WriteLine(log);
+		Assert.Contains("[Lap] LAP 1/2", log);
+		Assert.Contains("[Lap] LAP 2/2", log);
+		Assert.Single(System.Text.RegularExpressions.Regex.Matches(log, @"\[LastLap\] LAST LAP"));
+		Assert.Contains("[Winner] WINNER!", log);
+		Assert.Matches(@"\[LapTime\] Last 0:\d\d\.\d\d\d\n", log);
+		Assert.Contains("[Position] 1st\n[Name] Player 2\n[Points] +10\n[Position] 2nd\n[Name] Player 1\n[Points] +8", log);
+		Player[] players = PlayerManager.Instance.ConnectedPlayers.ToArray();
+		Assert.Equal(new[] { 8, 10 }, players.Select(p => p._Points));
+		Assert.Equal(1, SelfInstantiatingSingleton<GameStats>.Instance._NumberOfRaces);
+
+		Press(KeyCode.Return, 60);
+		Assert.Contains("[Title] STANDINGS\n[Continue] CONTINUE\n[Standing] 1st\n[Name] Player 2\n[Points] 10 PTS", Log.ToString());
+		Press(KeyCode.Return, 60);
+		Assert.Equal("FinalStandings", UIScreenController.Instance.CurrentScreenKey);
+		Press(KeyCode.Return, 120);
+		Assert.All(players, p => Assert.Equal(0, p._Points));
+		Assert.Equal("MainMenu", UIScreenController.Instance.CurrentScreenKey);
+	}
+
+	[Fact]
+	public void InTestingModeTheSecondPlayersCarDrivesItselfTowardTheNodeAhead()
+	{
+		BootRace(2);
+		StandIn.Step(280);
+		Car[] cars = Cars;
+		Assert.False(cars[0].GetComponent<CarAI>().enabled);
+		Assert.True(cars[1].GetComponent<CarAI>().enabled);
+		CarInputs2D ai = (CarInputs2D)cars[1]._CarController;
+		// The ring bends right, so the node two ahead is to the right of a car facing along it.
+		Assert.True(ai._NetworkThrottle && ai._NetworkRight && !ai._NetworkLeft);
+		Assert.True(Vector3.Dot(ai.GetVelocity(), cars[1].transform.forward) > 1f);
+		Assert.True(cars[0].GetComponent<Rigidbody>().velocity.magnitude < 0.1f);
+		cars[1].transform.rotation *= Quaternion.Euler(0, 180, 0);
+		StandIn.Step();
+		Assert.True(ai._NetworkLeft && !ai._NetworkRight);
+	}
+
+	[Fact]
+	public void ALateJoinerStartsBesideLastPlaceAndTheTimeoutEndsTheRaceWithPoints()
+	{
+		BootRace(0);
+		Press(KeyCode.Slash, 250);
+		Car first = Cars[0];
+		Drive(new[] { first }, new[] { 1f }, 40, () => false);
+		Press(KeyCode.Space, 1);
+		Car late = Cars[1];
+		TrackSplineNode node1 = Track.Instance.ActiveTrackSpline.trackNodes[1];
+		Assert.Equal(0, late._LapLogic.lapNumber);
+		Assert.Equal(first._LapLogic.lapNumber, late._LapLogic.lapNumber);
+		Assert.Equal(node1.nodePos + Vector3.up * 0.6f, late.transform.position);
+		Assert.False(late.Frozen);
+		Player[] players = PlayerManager.Instance.ConnectedPlayers.ToArray();
+		StandIn.Step();
+		Assert.Equal(new[] { 1, 2 }, players.Select(p => RaceEventLogic.Instance.CarRacePosition(p)));
+
+		// The late joiner overtakes and finishes; the other stops a lap short.
+		Drive(new[] { first, late }, new[] { 0.5f, 2f }, 400, () => late._LapLogic.RaceFinished);
+		StandIn.Step();
+		Assert.Equal(new[] { 2, 1 }, players.Select(p => RaceEventLogic.Instance.CarRacePosition(p)));
+		Assert.Equal(RaceEventLogic.RaceState.OnePlayerFinished, RaceEventLogic.Instance.State);
+		StandIn.Step(60 * 14);
+		Assert.Equal(RaceEventLogic.RaceState.OnePlayerFinished, RaceEventLogic.Instance.State);
+		StandIn.Step(61);
+		Assert.Equal(RaceEventLogic.RaceState.AllPlayersFinished, RaceEventLogic.Instance.State);
+		Assert.Equal(new[] { 1, 0 }, players.Select(p => p._FinishingPosition));
+		Assert.Equal(new[] { 8, 10 }, players.Select(p => p._Points));
+		Assert.True(first._CarController.disableInputs && first._CarController.EngineOff);
+	}
+
+	[Fact]
+	public void RespotPutsTheCarOnTheNearestClearNodeBehind()
+	{
+		BootRace(0);
+		Press(KeyCode.Slash, 5);
+		Press(KeyCode.Space, 250);
+		Car[] cars = Cars;
+		TrackSpline spline = Track.Instance.ActiveTrackSpline;
+		Place(cars[1], spline.trackNodes[3].distance);
+		Place(cars[0], spline.trackNodes[3].distance + 8f);
+		Press(KeyCode.Period, 2);
+		Assert.Equal(spline.trackNodes[2].nodePos + Vector3.up * 0.6f, cars[0].transform.position);
+		Assert.Equal(2, cars[0]._LapLogic.currentSegmentIndex);
+		Assert.Equal(LayerMask.NameToLayer("RespotCar"), cars[0]._RespotLogic._BodyCollider.gameObject.layer);
+
+		// Keyboard1's double respot (",", twice quickly) a second later.
+		StandIn.Step(60);
+		Place(cars[0], spline.trackNodes[6].distance + 8f);
+		Press(KeyCode.Comma, 8);
+		Press(KeyCode.Comma, 2);
+		Assert.Equal(spline.trackNodes[6].nodePos + Vector3.up * 0.6f, cars[0].transform.position);
+	}
+
+	[Fact]
+	public void PauseStopsRaceTimeResumeGoesOnAndEndShowsTheStandings()
+	{
+		BootRace(0);
+		Press(KeyCode.Slash, 280);
+		LapLogic lap = Cars[0]._LapLogic;
+		Press(KeyCode.P, 10);
+		Assert.Equal("Pause", UIScreenController.Instance.CurrentScreenKey);
+		Assert.Contains("Pause\n", Log.ToString());
+		Assert.Contains("[Title] PAUSE", Log.ToString());
+		float paused = lap.raceTime;
+		StandIn.Step(30);
+		Assert.Equal(paused, lap.raceTime);
+		Press(KeyCode.Return, 30);
+		Assert.Equal("Event", UIScreenController.Instance.CurrentScreenKey);
+		Assert.InRange(lap.raceTime - paused, 0.4f, 0.6f);
+
+		Press(KeyCode.P, 10);
+		Press(KeyCode.DownArrow, 10);
+		Press(KeyCode.Return, 30);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(RaceEventLogic.RaceState.RaceAbandoned, RaceEventLogic.Instance.State);
+		Assert.True(Cars[0].Frozen);
+		Assert.Equal("Standings", UIScreenController.Instance.CurrentScreenKey);
+		Assert.Contains("[Title] STANDINGS", Log.ToString());
+	}
+}

@@ -1,0 +1,107 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The REST client against the game-server stand-in, started here on the port of the
+/// GameServerUrl asset (the client's default host).
+/// </summary>
+public class RestTests : GameTest
+{
+	public class LapRecord
+	{
+		public string Driver;
+		public float Seconds;
+	}
+
+	static RestTests() { GameServer.Start(new Uri(GameConfig.GameServerURL).Port); }
+
+	// Runs frames until done (the answers come from the server on other threads).
+	static void Until(Func<bool> done)
+	{
+		var clock = System.Diagnostics.Stopwatch.StartNew();
+		while (!done() && clock.ElapsedMilliseconds < 5000) { StandIn.Step(); Thread.Sleep(5); }
+		Assert.True(done());
+	}
+
+	[Fact]
+	public void ReadmeExample()
+	{
+		DefferredCallbackManager.EnsureInitialised();	// runs the callbacks on the main thread, in its Update
+
+		var load = new HttpServiceRequest<LapRecord>("/laps/{0}", HttpMethod.GET, "ann");
+		load.SuccessCallback = record => Debug.Log("Read " + record.Driver + " " + record.Seconds);
+
+		var save = new HttpServiceRequest<LapRecord>("/laps/{0}", HttpMethod.PUT, "ann");
+		save.DataObject = new LapRecord { Driver = "Ann", Seconds = 20.15f };
+		save.SuccessCallback = stored => load.Request();
+		save.Request();
+
+		var missing = new HttpServiceRequest<LapRecord>("/laps/{0}", HttpMethod.GET, "nobody");
+		missing.FailureCallback = error => Debug.Log("Missing: " + error);
+		missing.Request();
+
+		Until(() => Log.ToString().Contains("Read Ann 20.15") && Log.ToString().Contains("Missing: ServerNotFound"));
+	}
+
+	[Fact]
+	public void BodyThatIsNotJsonIsAnExplicitFailureOrElseOther()
+	{
+		DefferredCallbackManager.EnsureInitialised();
+		WarriorsErrorDTO explicitFailure = null;
+		var failures = new List<ServiceReturnError>();
+		var explained = new HttpServiceRequest<LapRecord>("/laps/bad", HttpMethod.POST) { DataString = "not json" };
+		explained.ExplicitFailureCallback = error => explicitFailure = error;
+		explained.FailureCallback = failures.Add;
+		explained.Request();
+		var plain = new HttpServiceRequest<LapRecord>("/laps/bad", HttpMethod.POST) { DataString = "not json" };
+		plain.FailureCallback = failures.Add;
+		plain.Request();
+
+		Until(() => explicitFailure != null && failures.Count == 1);
+		Assert.Equal("BAD_JSON", explicitFailure.Error);
+		Assert.Equal("Body is not JSON", explicitFailure.Title);
+		Assert.Equal(ServiceReturnError.Other, failures[0]);
+	}
+
+	[Fact]
+	public void QueuedRequestsRunInOrderAndAnswerOnTheMainThread()
+	{
+		DefferredCallbackManager.EnsureInitialised();
+		var answers = new List<string>();
+		int mainThread = Thread.CurrentThread.ManagedThreadId;
+		var put = new HttpServiceRequest<LapRecord>("/laps/queued", HttpMethod.PUT) { Queue = "laps" };
+		put.DataObject = new LapRecord { Driver = "Bo", Seconds = 19f };
+		put.SuccessCallback = record => answers.Add("put " + record.Driver + (Thread.CurrentThread.ManagedThreadId == mainThread));
+		var get = new HttpServiceRequest<LapRecord>("/laps/queued", HttpMethod.GET) { Queue = "laps" };
+		get.SuccessCallback = record => answers.Add("get " + record.Driver + (Thread.CurrentThread.ManagedThreadId == mainThread));
+		put.Request();
+		get.Request();
+
+		Until(() => answers.Count == 2);
+		Assert.Equal(new[] { "put BoTrue", "get BoTrue" }, answers);
+	}
+
+	[Fact]
+	public void FakeResponseArrivesAfterADelayWithoutTheServer()
+	{
+		LapRecord record = null;
+		var fake = new HttpServiceRequest<LapRecord>("/laps/fake", HttpMethod.GET);
+		fake.UseFakeDataForThisRequestOnly = true;
+		fake.FakeResponseDataString = "{\"Driver\":\"Cy\",\"Seconds\":21}";
+		fake.SuccessCallback = r => record = r;
+		fake.Request();
+		StandIn.Step(6);
+		Assert.Null(record);
+		StandIn.Step(60);
+		Assert.Equal("Cy", record.Driver);
+		Assert.DoesNotContain("[GameServer] GET /laps/fake", Log.ToString());
+
+		var noData = new HttpServiceRequest<LapRecord>("/laps/fake", HttpMethod.GET);
+		noData.UseFakeDataForThisRequestOnly = true;
+		noData.SuccessCallback = r => record = r;
+		Assert.Throws<InvalidOperationException>(() => noData.Request());
+	}
+}

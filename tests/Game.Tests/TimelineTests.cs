@@ -1,0 +1,162 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Records the playhead of its timeline each time a TimelineEffectTrigger fires it.</summary>
+public class TimedReceiver : EventReceiver
+{
+	public List<float> Fired = new List<float>();
+	public override void Trigger() { Fired.Add(GetComponentInParent<Timeline>().currentTime); }
+}
+
+public class TimelineTests : GameTest
+{
+	const float Frame = 1f / 60f;
+
+	[Fact]
+	public void ScreenTransitionFadesThePanelsOverItsKeyframes()
+	{
+		PlayerPrefs.SetInt("SeenHelp", 2);
+		Boot(60);
+		CanvasGroup menu = GameObject.Find("MainMenu(Clone)").transform.Find("Panel").GetComponent<CanvasGroup>();
+		Assert.Equal(1f, menu.alpha);
+		Press(KeyCode.Return, 8);
+		CanvasGroup lobby = GameObject.Find("Lobby(Clone)").transform.Find("Panel").GetComponent<CanvasGroup>();
+		Assert.InRange(menu.alpha, 0.4f, 0.7f);
+		Assert.InRange(lobby.alpha, 0.3f, 0.6f);
+		StandIn.Step(20);
+		Assert.Equal(1f, lobby.alpha);
+		Assert.False(menu.gameObject.activeSelf);
+		Assert.Contains("[Panel] alpha 1 -> 0 in 15 frames", Log.ToString());
+		Assert.Contains("[Panel] alpha 0 -> 1 in 15 frames", Log.ToString());
+	}
+
+	[Fact]
+	public void KeyframesAreSampledBetweenAndAfterKeysAndAtLabels()
+	{
+		Transform n = Object.Instantiate(Resources.Load<GameObject>("Notifications")).transform.Find("Notification");
+		Timeline show = n.Find("Show").GetComponent<Timeline>(), hide = n.Find("Hide").GetComponent<Timeline>();
+		Timeline state = n.Find("State").GetComponent<Timeline>();
+		CanvasGroup content = n.Find("Content").GetComponent<CanvasGroup>();
+		GameObject joined = n.Find("Content/Player/Joined").gameObject, left = n.Find("Content/Player/Left").gameObject;
+
+		show.GotoTime(0.1f);
+		Assert.Equal(0.4f, content.alpha, 4);
+		show.GotoTime(5f);
+		Assert.Equal(1f, content.alpha);
+		hide.GotoTime(0.2f);
+		Assert.Equal(0.2f, content.alpha, 4);
+		Assert.True(content.gameObject.activeSelf);
+		hide.GoToEnd();
+		Assert.False(content.gameObject.activeSelf);
+
+		// Three keys (Join 0, Disconnect 1, FreeText 2) on the visibility track, which steps. Label
+		// jumps sample at once, also while paused.
+		Time.timeScale = 0;
+		state.GotoTime(0.99f);
+		Assert.True(joined.activeSelf && !left.activeSelf);
+		state.GotoLabel("Disconnect");
+		Assert.True(!joined.activeSelf && left.activeSelf);
+		state.GotoTime(1.5f);
+		Assert.True(!joined.activeSelf && left.activeSelf);
+		state.GotoLabel("FreeText");
+		Assert.True(n.Find("Content/FreeText").gameObject.activeSelf);
+		Assert.False(n.Find("Content/Player").gameObject.activeSelf);
+		Assert.True(state.HasLabel("Join"));
+		Assert.False(state.HasLabel("join"));
+		state.GotoLabel("Missing");
+		Assert.True(joined.activeSelf && n.Find("Content/Player").gameObject.activeSelf);
+		Assert.Contains("Couldn't find label 'Missing'", Log.ToString());
+	}
+
+	static GameObject Effect(Transform parent, string name, float start, float duration)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(parent, false);
+		TimelineEffect effect = go.AddComponent<TimelineEffect>();
+		effect.start = start;
+		effect.duration = duration;
+		return go;
+	}
+
+	static TimedReceiver Fires(GameObject effect)
+	{
+		effect.AddComponent<TimelineEffectTrigger>();
+		return effect.AddComponent<TimedReceiver>();
+	}
+
+	[Fact]
+	public void EffectsSwitchOnInTheirWindowWhenTheirConditionsPassAndFireTheirEvents()
+	{
+		GameObject root = new GameObject("Countdown");
+		GameObject go = Effect(root.transform, "Go", 0.5f, 0.25f);
+		TimedReceiver goFired = Fires(go);
+		GameObject tvOnly = Effect(root.transform, "TvOnly", 0f, 2f);
+		tvOnly.AddComponent<PlatformTimelineCondition>()._Platform = PlatformTimelineCondition.ePlatform.tvOS;
+		TimedReceiver tvFired = Fires(tvOnly);
+		GameObject android = Effect(root.transform, "Android", 0f, 2f);
+		android.AddComponent<PlatformTimelineCondition>();
+		GameObject group = new GameObject("NotAndroid");
+		group.transform.SetParent(root.transform, false);
+		group.AddComponent<TimelineEffectGroup>();
+		group.AddComponent<PlatformTimelineCondition>()._Not = true;
+		GameObject inGroup = Effect(group.transform, "InGroup", 0f, 2f);
+		// Added last: the timeline gathers its effects when it wakes.
+		Timeline timeline = root.AddComponent<Timeline>();
+		timeline.length = 1f;
+		int finished = 0;
+		timeline.OnFinishedPlaying += () => finished++;
+
+		timeline.Play();
+		StandIn.Step(20);
+		Assert.True(android.activeSelf);
+		Assert.False(go.activeSelf || tvOnly.activeSelf || inGroup.activeSelf);
+		StandIn.Step(15);
+		Assert.True(go.activeSelf);
+		Assert.Single(goFired.Fired);
+		Assert.InRange(goFired.Fired[0], 0.5f, 0.5f + Frame);
+		StandIn.Step(15);
+		Assert.False(go.activeSelf);
+		StandIn.Step(15);
+		Assert.Equal(1, finished);
+		Assert.False(timeline.isPlaying);
+		Assert.False(android.activeSelf);
+		Assert.Single(goFired.Fired);
+		Assert.Empty(tvFired.Fired);
+		Assert.False(tvOnly.activeSelf || inGroup.activeSelf);
+	}
+
+	static TimedReceiver Build(Timeline.TimeMode mode, out Timeline timeline)
+	{
+		GameObject root = new GameObject(mode.ToString());
+		TimedReceiver fired = Fires(Effect(root.transform, "Effect", 0.2f, 0.1f));
+		timeline = root.AddComponent<Timeline>();
+		timeline.length = 0.5f;
+		timeline._Loop = true;
+		timeline._TimeMode = mode;
+		timeline.Play(true);
+		return fired;
+	}
+
+	[Fact]
+	public void OnlyIgnorePauseTimelinesRunWhilePausedAndLoopsFireAgain()
+	{
+		Time.timeScale = 0;
+		TimedReceiver ignorePause = Build(Timeline.TimeMode.IGNORE_PAUSE, out Timeline running);
+		TimedReceiver normal = Build(Timeline.TimeMode.NORMAL, out Timeline held);
+		TimedReceiver slowMo = Build(Timeline.TimeMode.IGNORE_SLOW_MO, out Timeline _);
+		StandIn.Step(40);
+		Assert.Single(ignorePause.Fired);
+		StandIn.Step(30);
+		Assert.Equal(2, ignorePause.Fired.Count);
+		Assert.InRange(ignorePause.Fired[1], 0.2f, 0.2f + Frame);
+		Assert.True(running.isPlaying && held.isPlaying);
+		Assert.Equal(0f, held.currentTime);
+		Assert.Empty(normal.Fired);
+		Assert.Empty(slowMo.Fired);
+		Time.timeScale = 1;
+		StandIn.Step(15);
+		Assert.Single(normal.Fired);
+		Assert.Single(slowMo.Fired);
+	}
+}
