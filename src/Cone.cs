@@ -12,6 +12,7 @@ public class Cone : MonoBehaviour
 			{
 				_collided = true;
 				GameStats.Instance._NumberOfRoadCones++;
+				GameStats.Instance.Save();
 			}
 		}
 	}

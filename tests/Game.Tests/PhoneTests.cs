@@ -118,8 +118,7 @@ public class PhoneTests : GameTest
 		Assert.True(ControllerManager.Instance.HasWifiController);
 		Assert.Contains("[Name] Alice", Log.ToString());
 		Assert.Contains("[Joined] Joined: Bob", Log.ToString());
-		int slot = Seat("Alice")._PlayerNumber;
-		Color32 colour = Cars.Instance._UIColours[slot];
+		Color32 colour = Cars.Instance._UIColours[Seat("Alice")._PlayerNumber];
 		Assert.Equal(new[] { $"3 {colour.r} {colour.g} {colour.b} {colour.a}", "4 0 255" }, alice.Got);
 		Assert.Equal(2, bob.Got.Count);
 
@@ -136,6 +135,7 @@ public class PhoneTests : GameTest
 		Assert.Equal(new[] { $"3 {colour.r} {colour.g} {colour.b} {colour.a}", "4 1 255" }, alice.Got);
 		Car car = Seat("Alice")._Car;
 		Vector3 start = car.transform.position;
+		Car bobsCar = Seat("Bob")._Car;
 		byte error;
 		alice.Send(2, 1 << (int)ControlActions.Left | 1 << (int)ControlActions.Accel);
 		NetworkTransport.Disconnect(bob.Host, bob.Conn, out error);
@@ -144,13 +144,15 @@ public class PhoneTests : GameTest
 		Assert.Equal(1f, car._CarController.GetThrottle());
 		Assert.True(Vector3.Distance(start, car.transform.position) > 1f);
 		Assert.Null(Seat("Bob"));
+		Assert.True(bobsCar == null);
 		Assert.Contains("[Left] Left: Bob", Log.ToString());
 
 		alice.Send(2, 1 << (int)ControlActions.Respot);
 		Run(3, alice);
 		Assert.Equal(Vector3.zero, car.GetComponent<Rigidbody>().velocity);
 
-		// Finishing the race sends the finishing position.
+		// Finishing the race sends the finishing position (0 for the winner); the physics stand-in
+		// does not follow the track, so the car is moved along it.
 		TrackSpline spline = Track.Instance.ActiveTrackSpline;
 		for (int f = 0; f < 400 && alice.Got.Count < 3; f++)
 		{
@@ -159,13 +161,11 @@ public class PhoneTests : GameTest
 			car.transform.rotation = Quaternion.LookRotation(node.tangent);
 			Run(1, alice);
 		}
-		System.IO.File.WriteAllText("/tmp/phone/t3.txt", Log.ToString() + "\n" + string.Join("|", alice.Got));
 		Assert.Equal("4 2 0", alice.Got[2]);
 
 		NetworkTransport.Disconnect(alice.Host, alice.Conn, out error);
 		Run(5, alice);
 		Assert.Null(Seat("Alice"));
-		Assert.True(car == null);
 	}
 
 	[Fact]

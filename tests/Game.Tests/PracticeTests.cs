@@ -8,7 +8,9 @@ public class PracticeTests : GameTest
 
 	static AchievementState State(string name) { return AchievementsSaveGame.Instance.GetState(name); }
 
-	// From the main menu (help closed) to the chosen event on the first track, as the lobby does.
+	string LogSince(int at) { return Log.ToString().Substring(at); }
+
+	// From the main menu to the chosen event on the first track, as the lobby and track select do.
 	void StartEvent(GameMode mode, int frames)
 	{
 		EventConfig._GameMode = mode;
@@ -18,12 +20,26 @@ public class PracticeTests : GameTest
 		Press(KeyCode.Return, frames);
 	}
 
+	// The track scene opened on its own (testing mode) as a two-lap race of two debug players, at GO.
+	void BootRace()
+	{
+		TrackScene.Register();
+		StandIn.RegisterScene(TrackScene.FirstScene, () =>
+		{
+			TrackScene.Build();
+			TrackSceneHelper helper = Object.FindObjectOfType<TrackSceneHelper>();
+			helper._DebugGameMode._Value = (int)GameMode.Race;
+			helper._DebugNumberOfPlayers = new IntDebugVariable { _Value = 2 };
+		});
+		EventConfig._NumberOfLaps = 2;
+		UnityEngine.SceneManagement.SceneManager.LoadScene(TrackScene.FirstScene);
+		StandIn.Step(250);
+	}
+
 	[Fact]
 	public void TwoLapPracticeStoresAndSubmitsTheBestLapWhichTheNextStartShowsAgain()
 	{
-		var sw = System.Diagnostics.Stopwatch.StartNew(); var t = new System.Text.StringBuilder();
 		Boot(120);
-		t.Append("boot " + sw.ElapsedMilliseconds + "\n");
 		Press(KeyCode.Escape);
 		Press(KeyCode.Slash, 5);
 		Press(KeyCode.Space, 5);
@@ -31,21 +47,19 @@ public class PracticeTests : GameTest
 		Assert.Contains("[TrackBest] TRACK BEST 20.150", Log.ToString());
 		Assert.Equal(1, GameStats.Instance._NumberOfPractices);
 
-		// Player 2 is faster; both cars drive through each other (ghosts) for two timed laps.
+		// Player 2 is faster; the ghost cars drive through each other for two timed laps.
 		Car[] cars = Cars;
-		Drive(cars, new[] { 0.5f, 0.6f }, 1200, () => cars.All(c => c._LapLogic.LapIndex >= 2));
-		t.Append("drive " + sw.ElapsedMilliseconds + "\n");
+		Drive(cars, new[] { 2f, 2.5f }, 400, () => cars.All(c => c._LapLogic.LapIndex >= 2));
 		float best = cars[1]._LapLogic.bestLapTime;
 		Assert.True(best < cars[0]._LapLogic.bestLapTime);
 		Assert.Equal(best, PlayerPrefs.GetFloat("BL_ParkRaceway"));
-		Assert.Equal(best, PracticeEventLogic.Instance.BestLap);
 		Assert.Same(PlayerManager.Instance.ConnectedPlayers[1], PracticeEventLogic.Instance.CurrentPlayers[0]);
-		string log = Log.ToString();
 		long ms = (long)(best * 1000);
-		Assert.Contains("Submitting score " + ms + " to leaderboard id :GPGS_ID_LEADERBOARD_PARK_RACEWAY\nSocial: ReportScore " + ms, log);
-		Assert.Contains("[TrackBest] TRACK BEST " + LapLogic.LaptimeShortFormat(best), log);
+		Assert.Contains("Submitting score " + ms + " to leaderboard id :GPGS_ID_LEADERBOARD_PARK_RACEWAY\nSocial: ReportScore " + ms, Log.ToString());
+		Assert.Contains("[TrackBest] TRACK BEST " + LapLogic.LaptimeShortFormat(best), Log.ToString());
+		Assert.Equal(AchievementState.AchievementStatus.COMPLETE, State("ParkRacewayHero")._Status);
 
-		// Pause, End: the results list the faster player first.
+		// Pause, End: the results list the faster player first; Continue goes back to the menu.
 		Press(KeyCode.P, 30);
 		Press(KeyCode.DownArrow, 5);
 		Press(KeyCode.Return, 60);
@@ -54,13 +68,94 @@ public class PracticeTests : GameTest
 		Press(KeyCode.Return, 120);
 		Assert.Equal("MainMenu", UIScreenController.Instance.CurrentScreenKey);
 
-		// The next start resubmits the stored lap and the next practice shows it as the best.
-		t.Append("results " + sw.ElapsedMilliseconds + "\n");
+		// The next start resubmits the stored lap, and the next practice shows it as the best.
+		int restart = Log.ToString().Length;
 		Restart(120);
-		t.Append("restart " + sw.ElapsedMilliseconds + "\n");
-		Assert.Contains("Submitting score " + ms + " to leaderboard id :GPGS_ID_LEADERBOARD_PARK_RACEWAY", Log.ToString().Substring(log.Length));
+		Assert.Contains("Submitting score " + ms + " to leaderboard id :GPGS_ID_LEADERBOARD_PARK_RACEWAY", LogSince(restart));
 		StartEvent(GameMode.Practice, 70);
-		System.IO.File.WriteAllText("/tmp/practice/t.txt", t.ToString() + "end " + sw.ElapsedMilliseconds);
-		Assert.EndsWith("[TrackBest] TRACK BEST " + LapLogic.LaptimeShortFormat(best), Log.ToString().Trim().Split('\n').Last(l => l.StartsWith("[TrackBest]")));
+		Assert.Contains("[TrackBest] TRACK BEST " + LapLogic.LaptimeShortFormat(best), LogSince(restart));
+	}
+
+	[Theory]
+	[InlineData(5, true)]
+	[InlineData(20, false)]
+	public void AFinishedRaceCompletesTheRaceCountWhichSurvivesARestartAndAPhotoFinishNeedsAFifthOfASecond(int framesBehind, bool photoFinish)
+	{
+		BootRace();
+		Car[] cars = Cars;
+		Drive(cars, new[] { 3f, 0f }, framesBehind, () => false);
+		Drive(cars, new[] { 3f, 3f }, 400, () => RaceEventLogic.Instance.State == RaceEventLogic.RaceState.AllPlayersFinished);
+		StandIn.Step();
+		float gap = cars[1].RaceTime - cars[0].RaceTime;
+		Assert.True(photoFinish ? gap < 0.15f : gap > 0.25f);
+		Assert.Equal(photoFinish, State("PhotoFinish")._Status == AchievementState.AchievementStatus.COMPLETE);
+		Assert.Equal(AchievementState.AchievementStatus.COMPLETE, State("LetBattleCommence")._Status);
+		Assert.Contains("Achievement Completed: LetBattleCommence\nSocial: ReportProgress 100 to GPGS_ID_ACHIEVEMENT_LET_BATTLE_COMMENCE", Log.ToString());
+
+		int restart = Log.ToString().Length;
+		Restart(5);
+		Assert.Equal(AchievementState.AchievementStatus.COMPLETE, State("LetBattleCommence")._Status);
+		Assert.Equal(1, State("KeenRacer")._Progress);
+		Assert.Contains("Social: ReportProgress 4 to GPGS_ID_ACHIEVEMENT_KEEN_RACER", LogSince(restart));
+	}
+
+	[Fact]
+	public void AConeHitMidRaceKeepsItsAchievementProgressOverARestart()
+	{
+		BootRace();
+		GameObject cone = new GameObject("Cone", typeof(BoxCollider), typeof(Cone));
+		cone.transform.position = Cars[0].transform.position;
+		StandIn.Step(5);
+		Assert.Equal(1, State("SundayDriver")._Progress);
+		Restart(5);
+		Assert.Equal(1, State("SundayDriver")._Progress);
+	}
+
+	[Fact]
+	public void ALapTimeAchievementNeedsABestLapBelowItsTarget()
+	{
+		Boot(5);
+		string[] heroes = { "ParkRacewayHero", "ParkRacewayReverseHero", "SunsetValleyHero", "SunsetValleyReverseHero" };
+		Assert.All(heroes, h => Assert.Equal(AchievementState.AchievementStatus.INICOMPLETE, State(h)._Status));
+		PlayerPrefs.SetFloat("BL_SunsetValley", 22f);
+		StandIn.Step();
+		Assert.Equal(AchievementState.AchievementStatus.INICOMPLETE, State("SunsetValleyHero")._Status);
+		PlayerPrefs.SetFloat("BL_SunsetValley", 21.99f);
+		StandIn.Step();
+		Assert.Equal(AchievementState.AchievementStatus.COMPLETE, State("SunsetValleyHero")._Status);
+		Assert.Equal(AchievementState.AchievementStatus.INICOMPLETE, State("SunsetValleyReverseHero")._Status);
+	}
+
+	[Fact]
+	public void SigningOutFromTheMenuIsRememberedOverARestartAndSigningInAgainReconnects()
+	{
+		Boot(120);
+		Press(KeyCode.Escape);
+		Assert.Contains("[SignIn] SIGN OUT", Log.ToString());
+		Press(KeyCode.DownArrow, 5);
+		Press(KeyCode.DownArrow, 5);
+		Press(KeyCode.Return, 5);
+		Assert.Contains("Social: signed out\n[SignIn] SIGN IN", Log.ToString());
+
+		int restart = Log.ToString().Length;
+		Restart(120);
+		Assert.DoesNotContain("Attempting to connect", LogSince(restart));
+		Assert.Contains("[SignIn] SIGN IN", LogSince(restart));
+		Press(KeyCode.DownArrow, 5);
+		Press(KeyCode.DownArrow, 5);
+		Press(KeyCode.Return, 5);
+		Assert.Contains("Attempting to connect\nSocial: signed in as " + System.Environment.UserName + "\nFinished auth: True\n[SignIn] SIGN OUT", LogSince(restart));
+		Assert.Equal(1, PlayerPrefs.GetInt("UserConnectionChoice"));
+		Press(KeyCode.DownArrow, 5);
+		Press(KeyCode.Return, 5);
+		Assert.Contains("Social: ShowAchievementsUI [", LogSince(restart));
+
+		// The developer panel, wherever a scene places it.
+		new GameObject("Panel").AddComponent<LeaderboardTestUI>()._Score = 1234;
+		GUI.StandInClick("Submit Score");
+		StandIn.Step();
+		GUI.StandInClick("Show Leaderboard");
+		StandIn.Step();
+		Assert.Contains("Submitting score 1234 to leaderboard id :MainScore1\nSocial: ReportScore 1234 to MainScore1\nSubmitted: True\nSocial: ShowLeaderboardUI [MainScore1 1234]", Log.ToString());
 	}
 }

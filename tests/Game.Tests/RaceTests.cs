@@ -45,11 +45,13 @@ public class RaceTests : GameTest
 		for (int i = 0; i < 4; i++) Press(KeyCode.UpArrow, 5);
 		Assert.True(Vector3.Dot(cars[0].GetComponent<Rigidbody>().velocity, cars[0].transform.forward) > 3f);
 		Assert.True(cars[1].GetComponent<Rigidbody>().velocity.magnitude < 0.1f);
+		Assert.True(cars[0].GetComponentsInChildren<AudioSource>().Max(a => a.pitch) > cars[1].GetComponentsInChildren<AudioSource>().Max(a => a.pitch));
+		Press(KeyCode.LeftArrow, 2);
+		Assert.True(cars[0]._CarController.frontLeftWheel.GetComponent<WheelCollider>().steerAngle < 0);
 
 		// Player 2 goes faster and wins.
-		Drive(cars, new[] { 0.5f, 0.6f }, 1500, () => UIScreenController.Instance.CurrentScreenKey == "RaceResults");
+		Drive(cars, new[] { 0.9f, 1.1f }, 800, () => UIScreenController.Instance.CurrentScreenKey == "RaceResults");
 		string log = Log.ToString();
-		_output.WriteLine(log);
 		Assert.Contains("[Lap] LAP 1/2", log);
 		Assert.Contains("[Lap] LAP 2/2", log);
 		Assert.Single(System.Text.RegularExpressions.Regex.Matches(log, @"\[LastLap\] LAST LAP"));
@@ -67,6 +69,7 @@ public class RaceTests : GameTest
 		Press(KeyCode.Return, 120);
 		Assert.All(players, p => Assert.Equal(0, p._Points));
 		Assert.Equal("MainMenu", UIScreenController.Instance.CurrentScreenKey);
+		_output.WriteLine(Log.ToString());
 	}
 
 	[Fact]

@@ -56,7 +56,9 @@ public class StartEventTests : GameTest
 			Assert.Equal(slots[i].transform.position, cars[i].transform.position);
 			Assert.True(cars[i].Frozen);
 			Assert.Equal(Cars.Instance._Colours[i], cars[i]._CarController._CarRenderers[0].material.color);
-			Assert.All(cars[i].GetComponents<CustomButtonServerController>(), c => Assert.Equal((EasyWiFiConstants.PLAYER_NUMBER)i, c.player));
+			CustomButtonServerController[] buttons = cars[i].GetComponents<CustomButtonServerController>();
+			Assert.NotEmpty(buttons);
+			Assert.All(buttons, c => Assert.Equal((EasyWiFiConstants.PLAYER_NUMBER)i, c.player));
 		}
 
 		StandIn.Step(200);
