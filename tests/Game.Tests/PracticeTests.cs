@@ -53,6 +53,7 @@ public class PracticeTests : GameTest
 		float best = cars[1]._LapLogic.bestLapTime;
 		Assert.True(best < cars[0]._LapLogic.bestLapTime);
 		Assert.Equal(best, PlayerPrefs.GetFloat("BL_ParkRaceway"));
+		Assert.All(cars, c => Assert.False(c._LapLogic.RaceFinished));
 		Assert.Same(PlayerManager.Instance.ConnectedPlayers[1], PracticeEventLogic.Instance.CurrentPlayers[0]);
 		long ms = (long)(best * 1000);
 		Assert.Contains("Submitting score " + ms + " to leaderboard id :GPGS_ID_LEADERBOARD_PARK_RACEWAY\nSocial: ReportScore " + ms, Log.ToString());
