@@ -51,6 +51,24 @@ public abstract class GameTest : IDisposable
 		StandIn.Step(frames);
 	}
 
+	protected static Car[] PlayerCars { get { return PlayerManager.Instance.ConnectedPlayers.Select(p => p._Car).ToArray(); } }
+
+	// The track scene opened on its own (testing mode) as a two-lap race of the debug players.
+	protected void BootRace(int debugPlayers, int frames)
+	{
+		TrackScene.Register();
+		StandIn.RegisterScene(TrackScene.FirstScene, () =>
+		{
+			TrackScene.Build();
+			TrackSceneHelper helper = UnityEngine.Object.FindObjectOfType<TrackSceneHelper>();
+			helper._DebugGameMode._Value = (int)GameMode.Race;
+			helper._DebugNumberOfPlayers = new IntDebugVariable { _Value = debugPlayers };
+		});
+		EventConfig._NumberOfLaps = 2;
+		SceneManager.LoadScene(TrackScene.FirstScene);
+		StandIn.Step(frames);
+	}
+
 	// What the physics would do on a real track: puts the car s metres along the active spline,
 	// facing along it.
 	protected static void Place(Car car, float s)

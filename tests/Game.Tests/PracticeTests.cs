@@ -4,8 +4,6 @@ using Xunit;
 
 public class PracticeTests : GameTest
 {
-	static Car[] Cars { get { return PlayerManager.Instance.ConnectedPlayers.Select(p => p._Car).ToArray(); } }
-
 	static AchievementState State(string name) { return AchievementsSaveGame.Instance.GetState(name); }
 
 	string LogSince(int at) { return Log.ToString().Substring(at); }
@@ -20,22 +18,6 @@ public class PracticeTests : GameTest
 		Press(KeyCode.Return, frames);
 	}
 
-	// The track scene opened on its own (testing mode) as a two-lap race of two debug players, at GO.
-	void BootRace()
-	{
-		TrackScene.Register();
-		StandIn.RegisterScene(TrackScene.FirstScene, () =>
-		{
-			TrackScene.Build();
-			TrackSceneHelper helper = Object.FindObjectOfType<TrackSceneHelper>();
-			helper._DebugGameMode._Value = (int)GameMode.Race;
-			helper._DebugNumberOfPlayers = new IntDebugVariable { _Value = 2 };
-		});
-		EventConfig._NumberOfLaps = 2;
-		UnityEngine.SceneManagement.SceneManager.LoadScene(TrackScene.FirstScene);
-		StandIn.Step(250);
-	}
-
 	[Fact]
 	public void TwoLapPracticeStoresAndSubmitsTheBestLapWhichTheNextStartShowsAgain()
 	{
@@ -48,7 +30,7 @@ public class PracticeTests : GameTest
 		Assert.Equal(1, GameStats.Instance._NumberOfPractices);
 
 		// Player 2 is faster; the ghost cars drive through each other for two timed laps.
-		Car[] cars = Cars;
+		Car[] cars = PlayerCars;
 		Drive(cars, new[] { 2f, 2.5f }, 400, () => cars.All(c => c._LapLogic.LapIndex >= 2));
 		float best = cars[1]._LapLogic.bestLapTime;
 		Assert.True(best < cars[0]._LapLogic.bestLapTime);
@@ -82,8 +64,8 @@ public class PracticeTests : GameTest
 	[InlineData(20, false)]
 	public void AFinishedRaceCompletesTheRaceCountWhichSurvivesARestartAndAPhotoFinishNeedsAFifthOfASecond(int framesBehind, bool photoFinish)
 	{
-		BootRace();
-		Car[] cars = Cars;
+		BootRace(2, 250);
+		Car[] cars = PlayerCars;
 		Drive(cars, new[] { 3f, 0f }, framesBehind, () => false);
 		Drive(cars, new[] { 3f, 3f }, 400, () => RaceEventLogic.Instance.State == RaceEventLogic.RaceState.AllPlayersFinished);
 		StandIn.Step();
@@ -103,9 +85,9 @@ public class PracticeTests : GameTest
 	[Fact]
 	public void AConeHitMidRaceKeepsItsAchievementProgressOverARestart()
 	{
-		BootRace();
+		BootRace(2, 250);
 		GameObject cone = new GameObject("Cone", typeof(BoxCollider), typeof(Cone));
-		cone.transform.position = Cars[0].transform.position;
+		cone.transform.position = PlayerCars[0].transform.position;
 		StandIn.Step(5);
 		Assert.Equal(1, State("SundayDriver")._Progress);
 		Restart(5);

@@ -8,24 +8,6 @@ public class RaceTests : GameTest
 	readonly ITestOutputHelper _output;
 	public RaceTests(ITestOutputHelper output) { _output = output; }
 
-	static Car[] Cars { get { return PlayerManager.Instance.ConnectedPlayers.Select(p => p._Car).ToArray(); } }
-
-	// The track scene opened on its own in testing mode, as a race, with the debug players.
-	void BootRace(int debugPlayers)
-	{
-		TrackScene.Register();
-		StandIn.RegisterScene(TrackScene.FirstScene, () =>
-		{
-			TrackScene.Build();
-			TrackSceneHelper helper = Object.FindObjectOfType<TrackSceneHelper>();
-			helper._DebugGameMode._Value = (int)GameMode.Race;
-			helper._DebugNumberOfPlayers = new IntDebugVariable { _Value = debugPlayers };
-		});
-		EventConfig._NumberOfLaps = 2;
-		UnityEngine.SceneManagement.SceneManager.LoadScene(TrackScene.FirstScene);
-		StandIn.Step(5);
-	}
-
 	[Fact]
 	public void TwoKeyboardPlayersRaceTwoLapsFromTheStartToTheFinalStandings()
 	{
@@ -41,7 +23,7 @@ public class RaceTests : GameTest
 		Assert.Contains("[Count] GO!", Log.ToString());
 
 		// Throttle alone (Keyboard1's Up) drives player 1's car forward; player 2's car stays.
-		Car[] cars = Cars;
+		Car[] cars = PlayerCars;
 		for (int i = 0; i < 4; i++) Press(KeyCode.UpArrow, 5);
 		Assert.True(Vector3.Dot(cars[0].GetComponent<Rigidbody>().velocity, cars[0].transform.forward) > 3f);
 		Assert.True(cars[1].GetComponent<Rigidbody>().velocity.magnitude < 0.1f);
@@ -75,9 +57,9 @@ public class RaceTests : GameTest
 	[Fact]
 	public void InTestingModeTheSecondPlayersCarDrivesItselfTowardTheNodeAhead()
 	{
-		BootRace(2);
+		BootRace(2, 5);
 		StandIn.Step(280);
-		Car[] cars = Cars;
+		Car[] cars = PlayerCars;
 		Assert.False(cars[0].GetComponent<CarAI>().enabled);
 		Assert.True(cars[1].GetComponent<CarAI>().enabled);
 		CarInputs2D ai = (CarInputs2D)cars[1]._CarController;
@@ -93,12 +75,12 @@ public class RaceTests : GameTest
 	[Fact]
 	public void ALateJoinerStartsBesideLastPlaceAndTheTimeoutEndsTheRaceWithPoints()
 	{
-		BootRace(0);
+		BootRace(0, 5);
 		Press(KeyCode.Slash, 250);
-		Car first = Cars[0];
+		Car first = PlayerCars[0];
 		Drive(new[] { first }, new[] { 1f }, 40, () => false);
 		Press(KeyCode.Space, 1);
-		Car late = Cars[1];
+		Car late = PlayerCars[1];
 		TrackSplineNode node1 = Track.Instance.ActiveTrackSpline.trackNodes[1];
 		Assert.Equal(0, late._LapLogic.lapNumber);
 		Assert.Equal(first._LapLogic.lapNumber, late._LapLogic.lapNumber);
@@ -125,10 +107,10 @@ public class RaceTests : GameTest
 	[Fact]
 	public void RespotPutsTheCarOnTheNearestClearNodeBehind()
 	{
-		BootRace(0);
+		BootRace(0, 5);
 		Press(KeyCode.Slash, 5);
 		Press(KeyCode.Space, 250);
-		Car[] cars = Cars;
+		Car[] cars = PlayerCars;
 		TrackSpline spline = Track.Instance.ActiveTrackSpline;
 		Place(cars[1], spline.trackNodes[3].distance);
 		Place(cars[0], spline.trackNodes[3].distance + 8f);
@@ -148,9 +130,9 @@ public class RaceTests : GameTest
 	[Fact]
 	public void PauseStopsRaceTimeResumeGoesOnAndEndShowsTheStandings()
 	{
-		BootRace(0);
+		BootRace(0, 5);
 		Press(KeyCode.Slash, 280);
-		LapLogic lap = Cars[0]._LapLogic;
+		LapLogic lap = PlayerCars[0]._LapLogic;
 		Press(KeyCode.P, 10);
 		Assert.Equal("Pause", UIScreenController.Instance.CurrentScreenKey);
 		Assert.Contains("Pause\n", Log.ToString());
@@ -167,7 +149,7 @@ public class RaceTests : GameTest
 		Press(KeyCode.Return, 30);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(RaceEventLogic.RaceState.RaceAbandoned, RaceEventLogic.Instance.State);
-		Assert.True(Cars[0].Frozen);
+		Assert.True(PlayerCars[0].Frozen);
 		Assert.Equal("Standings", UIScreenController.Instance.CurrentScreenKey);
 		Assert.Contains("[Title] STANDINGS", Log.ToString());
 	}
