@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Shows the number of laps set for the next race in place of "###" in the text.
 /// </summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 
 /// <summary>
 /// Plays recorded keyframes on its targets. _KeyInfoList holds the timeline time of each keyframe

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// A persistent object that runs coroutines for objects that are not MonoBehaviours, such as
 /// service requests.

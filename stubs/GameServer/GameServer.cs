@@ -21,17 +21,14 @@ public class GameServer
 		Thread.Sleep(Timeout.Infinite);
 	}
 
-	public static GameServer Start(int port)
+	public static void Start(int port)
 	{
 		var server = new GameServer();
 		server._Listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 		server._Listener.Start();
 		new Thread(server.Serve) { IsBackground = true, Name = "GameServer" }.Start();
 		Console.WriteLine("Game server on http://127.0.0.1:" + port + "/");
-		return server;
 	}
-
-	public void Stop() { _Listener.Close(); }
 
 	void Serve()
 	{

@@ -51,6 +51,24 @@ public abstract class GameTest : IDisposable
 		StandIn.Step(frames);
 	}
 
+	// Boots to the main menu, closes the first-run help and joins Keyboard1 ("/") and Keyboard2 (Space).
+	protected void BootAndJoinTwoKeyboards()
+	{
+		Boot(120);
+		Press(KeyCode.Escape);
+		Press(KeyCode.Slash, 5);
+		Press(KeyCode.Space, 5);
+	}
+
+	// Opens track select with the mode and laps set as the lobby sets them; the first track is selected.
+	protected void OpenTrackSelect(GameMode mode, int laps)
+	{
+		EventConfig._GameMode = mode;
+		EventConfig._NumberOfLaps = laps;
+		UIScreenController.Instance.DoTransition("TrackSelect");
+		StandIn.Step(30);
+	}
+
 	protected static Car[] PlayerCars { get { return PlayerManager.Instance.ConnectedPlayers.Select(p => p._Car).ToArray(); } }
 
 	// The track scene opened on its own (testing mode) as a two-lap race of the debug players.

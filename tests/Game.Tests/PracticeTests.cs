@@ -8,24 +8,12 @@ public class PracticeTests : GameTest
 
 	string LogSince(int at) { return Log.ToString().Substring(at); }
 
-	// From the main menu to the chosen event on the first track, as the lobby and track select do.
-	void StartEvent(GameMode mode, int frames)
-	{
-		EventConfig._GameMode = mode;
-		EventConfig._NumberOfLaps = 2;
-		UIScreenController.Instance.DoTransition("TrackSelect");
-		StandIn.Step(30);
-		Press(KeyCode.Return, frames);
-	}
-
 	[Fact]
 	public void TwoLapPracticeStoresAndSubmitsTheBestLapWhichTheNextStartShowsAgain()
 	{
-		Boot(120);
-		Press(KeyCode.Escape);
-		Press(KeyCode.Slash, 5);
-		Press(KeyCode.Space, 5);
-		StartEvent(GameMode.Practice, 300);
+		BootAndJoinTwoKeyboards();
+		OpenTrackSelect(GameMode.Practice, 2);
+		Press(KeyCode.Return, 300);
 		Assert.Contains("[TrackBest] TRACK BEST 20.150", Log.ToString());
 		Assert.Equal(1, GameStats.Instance._NumberOfPractices);
 
@@ -55,7 +43,8 @@ public class PracticeTests : GameTest
 		int restart = Log.ToString().Length;
 		Restart(120);
 		Assert.Contains("Submitting score " + ms + " to leaderboard id :GPGS_ID_LEADERBOARD_PARK_RACEWAY", LogSince(restart));
-		StartEvent(GameMode.Practice, 70);
+		OpenTrackSelect(GameMode.Practice, 2);
+		Press(KeyCode.Return, 70);
 		Assert.Contains("[TrackBest] TRACK BEST " + LapLogic.LaptimeShortFormat(best), LogSince(restart));
 	}
 

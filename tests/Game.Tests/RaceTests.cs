@@ -1,24 +1,14 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 public class RaceTests : GameTest
 {
-	readonly ITestOutputHelper _output;
-	public RaceTests(ITestOutputHelper output) { _output = output; }
-
 	[Fact]
 	public void TwoKeyboardPlayersRaceTwoLapsFromTheStartToTheFinalStandings()
 	{
-		Boot(120);
-		Press(KeyCode.Escape);
-		Press(KeyCode.Slash, 5);
-		Press(KeyCode.Space, 5);
-		EventConfig._GameMode = GameMode.Race;
-		EventConfig._NumberOfLaps = 2;
-		UIScreenController.Instance.DoTransition("TrackSelect");
-		StandIn.Step(30);
+		BootAndJoinTwoKeyboards();
+		OpenTrackSelect(GameMode.Race, 2);
 		Press(KeyCode.Return, 300);
 		Assert.Contains("[Count] GO!", Log.ToString());
 
@@ -51,7 +41,6 @@ public class RaceTests : GameTest
 		Press(KeyCode.Return, 120);
 		Assert.All(players, p => Assert.Equal(0, p._Points));
 		Assert.Equal("MainMenu", UIScreenController.Instance.CurrentScreenKey);
-		_output.WriteLine(Log.ToString());
 	}
 
 	[Fact]

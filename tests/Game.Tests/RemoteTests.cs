@@ -8,7 +8,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 15: the remote device stream (RemoteInput), the TV remote (AndroidRemoteCustomController),
+/// The remote device stream (RemoteInput), the TV remote (AndroidRemoteCustomController),
 /// asset references (AssetRef, InstantiatedAsset, ManagedAssets) and car record/replay (CarRecorder).
 /// </summary>
 public class RemoteTests : GameTest

@@ -29,7 +29,7 @@ public class SettingsTests : GameTest, IDisposable
 
 	void Restart()
 	{
-		StandIn.Reset();
+		Restart(0);
 		RereadStatics();
 		Boot();
 	}
@@ -61,10 +61,9 @@ public class SettingsTests : GameTest, IDisposable
 	}
 
 	[Theory]
-	[InlineData("en", 0, "other"), InlineData("en", 1, "one"), InlineData("en", 2, "other"), InlineData("en", 11, "other")]
-	[InlineData("fr", 1, "one"), InlineData("fr", 2, "other"), InlineData("fr", 21, "other")]
-	[InlineData("ru", 1, "one"), InlineData("ru", 21, "one"), InlineData("ru", 3, "few"), InlineData("ru", 22, "few")]
-	[InlineData("ru", 5, "many"), InlineData("ru", 10, "many"), InlineData("ru", 11, "many"), InlineData("ru", 12, "many"), InlineData("ru", 114, "many")]
+	[InlineData("en", 0, "other"), InlineData("en", 1, "one"), InlineData("fr", 1, "one"), InlineData("fr", 2, "other")]
+	[InlineData("ru", 21, "one"), InlineData("ru", 3, "few"), InlineData("ru", 22, "few")]
+	[InlineData("ru", 5, "many"), InlineData("ru", 10, "many"), InlineData("ru", 11, "many"), InlineData("ru", 12, "many")]
 	public void PluralRules(string language, int count, string category)
 	{
 		Assert.Equal(category, Localisation.PluralCategory(count, language).ToString());

@@ -7,23 +7,10 @@ using Xunit;
 
 public class StartEventTests : GameTest
 {
-	// Boots to the main menu, closes the help, joins Keyboard1 ("/") and Keyboard2 (Space), sets the
-	// mode and laps as the lobby does and opens track select, where the first track is selected.
 	void ToTrackSelect(GameMode mode)
 	{
-		Boot(120);
-		Press(KeyCode.Escape);
-		Press(KeyCode.Slash, 5);
-		Press(KeyCode.Space, 5);
-		EventConfig._GameMode = mode;
-		EventConfig._NumberOfLaps = 3;
-		UIScreenController.Instance.DoTransition("TrackSelect");
-		StandIn.Step(30);
-	}
-
-	static Car[] JoinedCars()
-	{
-		return PlayerManager.Instance.ConnectedPlayers.Select(p => p._Car).ToArray();
+		BootAndJoinTwoKeyboards();
+		OpenTrackSelect(mode, 3);
 	}
 
 	[Fact]
@@ -49,7 +36,7 @@ public class StartEventTests : GameTest
 		Assert.Contains("[Lap] LAP 0/3", Log.ToString());
 		Assert.Equal("Event", UIScreenController.Instance.CurrentScreenKey);
 		GridSlot[] slots = Object.FindObjectsOfType<GridSlot>().Where(s => s.reverse).OrderBy(s => s.gridSlotIndex).ToArray();
-		Car[] cars = JoinedCars();
+		Car[] cars = PlayerCars;
 		Assert.Equal(2, cars.Length);
 		for (int i = 0; i < cars.Length; i++)
 		{
@@ -76,7 +63,7 @@ public class StartEventTests : GameTest
 		Assert.Contains(EventConfig._Track, Tracks.Instance._Tracks);
 		Assert.False(EventConfig._Reverse);
 		Assert.Equal(EventConfig._Track._Scene, SceneManager.GetActiveScene().name);
-		Car[] cars = JoinedCars();
+		Car[] cars = PlayerCars;
 		Assert.Equal(2, cars.Length);
 		Assert.All(cars, c => Assert.True(c.Frozen));
 		Assert.All(cars, c => Assert.Equal(LayerMask.NameToLayer("RespotCar"), c._RespotLogic._BodyCollider.gameObject.layer));

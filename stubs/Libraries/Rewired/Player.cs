@@ -70,7 +70,7 @@ namespace Rewired
 				foreach (ControllerMap map in controllers.maps.list)
 				{
 					if (!map.enabled) continue;
-					Controller c = map.controllerType == ControllerType.Keyboard ? ReInput.controllers.keyboard : controllers.Find(map.controllerType, map.controllerId);
+					Controller c = controllers.Find(map.controllerType, map.controllerId);
 					if (c == null) continue;
 					foreach (Binding b in map.bindings)
 					{
@@ -131,8 +131,10 @@ namespace Rewired
 				return (T)_list.Find(c => c is T && c.tag == tag);
 			}
 
+			// The keyboard is every player's; other controllers only when this player holds them.
 			internal Controller Find(ControllerType type, int controllerId)
 			{
+				if (type == ControllerType.Keyboard) return ReInput.controllers.keyboard;
 				return _list.Find(c => c.type == type && c.id == controllerId);
 			}
 		}
@@ -155,7 +157,7 @@ namespace Rewired
 
 			public void LoadMap(ControllerType controllerType, int controllerId, int categoryId, int layoutId)
 			{
-				Controller c = controllerType == ControllerType.Keyboard ? ReInput.controllers.keyboard : _controllers.Find(controllerType, controllerId);
+				Controller c = _controllers.Find(controllerType, controllerId);
 				ControllerMap map = c == null ? null : ReInput.mapping.Instance(c, categoryId, layoutId);
 				if (map != null) AddMap(controllerType, controllerId, map);
 			}
@@ -174,7 +176,7 @@ namespace Rewired
 
 			public void RemoveMap(ControllerType controllerType, int controllerId, int categoryId, int layoutId)
 			{
-				list.RemoveAll(m => m.controllerType == controllerType && m.controllerId == controllerId && m.categoryId == categoryId && m.layoutId == layoutId);
+				list.Remove(GetMap(controllerType, controllerId, categoryId, layoutId));
 			}
 		}
 	}

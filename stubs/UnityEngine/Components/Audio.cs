@@ -4,16 +4,9 @@ namespace UnityEngine
 	public class AudioClip : Object
 	{
 		public float length { get; internal set; }
-		public int frequency { get; internal set; } = 44100;
-		public int channels { get; internal set; } = 1;
-		public int samples => (int)(length * frequency);
 	}
 
-	public class AudioListener : Behaviour
-	{
-		public static float volume { get; set; } = 1;
-		public static bool pause { get; set; }
-	}
+	public class AudioListener : Behaviour { }
 
 	public class AudioSource : Behaviour
 	{
@@ -21,11 +14,8 @@ namespace UnityEngine
 		public float volume { get; set; } = 1;
 		public float pitch { get; set; } = 1;
 		public bool loop { get; set; }
-		public bool mute { get; set; }
 		public bool playOnAwake { get; set; } = true;
 		public float minDistance { get; set; } = 1;
-		public float maxDistance { get; set; } = 500;
-		public float spatialBlend { get; set; }
 		bool playing, paused;
 		float startTime, offset;
 
@@ -43,10 +33,7 @@ namespace UnityEngine
 		}
 		public bool isPlaying => playing && !paused && clip != null && (loop || offset + (Clock - startTime) * pitch < clip.length);
 		public void Play() { playing = true; paused = false; offset = 0; startTime = Clock; }
-		public void PlayDelayed(float delay) { Play(); startTime = Clock + delay; }
 		public void Stop() { playing = paused = false; offset = 0; }
 		public void Pause() { if (!isPlaying) return; offset = time; paused = true; }
-		public void UnPause() { if (!paused) return; paused = false; startTime = Clock; }
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
 	}
 }

@@ -10,15 +10,12 @@ namespace UnityEngine
 		public Vector3 point, normal;
 		public float distance;
 		public Collider collider;
-		public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
-		public Transform transform => collider != null ? collider.transform : null;
 	}
 
 	public struct ContactPoint
 	{
 		public Vector3 point, normal;
-		public Collider thisCollider, otherCollider;
-		public float separation;
+		public Collider otherCollider;
 	}
 
 	public class Collision
@@ -27,26 +24,12 @@ namespace UnityEngine
 		public Vector3 relativeVelocity;
 		public Vector3 impulse;
 		public ContactPoint[] contacts;
-		public Rigidbody rigidbody => collider.attachedRigidbody;
-		public GameObject gameObject => collider.gameObject;
-		public Transform transform => collider.transform;
-		public int contactCount => contacts.Length;
-		public ContactPoint GetContact(int i) { return contacts[i]; }
-	}
-
-	public class PhysicMaterial : Object
-	{
-		public float dynamicFriction = 0.6f, staticFriction = 0.6f, bounciness;
-		public PhysicMaterial() { }
-		public PhysicMaterial(string name) { this.name = name; }
 	}
 
 	public class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
 		public bool isTrigger { get; set; }
-		public PhysicMaterial sharedMaterial;
-		public PhysicMaterial material { get { return sharedMaterial ?? (sharedMaterial = new PhysicMaterial("Default (Instance)")); } set { sharedMaterial = value; } }
 		public Rigidbody attachedRigidbody => gameObject.GetComponentInParent<Rigidbody>();
 		protected virtual Bounds LocalBounds => new Bounds(Vector3.zero, Vector3.one);
 		public Bounds bounds
@@ -60,8 +43,6 @@ namespace UnityEngine
 				return w;
 			}
 		}
-		public Vector3 ClosestPoint(Vector3 p) { return bounds.ClosestPoint(p); }
-		public bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) { return Physics.Hit(this, ray, maxDistance, out hit); }
 		internal bool Live => this && enabled && gameObject.activeInHierarchy && !(this is WheelCollider);
 	}
 
@@ -71,43 +52,16 @@ namespace UnityEngine
 		protected override Bounds LocalBounds => new Bounds(center, size);
 	}
 
-	public class SphereCollider : Collider
-	{
-		public Vector3 center;
-		public float radius = 0.5f;
-		protected override Bounds LocalBounds => new Bounds(center, Vector3.one * radius * 2);
-	}
-
-	public class CapsuleCollider : Collider
-	{
-		public Vector3 center;
-		public float radius = 0.5f, height = 2;
-		public int direction = 1;
-		protected override Bounds LocalBounds { get { Vector3 s = Vector3.one * radius * 2; s[direction] = Math.Max(height, radius * 2); return new Bounds(center, s); } }
-	}
-
-	public class MeshCollider : Collider
-	{
-		public Mesh sharedMesh;
-		public bool convex;
-		protected override Bounds LocalBounds => sharedMesh != null ? sharedMesh.bounds : new Bounds(Vector3.zero, Vector3.zero);
-	}
-
 	public static class Physics
 	{
-		public const int IgnoreRaycastLayer = 4, DefaultRaycastLayers = ~IgnoreRaycastLayer, AllLayers = ~0;
+		public const int IgnoreRaycastLayer = 4, DefaultRaycastLayers = ~IgnoreRaycastLayer;
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
-		public static bool queriesHitTriggers = true;
-		static readonly HashSet<(Collider, Collider)> ignored = new HashSet<(Collider, Collider)>();
 		// The game's layer collision matrix: a car being respotted passes through the other cars.
 		static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)> { Layers(LayerMask.NameToLayer("Cars"), LayerMask.NameToLayer("RespotCar")) };
 		static Dictionary<(Collider, Collider), bool> touching = new Dictionary<(Collider, Collider), bool>();
 
 		static (Collider, Collider) Key(Collider a, Collider b) { return a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a); }
-		public static void IgnoreCollision(Collider a, Collider b, bool ignore = true) { if (ignore) ignored.Add(Key(a, b)); else ignored.Remove(Key(a, b)); }
-		public static bool GetIgnoreCollision(Collider a, Collider b) { return ignored.Contains(Key(a, b)); }
 		static (int, int) Layers(int a, int b) { return a < b ? (a, b) : (b, a); }
-		public static void IgnoreLayerCollision(int a, int b, bool ignore = true) { if (ignore) ignoredLayers.Add(Layers(a, b)); else ignoredLayers.Remove(Layers(a, b)); }
 		public static bool GetIgnoreLayerCollision(int a, int b) { return ignoredLayers.Contains(Layers(a, b)); }
 
 		internal static bool Hit(Collider c, Ray ray, float maxDistance, out RaycastHit hit)
@@ -140,21 +94,12 @@ namespace UnityEngine
 			return hits;
 		}
 
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) { RaycastHit h; return Raycast(origin, direction, out h, maxDistance, layerMask); }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) { return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
 		{
-			var hits = Cast(new Ray(origin, direction), maxDistance, layerMask, queriesHitTriggers, null);
+			var hits = Cast(new Ray(origin, direction), maxDistance, layerMask, true, null);
 			hitInfo = hits.FirstOrDefault();
 			return hits.Count > 0;
 		}
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) { return Cast(new Ray(origin, direction), maxDistance, layerMask, queriesHitTriggers, null).ToArray(); }
-		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) { return RaycastAll(ray.origin, ray.direction, maxDistance, layerMask); }
-		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
-		{
-			return Object.FindObjectsOfType<Collider>().Where(c => c.Live && (layerMask & (1 << c.gameObject.layer)) != 0 && c.bounds.SqrDistance(position) <= radius * radius).ToArray();
-		}
-		public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers) { return OverlapSphere(position, radius, layerMask).Length > 0; }
 
 		// After each fixed step: pairs of overlapping boxes where one side has a Rigidbody get
 		// trigger or collision messages (enter, stay, exit), sent to both colliders' objects and their bodies' objects.
@@ -168,7 +113,7 @@ namespace UnityEngine
 				{
 					Collider a = cols[i], b = cols[j];
 					Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-					if (ra == null && rb == null || ra == rb || ignored.Contains(Key(a, b)) || GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer)) continue;
+					if (ra == null && rb == null || ra == rb || GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer)) continue;
 					bool trigger = a.isTrigger || b.isTrigger;
 					if (!trigger && (ra == null || ra.isKinematic) && (rb == null || rb.isKinematic)) continue;
 					Bounds ba = a.bounds, bb = b.bounds;
@@ -218,7 +163,7 @@ namespace UnityEngine
 			n[axis] = s.center[axis] >= o.center[axis] ? 1 : -1;
 			Rigidbody rs = self.attachedRigidbody, ro = other.attachedRigidbody;
 			Vector3 vs = rs != null ? rs.velocity : Vector3.zero, vo = ro != null ? ro.velocity : Vector3.zero;
-			var cp = new ContactPoint { point = (lo + hi) * 0.5f, normal = n, thisCollider = self, otherCollider = other, separation = -depth[axis] };
+			var cp = new ContactPoint { point = (lo + hi) * 0.5f, normal = n, otherCollider = other };
 			// The impulse that would stop the approach along the contact normal, for the lighter body.
 			float mass = Mathf.Min(rs != null ? rs.mass : float.MaxValue, ro != null ? ro.mass : float.MaxValue);
 			return new Collision { collider = other, relativeVelocity = vs - vo, impulse = n * Mathf.Abs(Vector3.Dot(vs - vo, n)) * mass, contacts = new[] { cp } };

@@ -12,7 +12,6 @@ namespace UnityEngine
 		FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezeRotation = 112, FreezeAll = 126
 	}
 
-	public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
 
 	public class Rigidbody : Component
 	{
@@ -23,10 +22,7 @@ namespace UnityEngine
 		public float angularDrag { get; set; } = 0.05f;
 		public float maxAngularVelocity { get; set; } = 7;
 		public bool isKinematic { get; set; }
-		public bool useGravity { get; set; } = true;
-		public bool detectCollisions { get; set; } = true;
 		public RigidbodyConstraints constraints { get; set; }
-		public RigidbodyInterpolation interpolation { get; set; }
 		public Vector3 centerOfMass { get; set; }
 		bool sleeping;
 
@@ -38,8 +34,6 @@ namespace UnityEngine
 		public void MovePosition(Vector3 p) { position = p; }
 		public void MoveRotation(Quaternion r) { rotation = r; }
 		public void Sleep() { sleeping = true; velocity = angularVelocity = Vector3.zero; }
-		public void WakeUp() { sleeping = false; }
-		public bool IsSleeping() { return sleeping; }
 
 		// Inertia of a solid box the size of the body's colliders (a unit cube when it has none).
 		public Vector3 inertiaTensor
@@ -72,8 +66,6 @@ namespace UnityEngine
 				default: velocity += force; break;
 			}
 		}
-		public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddForce(new Vector3(x, y, z), mode); }
-		public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) { AddForce(transform.TransformDirection(force), mode); }
 
 		public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
 		{
@@ -94,7 +86,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 GetPointVelocity(Vector3 worldPoint) { return velocity + Vector3.Cross(angularVelocity, worldPoint - worldCenterOfMass); }
-		public Vector3 GetRelativePointVelocity(Vector3 localPoint) { return GetPointVelocity(transform.TransformPoint(localPoint)); }
 
 		static void Step()
 		{

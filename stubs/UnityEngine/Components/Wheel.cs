@@ -28,7 +28,6 @@ namespace UnityEngine
 
 		// Revolutions a minute of a wheel rolling without slip at the body's speed along the steered heading.
 		public float rpm => Vector3.Dot(GroundVelocity, Steered * Vector3.forward) / (2 * Mathf.PI * radius) * 60f;
-		public bool isGrounded { get { WheelHit h; return GetGroundHit(out h); } }
 
 		public bool GetGroundHit(out WheelHit hit)
 		{
@@ -44,14 +43,6 @@ namespace UnityEngine
 				sidewaysSlip = Vector3.Dot(GroundVelocity, side)
 			};
 			return true;
-		}
-
-		public void GetWorldPose(out Vector3 pos, out Quaternion quat)
-		{
-			WheelHit h;
-			float drop = GetGroundHit(out h) ? Mathf.Clamp(Vector3.Dot(Top - h.point, transform.up) - radius, 0, suspensionDistance) : suspensionDistance;
-			pos = Top - transform.up * drop;
-			quat = Steered;
 		}
 	}
 }

@@ -7,7 +7,7 @@ namespace UnityEngine
 {
 	static class Cloner
 	{
-		internal static Object Instantiate(Object original, Transform parent, bool worldStays, (Vector3 pos, Quaternion rot)? place)
+		internal static Object Instantiate(Object original, Transform parent, bool worldStays)
 		{
 			if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
 			var map = new Dictionary<Object, Object>();
@@ -15,7 +15,7 @@ namespace UnityEngine
 			{
 				var copy = (Object)Activator.CreateInstance(original.GetType(), true);
 				map[original] = copy;
-				Serial.CopyFields(original, copy, Serial.CopiedFields(original.GetType()), map);
+				Serial.CopyFields(original, copy, map);
 				copy.name = original.name + "(Clone)";
 				if (copy is ScriptableObject) { Messages.Call(copy, "Awake"); Messages.Call(copy, "OnEnable"); }
 				return copy;
@@ -28,15 +28,9 @@ namespace UnityEngine
 				root.name = src.name + "(Clone)";
 				foreach (var pair in map.ToList())
 					if (pair.Key is Component c && !(c is Transform))
-						Serial.CopyFields(c, pair.Value, Serial.CopiedFields(c.GetType()), map);
+						Serial.CopyFields(c, pair.Value, map);
 				var t = root.transform;
-				if (place.HasValue)
-				{
-					t.SetParent(parent, false);
-					t.position = place.Value.pos;
-					t.rotation = place.Value.rot;
-				}
-				else if (parent == null || worldStays)
+				if (parent == null || worldStays)
 				{
 					t.localPosition = src.transform.position;
 					t.localRotation = src.transform.rotation;
@@ -56,15 +50,8 @@ namespace UnityEngine
 			map[src] = g;
 			foreach (var c in src.components.Where(x => !x.destroyed).ToList())
 			{
-				Component d;
-				if (c is Transform st)
-				{
-					var dt = (Transform)g.AddComponent(st.GetType());
-					dt.localPosition = st.localPosition; dt.localRotation = st.localRotation; dt.localScale = st.localScale;
-					if (st is RectTransform sr && dt is RectTransform dr) { dr.anchorMin = sr.anchorMin; dr.anchorMax = sr.anchorMax; dr.pivot = sr.pivot; dr.sizeDelta = sr.sizeDelta; }
-					d = dt;
-				}
-				else d = g.AddComponent(c.GetType());
+				var d = g.AddComponent(c.GetType());
+				if (c is Transform st) ((Transform)d).CopyValues(st);
 				if (c is Behaviour b) ((Behaviour)d).enabled = b.enabled;
 				map[c] = d;
 			}

@@ -13,58 +13,16 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-
-	public abstract class CustomYieldInstruction : IEnumerator
-	{
-		public abstract bool keepWaiting { get; }
-		public object Current { get { return null; } }
-		public bool MoveNext() { return keepWaiting; }
-		public virtual void Reset() { }
-	}
-	public class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		readonly float seconds;
-		double until = -1;
-		public WaitForSecondsRealtime(float time) { seconds = time; }
-		public override bool keepWaiting
-		{
-			get
-			{
-				if (until < 0) until = Time.unscaledClock + seconds;
-				if (Time.unscaledClock < until) return true;
-				until = -1;
-				return false;
-			}
-		}
-	}
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		readonly Func<bool> predicate;
-		public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-		public override bool keepWaiting { get { return !predicate(); } }
-	}
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> predicate;
-		public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-		public override bool keepWaiting { get { return predicate(); } }
-	}
 
 	public class AsyncOperation : YieldInstruction
 	{
 		internal int doneFrame = int.MaxValue;
 		public bool isDone { get { return Time.frameCount >= doneFrame; } }
-		public float progress { get { return isDone ? 1f : 0f; } }
-		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
 	}
 
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
-		internal IEnumerator Root;
-		internal string Method;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal object wait;
 		internal int frame;
@@ -74,14 +32,14 @@ namespace UnityEngine
 
 	static class Coroutines
 	{
-		internal enum Phase { Normal, Fixed, EndOfFrame }
-		class Timer { public MonoBehaviour owner; public string method; public double due; public float rate; }
+		internal enum Phase { Normal, EndOfFrame }
+		class Timer { public MonoBehaviour owner; public string method; public double due; }
 		static readonly List<Coroutine> running = new List<Coroutine>();
 		static readonly List<Timer> timers = new List<Timer>();
 
 		internal static void Clear() { running.Clear(); timers.Clear(); }
 
-		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string method)
+		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null) return null;
 			if (!owner.gameObject.activeInHierarchy)
@@ -89,7 +47,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			var c = new Coroutine { owner = owner, Root = routine, Method = method };
+			var c = new Coroutine { owner = owner };
 			c.stack.Push(routine);
 			running.Add(c);
 			Advance(c);
@@ -124,7 +82,6 @@ namespace UnityEngine
 		static bool Ready(Coroutine c, Phase phase)
 		{
 			var w = c.wait;
-			if (w is WaitForFixedUpdate) return phase == Phase.Fixed;
 			if (w is WaitForEndOfFrame) return phase == Phase.EndOfFrame;
 			if (phase != Phase.Normal || c.frame >= Time.frameCount) return false;
 			if (w is WaitForSeconds) return Time.clock >= c.until;
@@ -143,22 +100,22 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void Stop(MonoBehaviour owner, Func<Coroutine, bool> which)
+		internal static void Stop(MonoBehaviour owner)
 		{
-			foreach (var c in running.Where(c => c.owner == (object)owner && which(c)).ToArray()) Finish(c);
+			foreach (var c in running.Where(c => c.owner == (object)owner).ToArray()) Finish(c);
 		}
 
-		internal static void Invoke(MonoBehaviour owner, string method, float time, float rate)
+		internal static void Invoke(MonoBehaviour owner, string method, float time)
 		{
-			timers.Add(new Timer { owner = owner, method = method, due = Time.clock + time, rate = rate });
+			timers.Add(new Timer { owner = owner, method = method, due = Time.clock + time });
 		}
-		internal static void CancelInvoke(MonoBehaviour owner, string method)
+		internal static void CancelInvoke(MonoBehaviour owner)
 		{
-			timers.RemoveAll(t => t.owner == (object)owner && (method == null || t.method == method));
+			timers.RemoveAll(t => t.owner == (object)owner);
 		}
 		internal static bool IsInvoking(MonoBehaviour owner, string method)
 		{
-			return timers.Any(t => t.owner == (object)owner && (method == null || t.method == method));
+			return timers.Any(t => t.owner == (object)owner && t.method == method);
 		}
 		internal static void RunInvokes()
 		{
@@ -166,7 +123,7 @@ namespace UnityEngine
 			{
 				if (!t.owner) { timers.Remove(t); continue; }
 				if (t.due > Time.clock || !timers.Contains(t)) continue;
-				if (t.rate > 0f) t.due += t.rate; else timers.Remove(t);
+				timers.Remove(t);
 				var m = Messages.Find(t.owner.GetType(), t.method, 0);
 				if (m == null) Debug.LogError("Trying to Invoke method: " + t.owner.GetType().Name + "." + t.method + " couldn't be called.");
 				else Messages.Invoke(t.owner, m, null);

@@ -1,7 +1,5 @@
 // Stand-in for Unity's Time, Debug, Application, Screen, SystemInfo and QualitySettings (UnityEngine).
 using System;
-using System.Globalization;
-using System.IO;
 using System.Net.NetworkInformation;
 using System.Runtime.InteropServices;
 
@@ -9,70 +7,50 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		internal static double clock, unscaledClock, fixedClock, levelLoadClock, delta, unscaledDelta;
+		internal static double clock, unscaledClock, fixedClock, delta;
 		internal static bool inFixed;
 		public static float timeScale { get; set; } = 1f;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static int frameCount { get; private set; }
 		public static float deltaTime { get { return inFixed ? fixedDeltaTime : (float)delta; } }
-		public static float unscaledDeltaTime { get { return (float)unscaledDelta; } }
-		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static float time { get { return (float)(inFixed ? fixedClock : clock); } }
-		public static float fixedTime { get { return (float)fixedClock; } }
 		public static float unscaledTime { get { return (float)unscaledClock; } }
 		public static float realtimeSinceStartup { get { return (float)unscaledClock; } }
-		public static float timeSinceLevelLoad { get { return (float)(clock - levelLoadClock); } }
 
 		internal static void Advance(double dt)
 		{
 			frameCount++;
-			unscaledDelta = dt;
 			delta = dt * timeScale;
 			unscaledClock += dt;
 			clock += delta;
 		}
 		internal static void Reset()
 		{
-			clock = unscaledClock = fixedClock = levelLoadClock = delta = unscaledDelta = 0;
+			clock = unscaledClock = fixedClock = delta = 0;
 			frameCount = 0; timeScale = 1f; fixedDeltaTime = 0.02f; inFixed = false;
 		}
 	}
 
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
 		public static void Log(object message) { Console.WriteLine(message); }
 		public static void Log(object message, Object context) { Log(message); }
-		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 		public static void LogWarning(object message, Object context) { LogWarning(message); }
-		public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
 		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
 		public static void LogException(Exception exception) { Console.WriteLine("Exception: " + exception); }
-		public static void LogException(Exception exception, Object context) { LogException(exception); }
-		public static void Assert(bool condition) { if (!condition) LogError("Assertion failed"); }
-		public static void Assert(bool condition, object message) { if (!condition) LogError("Assertion failed: " + message); }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f, bool depthTest = true) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0f, bool depthTest = true) { }
 	}
 
 	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-	public enum SystemLanguage { Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hugarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown, Hungarian = Hugarian }
 	public enum DeviceType { Unknown, Handheld, Console, Desktop }
 
 	public static class Application
 	{
 		public static bool isPlaying { get { return true; } }
 		public static bool isEditor { get { return false; } }
-		public static bool isMobilePlatform { get { return false; } }
-		public static bool runInBackground { get; set; }
-		public static int targetFrameRate { get; set; } = -1;
-		public static string version { get; set; } = "1.0";
-		public static string dataPath { get { return AppContext.BaseDirectory; } }
-		public static string persistentDataPath { get { return StandIn.PlayerPrefsFolder; } }
 		public static RuntimePlatform platform
 		{
 			get
@@ -85,16 +63,6 @@ namespace UnityEngine
 		{
 			get { return NetworkInterface.GetIsNetworkAvailable() ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable; }
 		}
-		public static SystemLanguage systemLanguage
-		{
-			get
-			{
-				var c = CultureInfo.CurrentUICulture;
-				if (c.Name.StartsWith("zh")) return c.Name.Contains("Hant") || c.Name.EndsWith("TW") || c.Name.EndsWith("HK") ? SystemLanguage.ChineseTraditional : SystemLanguage.ChineseSimplified;
-				var n = c.TwoLetterISOLanguageName == "iv" ? "English" : CultureInfo.GetCultureInfo(c.TwoLetterISOLanguageName).EnglishName.Split(' ')[0];
-				return Enum.TryParse(n, out SystemLanguage l) ? l : SystemLanguage.Unknown;
-			}
-		}
 		public static void Quit()
 		{
 			Debug.Log("Application.Quit");
@@ -102,18 +70,15 @@ namespace UnityEngine
 			StandIn.QuitRequested = true;
 			foreach (var o in Object.FindObjectsOfType<MonoBehaviour>()) Messages.Call(o, "OnApplicationQuit");
 		}
-		public static void OpenURL(string url) { Debug.Log("Application.OpenURL " + url); }
 	}
 
 	public static class Screen
 	{
 		public static int width { get; private set; } = 1920;
 		public static int height { get; private set; } = 1080;
-		public static bool fullScreen { get; set; }
-		public static float dpi { get { return 96f; } }
 		public static void SetResolution(int width, int height, bool fullscreen)
 		{
-			Screen.width = width; Screen.height = height; fullScreen = fullscreen;
+			Screen.width = width; Screen.height = height;
 		}
 	}
 
@@ -123,7 +88,6 @@ namespace UnityEngine
 		public static string deviceName { get { return Environment.MachineName; } }
 		public static DeviceType deviceType { get { return DeviceType.Desktop; } }
 		public static string operatingSystem { get { return RuntimeInformation.OSDescription; } }
-		public static string deviceUniqueIdentifier { get { return Environment.MachineName; } }
 	}
 
 	public static class QualitySettings

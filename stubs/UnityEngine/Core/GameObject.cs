@@ -73,10 +73,7 @@ namespace UnityEngine
 		internal IEnumerable<Component> Live { get { return components.Where(c => !c.destroyed); } }
 		public Component GetComponent(Type type) { return Live.FirstOrDefault(type.IsInstanceOfType); }
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		public Component GetComponent(string type) { return Live.FirstOrDefault(c => c.GetType().Name == type || c.GetType().FullName == type); }
-		public Component[] GetComponents(Type type) { return Live.Where(type.IsInstanceOfType).ToArray(); }
 		public T[] GetComponents<T>() { return Live.OfType<T>().ToArray(); }
-		public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(Live.OfType<T>()); }
 
 		internal IEnumerable<GameObject> Tree(bool includeInactive)
 		{
@@ -85,10 +82,10 @@ namespace UnityEngine
 			foreach (var child in transform.children.ToArray())
 				foreach (var g in child.gameObject.Tree(includeInactive)) yield return g;
 		}
-		IEnumerable<GameObject> Ancestry(bool includeInactive)
+		IEnumerable<GameObject> Ancestry()
 		{
 			for (var t = transform; t != null; t = t.parent)
-				if (includeInactive || t.gameObject.activeInHierarchy) yield return t.gameObject;
+				if (t.gameObject.activeInHierarchy) yield return t.gameObject;
 		}
 		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
 		public Component GetComponentInChildren(Type type, bool includeInactive) { return GetComponentsInChildren(type, includeInactive).FirstOrDefault(); }
@@ -97,10 +94,7 @@ namespace UnityEngine
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return Tree(includeInactive).SelectMany(g => g.Live).Where(type.IsInstanceOfType).ToArray(); }
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return Tree(includeInactive).SelectMany(g => g.Live).OfType<T>().ToArray(); }
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
-		public Component GetComponentInParent(Type type) { return Ancestry(false).SelectMany(g => g.Live).FirstOrDefault(type.IsInstanceOfType); }
-		public T GetComponentInParent<T>() { return Ancestry(false).SelectMany(g => g.Live).OfType<T>().FirstOrDefault(); }
-		public T[] GetComponentsInParent<T>(bool includeInactive = false) { return Ancestry(includeInactive).SelectMany(g => g.Live).OfType<T>().ToArray(); }
+		public T GetComponentInParent<T>() { return Ancestry().SelectMany(g => g.Live).OfType<T>().FirstOrDefault(); }
 
 		public static GameObject Find(string name)
 		{
@@ -116,15 +110,11 @@ namespace UnityEngine
 			}
 			return StandIn.SceneObjects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 		public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
 		public static GameObject[] FindGameObjectsWithTag(string tag) { return StandIn.SceneObjects.Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { Messages.Send(new[] { this }, methodName, value, options); }
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { Messages.Send(Ancestry(false), methodName, value, options); }
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { Messages.Send(Tree(false), methodName, value, options); }
 	}
 }

@@ -1,7 +1,5 @@
 // Stand-in for Unity's Input and KeyCode (UnityEngine): keys pressed through StandIn.PressKey.
-using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -37,29 +35,7 @@ namespace UnityEngine
 
 		public static bool GetKey(KeyCode key) { int a = Age(key); return a >= 0 && a < HeldFrames; }
 		public static bool GetKeyDown(KeyCode key) { return Age(key) == 0; }
-		public static bool GetKeyUp(KeyCode key) { return Age(key) == HeldFrames; }
-		public static bool GetKey(string name) { return GetKey(Parse(name)); }
-		public static bool GetKeyDown(string name) { return GetKeyDown(Parse(name)); }
-		public static bool GetKeyUp(string name) { return GetKeyUp(Parse(name)); }
 		public static bool backButtonLeavesApp { get; set; }	// Android's back button sends the app home; no Android here
-		public static bool anyKey { get { return pressed.Keys.Any(GetKey); } }
-		public static bool anyKeyDown { get { return pressed.Keys.Any(GetKeyDown); } }
-
-		static KeyCode Parse(string name)
-		{
-			var n = name.Replace(" ", "").ToLowerInvariant();
-			switch (n)
-			{
-				case "up": case "down": case "left": case "right": n += "arrow"; break;
-				case "enter": n = "keypadenter"; break;
-				case "leftctrl": n = "leftcontrol"; break;
-				case "rightctrl": n = "rightcontrol"; break;
-			}
-			if (n.Length == 1 && char.IsDigit(n[0])) n = "alpha" + n;
-			if (n.StartsWith("[") && n.EndsWith("]")) n = "keypad" + n.Trim('[', ']');
-			if (Enum.TryParse(n, true, out KeyCode k)) return k;
-			throw new ArgumentException("Input Key named: " + name + " is unknown");
-		}
 
 		public static float GetAxis(string axisName) { return GetAxisRaw(axisName); }
 		public static float GetAxisRaw(string axisName)

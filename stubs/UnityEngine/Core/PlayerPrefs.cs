@@ -32,8 +32,6 @@ namespace UnityEngine
 		public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue, JTokenType.Float); }
 		public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue, JTokenType.String); }
 		public static bool HasKey(string key) { return Data[key] != null; }
-		public static void DeleteKey(string key) { if (Data.Remove(key)) Save(); }
-		public static void DeleteAll() { Data.RemoveAll(); Save(); }
 		public static void Save()
 		{
 			Directory.CreateDirectory(StandIn.PlayerPrefsFolder);

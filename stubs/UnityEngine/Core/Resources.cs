@@ -15,7 +15,6 @@ namespace UnityEngine
 		public TextAsset(string text) { _bytes = Encoding.UTF8.GetBytes(text); }
 		internal TextAsset(byte[] bytes) { _bytes = bytes; }
 		public string text { get { return Encoding.UTF8.GetString(_bytes); } }
-		public byte[] bytes { get { return _bytes; } }
 		public override string ToString() { return text; }
 	}
 
@@ -46,14 +45,10 @@ namespace UnityEngine
 				return o;
 			});
 		}
-		public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
-		public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
 		public static ResourceRequest LoadAsync(string path, Type type)
 		{
 			return new ResourceRequest { asset = Load(path, type), doneFrame = Time.frameCount + 1 };
 		}
-		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { doneFrame = Time.frameCount }; }
-		public static void UnloadAsset(Object assetToUnload) { }
 
 		public static Object[] FindObjectsOfTypeAll(Type type)
 		{

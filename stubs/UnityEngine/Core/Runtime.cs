@@ -23,7 +23,7 @@ namespace UnityEngine
 		internal static int assetMode, suspend;
 		static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<GameObject> deferred = new List<GameObject>();
-		static readonly List<(Object obj, double time)> pendingDestroys = new List<(Object, double)>();
+		static readonly List<Object> pendingDestroys = new List<Object>();
 		internal static readonly List<(string name, Action build)> scenes = new List<(string, Action)>();
 		internal static string pendingScene;
 		internal static AsyncOperation pendingSceneOp;
@@ -40,11 +40,6 @@ namespace UnityEngine
 		}
 
 		public static void PressKey(KeyCode key) { Input.Press(key); }
-		public static void ApplicationPause(bool paused)
-		{
-			foreach (var mb in FindObjects(typeof(MonoBehaviour), false).ToArray())
-				Messages.Invoke(mb, Messages.Find(mb.GetType(), "OnApplicationPause", 1), new object[] { paused });
-		}
 
 		public static void Step(int frames) { for (int i = 0; i < frames; i++) Step(); }
 		public static void Step()
@@ -61,7 +56,6 @@ namespace UnityEngine
 					Time.inFixed = true;
 					Pass("FixedUpdate");
 					FixedStep?.Invoke();
-					Coroutines.Resume(Coroutines.Phase.Fixed);
 					Time.inFixed = false;
 				}
 				StartPass();
@@ -72,8 +66,7 @@ namespace UnityEngine
 				Pass("OnGUI");
 				Coroutines.Resume(Coroutines.Phase.EndOfFrame);
 				AfterFrame?.Invoke();
-				foreach (var d in pendingDestroys.ToArray())
-					if (d.time <= Time.clock) { pendingDestroys.Remove(d); DestroyNow(d.obj); }
+				foreach (var d in pendingDestroys.ToArray()) { pendingDestroys.Remove(d); DestroyNow(d); }
 				if (pendingScene != null) LoadNow();
 			}
 			finally { inFrame = false; Time.inFixed = false; }
@@ -103,7 +96,7 @@ namespace UnityEngine
 		static void StartPass()
 		{
 			foreach (var b in Behaviours())
-				if (b.onEnabled && !b.started && !b.destroyed)
+				if (b.onEnabled && !b.started)
 				{
 					b.started = true;
 					if (Messages.Call(b, "Start") is IEnumerator e && b is MonoBehaviour mb) mb.StartCoroutine(e);
@@ -112,7 +105,7 @@ namespace UnityEngine
 		static void Pass(string message)
 		{
 			foreach (var b in Behaviours())
-				if (b.onEnabled && b.started && !b.destroyed) Messages.Call(b, message);
+				if (b.onEnabled && b.started) Messages.Call(b, message);
 		}
 
 		internal static void Refresh(Behaviour b)
@@ -130,13 +123,16 @@ namespace UnityEngine
 			bool on = active && b.enabled && b.awoken;
 			if (on && !b.onEnabled) { b.onEnabled = true; Messages.Call(b, "OnEnable"); }
 			else if (!on && b.onEnabled) { b.onEnabled = false; Messages.Call(b, "OnDisable"); }
-			if (!active && b is MonoBehaviour mb) Coroutines.Stop(mb, c => true);
+			if (!active && b is MonoBehaviour mb) Coroutines.Stop(mb);
 		}
 		internal static void RefreshTree(GameObject root)
 		{
-			foreach (var g in root.Tree(true))
-				foreach (var c in g.components.ToArray())
-					if (c is Behaviour b) Refresh(b);
+			foreach (var g in root.Tree(true)) RefreshObject(g);
+		}
+		static void RefreshObject(GameObject g)
+		{
+			foreach (var c in g.components.ToArray())
+				if (c is Behaviour b) Refresh(b);
 		}
 		internal static void BeginDefer() { suspend++; }
 		internal static void EndDefer()
@@ -146,9 +142,7 @@ namespace UnityEngine
 			{
 				var list = deferred.OrderBy(g => g.GetInstanceID()).ToList();
 				deferred.Clear();
-				foreach (var g in list)
-					foreach (var c in g.components.ToArray())
-						if (c is Behaviour b) Refresh(b);
+				foreach (var g in list) RefreshObject(g);
 			}
 		}
 
@@ -163,7 +157,7 @@ namespace UnityEngine
 			}
 		}
 
-		internal static Array TypedArray(Type type, IEnumerable<Object> items)
+		internal static Array TypedArray(Type type, IEnumerable<object> items)
 		{
 			var list = items.ToList();
 			var array = Array.CreateInstance(type, list.Count);
@@ -171,7 +165,7 @@ namespace UnityEngine
 			return array;
 		}
 
-		internal static void QueueDestroy(Object obj, float t) { pendingDestroys.Add((obj, Time.clock + t)); }
+		internal static void QueueDestroy(Object obj) { pendingDestroys.Add(obj); }
 		internal static void DestroyNow(Object obj)
 		{
 			if (!obj) return;
@@ -206,7 +200,7 @@ namespace UnityEngine
 		static void Kill(Component c)
 		{
 			if (c is Behaviour b && b.awoken) Messages.Call(b, "OnDestroy");
-			if (c is MonoBehaviour mb) { Coroutines.Stop(mb, x => true); Coroutines.CancelInvoke(mb, null); }
+			if (c is MonoBehaviour mb) { Coroutines.Stop(mb); Coroutines.CancelInvoke(mb); }
 			c.destroyed = true;
 		}
 
@@ -218,7 +212,6 @@ namespace UnityEngine
 			if (index < 0) { Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been registered."); return; }
 			foreach (var g in objects.Where(g => g.transform.parent == null && !g.keepOnLoad).ToArray()) DestroyNow(g);
 			activeScene = new Scene(name, index);
-			Time.levelLoadClock = Time.clock;
 			BeginDefer();
 			try
 			{

@@ -43,13 +43,22 @@ namespace UnityEngine
 		{
 			return (f.IsPublic && !f.IsDefined(typeof(NonSerializedAttribute), false)) || f.IsDefined(typeof(SerializeField), true);
 		}
-		// Engine stand-in types keep all their state; game types only their serialized fields.
-		internal static IEnumerable<FieldInfo> CopiedFields(Type type)
+		// The type and its bases below the engine's own classes.
+		static IEnumerable<Type> OwnTypes(Type type)
 		{
-			for (var t = type; t != null && t != typeof(object) && !engineBases.Contains(t); t = t.BaseType)
+			for (var t = type; t != null && t != typeof(object) && !engineBases.Contains(t); t = t.BaseType) yield return t;
+		}
+		static bool IsStandIn(Type t)
+		{
+			var asm = t.Assembly.GetName().Name;
+			return asm == "UnityEngine" || asm == "Libraries";
+		}
+		// Engine stand-in types keep all their state; game types only their serialized fields.
+		static IEnumerable<FieldInfo> CopiedFields(Type type)
+		{
+			foreach (var t in OwnTypes(type))
 			{
-				var asm = t.Assembly.GetName().Name;
-				bool all = asm == "UnityEngine" || asm == "Libraries";
+				bool all = IsStandIn(t);
 				foreach (var f in t.GetFields(Fields))
 					if (all || IsSerialized(f)) yield return f;
 			}
@@ -86,10 +95,9 @@ namespace UnityEngine
 		internal static void Defaults(object target, int depth)
 		{
 			if (depth > 7) return;
-			for (var t = target.GetType(); t != null && t != typeof(object) && !engineBases.Contains(t); t = t.BaseType)
+			foreach (var t in OwnTypes(target.GetType()))
 			{
-				var asm = t.Assembly.GetName().Name;
-				if (asm == "UnityEngine" || asm == "Libraries") continue;
+				if (IsStandIn(t)) continue;
 				foreach (var f in t.GetFields(Fields))
 				{
 					if (!IsSerialized(f)) continue;
@@ -99,7 +107,7 @@ namespace UnityEngine
 					{
 						if (ft == typeof(string)) v = "";
 						else if (ft.IsArray) v = Array.CreateInstance(ft.GetElementType(), 0);
-						else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) || IsSerializableClass(ft)) v = New(ft);
+						else if (IsList(ft) || IsSerializableClass(ft)) v = New(ft);
 						else continue;
 						f.SetValue(target, v);
 					}
@@ -112,6 +120,7 @@ namespace UnityEngine
 			return t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
 				? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 		}
+		static bool IsList(Type t) { return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>); }
 		static bool IsSerializableClass(Type t)
 		{
 			return t.IsClass && !t.IsAbstract && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t)
@@ -127,13 +136,8 @@ namespace UnityEngine
 			if (t.IsEnum) return tok.Type == JTokenType.String ? Enum.Parse(t, ((string)tok).Replace('|', ','), true) : Enum.ToObject(t, (long)tok);
 			if (t.IsPrimitive || t == typeof(decimal)) return tok.ToObject(t);
 			if (t.IsArray)
-			{
-				var items = ((JArray)tok).Select(x => FromJson(x, t.GetElementType(), root)).ToArray();
-				var a = Array.CreateInstance(t.GetElementType(), items.Length);
-				Array.Copy(items, a, items.Length);
-				return a;
-			}
-			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+				return StandIn.TypedArray(t.GetElementType(), ((JArray)tok).Select(x => FromJson(x, t.GetElementType(), root)));
+			if (IsList(t))
 			{
 				var list = (IList)Activator.CreateInstance(t);
 				foreach (var x in (JArray)tok) list.Add(FromJson(x, t.GetGenericArguments()[0], root));
@@ -170,9 +174,9 @@ namespace UnityEngine
 		}
 
 		static readonly object Skip = new object();
-		internal static void CopyFields(object src, object dst, IEnumerable<FieldInfo> fields, Dictionary<Object, Object> map)
+		internal static void CopyFields(object src, object dst, Dictionary<Object, Object> map)
 		{
-			foreach (var f in fields)
+			foreach (var f in CopiedFields(src.GetType()))
 			{
 				var v = Copy(f.GetValue(src), map);
 				if (v != Skip) f.SetValue(dst, v);
@@ -185,13 +189,8 @@ namespace UnityEngine
 			if (v is Object o) return map.TryGetValue(o, out var c) ? c : o;
 			var t = v.GetType();
 			if (v is Array a)
-			{
-				var copies = a.Cast<object>().Select(x => Copy(x, map)).Where(x => x != Skip).ToArray();
-				var r = Array.CreateInstance(t.GetElementType(), copies.Length);
-				Array.Copy(copies, r, copies.Length);
-				return r;
-			}
-			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+				return StandIn.TypedArray(t.GetElementType(), a.Cast<object>().Select(x => Copy(x, map)).Where(x => x != Skip));
+			if (IsList(t))
 			{
 				var list = (IList)Activator.CreateInstance(t);
 				foreach (var x in (IList)v) { var y = Copy(x, map); if (y != Skip) list.Add(y); }
@@ -199,7 +198,7 @@ namespace UnityEngine
 			}
 			if (!IsSerializableClass(t)) return Skip;
 			var inst = New(t);
-			CopyFields(v, inst, CopiedFields(t), map);
+			CopyFields(v, inst, map);
 			return inst;
 		}
 	}

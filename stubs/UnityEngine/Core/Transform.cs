@@ -5,8 +5,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
-
 	public class Transform : Component, IEnumerable
 	{
 		internal Transform _parent;
@@ -16,9 +14,13 @@ namespace UnityEngine
 		public Vector3 localScale { get; set; } = Vector3.one;
 		internal Transform() { }
 
-		internal virtual void TakeOver(Transform old)
+		internal virtual void CopyValues(Transform from)
 		{
-			localPosition = old.localPosition; localRotation = old.localRotation; localScale = old.localScale;
+			localPosition = from.localPosition; localRotation = from.localRotation; localScale = from.localScale;
+		}
+		internal void TakeOver(Transform old)
+		{
+			CopyValues(old);
 			_parent = old._parent;
 			if (_parent != null) _parent.children[_parent.children.IndexOf(old)] = this;
 			children.AddRange(old.children);
@@ -26,7 +28,6 @@ namespace UnityEngine
 		}
 
 		public Transform parent { get { return _parent; } set { SetParent(value, true); } }
-		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (p == _parent) return;
@@ -49,17 +50,7 @@ namespace UnityEngine
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
-		public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t._parent) if (t == p) return true; return false; }
 		public int GetSiblingIndex() { return _parent == null ? StandIn.SceneObjects.Where(g => g.transform._parent == null).ToList().IndexOf(gameObject) : _parent.children.IndexOf(this); }
-		public void SetSiblingIndex(int index)
-		{
-			if (_parent == null) return;
-			_parent.children.Remove(this);
-			_parent.children.Insert(Mathf.Clamp(index, 0, _parent.children.Count), this);
-		}
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null); }
 		public Transform Find(string path)
 		{
 			var t = this;
@@ -90,93 +81,25 @@ namespace UnityEngine
 			var v = localPosition + localRotation * Vector3.Scale(localScale, p);
 			return _parent == null ? v : _parent.TransformPoint(v);
 		}
-		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			var v = Quaternion.Inverse(localRotation) * ((_parent == null ? p : _parent.InverseTransformPoint(p)) - localPosition);
 			return new Vector3(Div(v.x, localScale.x), Div(v.y, localScale.y), Div(v.z, localScale.z));
 		}
-		public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 TransformDirection(float x, float y, float z) { return TransformDirection(new Vector3(x, y, z)); }
 		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-		public Vector3 InverseTransformDirection(float x, float y, float z) { return InverseTransformDirection(new Vector3(x, y, z)); }
-		public Vector3 TransformVector(Vector3 v) { return TransformPoint(v) - TransformPoint(Vector3.zero); }
-		public Vector3 InverseTransformVector(Vector3 v) { return InverseTransformPoint(v) - InverseTransformPoint(Vector3.zero); }
-
-		public void Translate(Vector3 t) { Translate(t, Space.Self); }
-		public void Translate(Vector3 t, Space relativeTo) { position += relativeTo == Space.Self ? TransformDirection(t) : t; }
-		public void Translate(float x, float y, float z, Space relativeTo = Space.Self) { Translate(new Vector3(x, y, z), relativeTo); }
-		public void Translate(Vector3 t, Transform relativeTo) { position += relativeTo == null ? t : relativeTo.TransformDirection(t); }
-		public void Rotate(Vector3 euler, Space relativeTo = Space.Self)
-		{
-			var q = Quaternion.Euler(euler);
-			if (relativeTo == Space.Self) localRotation = localRotation * q;
-			else rotation = q * rotation;
-		}
-		public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) { Rotate(new Vector3(x, y, z), relativeTo); }
-		public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
-		{
-			if (relativeTo == Space.Self) axis = TransformDirection(axis);
-			rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-		}
-		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-		public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
-		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
-		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
-		{
-			var d = worldPosition - position;
-			if (d != Vector3.zero) rotation = Quaternion.LookRotation(d, worldUp);
-		}
 	}
 
 	public sealed class RectTransform : Transform
 	{
 		public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
 		public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
 		public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
-		public enum Axis { Horizontal, Vertical }
 		internal RectTransform() { }
-
-		public Vector2 anchoredPosition
+		internal override void CopyValues(Transform from)
 		{
-			get { return new Vector2(localPosition.x, localPosition.y); }
-			set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
-		}
-		public Rect rect
-		{
-			get
-			{
-				var size = sizeDelta;
-				if (parent is RectTransform p)
-				{
-					var pr = p.rect;
-					size += Vector2.Scale(anchorMax - anchorMin, new Vector2(pr.width, pr.height));
-				}
-				return new Rect(-pivot.x * size.x, -pivot.y * size.y, size.x, size.y);
-			}
-		}
-		public Vector2 offsetMin
-		{
-			get { return anchoredPosition - Vector2.Scale(sizeDelta, pivot); }
-			set { var d = value - offsetMin; sizeDelta -= d; anchoredPosition += Vector2.Scale(d, Vector2.one - pivot); }
-		}
-		public Vector2 offsetMax
-		{
-			get { return anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot); }
-			set { var d = value - offsetMax; sizeDelta += d; anchoredPosition += Vector2.Scale(d, pivot); }
-		}
-		public void SetSizeWithCurrentAnchors(Axis axis, float size)
-		{
-			var s = sizeDelta; var r = rect;
-			if (axis == Axis.Horizontal) s.x += size - r.width; else s.y += size - r.height;
-			sizeDelta = s;
-		}
-		internal override void TakeOver(Transform old)
-		{
-			base.TakeOver(old);
-			if (old is RectTransform r) { anchorMin = r.anchorMin; anchorMax = r.anchorMax; pivot = r.pivot; sizeDelta = r.sizeDelta; }
+			base.CopyValues(from);
+			if (from is RectTransform r) { anchorMin = r.anchorMin; anchorMax = r.anchorMax; sizeDelta = r.sizeDelta; }
 		}
 	}
 }

@@ -1,10 +1,8 @@
-// Stand-in for Unity's AnimationCurve, Keyframe, WrapMode, Gradient and its keys (UnityEngine).
+// Stand-in for Unity's AnimationCurve, Keyframe, Gradient and its keys (UnityEngine).
 using System;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-
 	[Serializable]
 	public struct Keyframe
 	{
@@ -17,37 +15,17 @@ namespace UnityEngine
 	public class AnimationCurve
 	{
 		Keyframe[] k = new Keyframe[0];
-		public WrapMode preWrapMode = WrapMode.ClampForever, postWrapMode = WrapMode.ClampForever;
 		public AnimationCurve() { }
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 		public Keyframe[] keys { get { return (Keyframe[])k.Clone(); } set { k = (Keyframe[])(value ?? new Keyframe[0]).Clone(); Array.Sort(k, (a, b) => a.time.CompareTo(b.time)); } }
 		public int length => k.Length;
 		public Keyframe this[int i] => k[i];
-		public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
-		public int AddKey(Keyframe key)
-		{
-			var l = new System.Collections.Generic.List<Keyframe>(k);
-			if (l.Exists(e => e.time == key.time)) return -1;
-			int i = l.FindIndex(e => e.time > key.time);
-			if (i < 0) i = l.Count;
-			l.Insert(i, key); k = l.ToArray();
-			return i;
-		}
-		public static AnimationCurve Linear(float t0, float v0, float t1, float v1)
-		{
-			float s = t1 == t0 ? 0 : (v1 - v0) / (t1 - t0);
-			return new AnimationCurve(new Keyframe(t0, v0, 0, s), new Keyframe(t1, v1, s, 0));
-		}
-		public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1) { return new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1)); }
-		public static AnimationCurve Constant(float t0, float t1, float v) { return new AnimationCurve(new Keyframe(t0, v), new Keyframe(t1, v)); }
 
 		public float Evaluate(float t)
 		{
 			if (k.Length == 0) return 0;
 			if (k.Length == 1) return k[0].value;
-			float start = k[0].time, end = k[k.Length - 1].time, len = end - start;
-			if (len > 0 && (t < start && (preWrapMode == WrapMode.Loop || preWrapMode == WrapMode.PingPong) || t > end && (postWrapMode == WrapMode.Loop || postWrapMode == WrapMode.PingPong)))
-				t = start + ((t < start ? preWrapMode : postWrapMode) == WrapMode.Loop ? Mathf.Repeat(t - start, len) : Mathf.PingPong(t - start, len));
+			float start = k[0].time, end = k[k.Length - 1].time;
 			if (t <= start) return k[0].value;
 			if (t >= end) return k[k.Length - 1].value;
 			int i = 0;
@@ -86,7 +64,6 @@ namespace UnityEngine
 		public GradientMode mode = GradientMode.Blend;
 		public GradientColorKey[] colorKeys { get { return (GradientColorKey[])c.Clone(); } set { c = Sorted(value, e => e.time); } }
 		public GradientAlphaKey[] alphaKeys { get { return (GradientAlphaKey[])a.Clone(); } set { a = Sorted(value, e => e.time); } }
-		public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys) { this.colorKeys = colorKeys; this.alphaKeys = alphaKeys; }
 		static T[] Sorted<T>(T[] v, Func<T, float> time) { var r = (T[])(v ?? new T[0]).Clone(); Array.Sort(r, (x, y) => time(x).CompareTo(time(y))); return r; }
 
 		public Color Evaluate(float t)

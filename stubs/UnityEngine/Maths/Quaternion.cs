@@ -58,15 +58,6 @@ namespace UnityEngine
 		}
 		static float Wrap(float a) { a %= 360f; return a < 0 ? a + 360f : a; }
 
-		public void ToAngleAxis(out float angle, out Vector3 axis)
-		{
-			Quaternion q = Normalize(this);
-			if (q.w < 0) q = new Quaternion(-q.x, -q.y, -q.z, -q.w);
-			angle = 2f * (float)Math.Acos(Math.Min(1f, q.w)) * Mathf.Rad2Deg;
-			float s = (float)Math.Sqrt(Math.Max(0, 1 - q.w * q.w));
-			axis = s < 1e-5f ? Vector3.right : new Vector3(q.x / s, q.y / s, q.z / s);
-		}
-
 		public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
 
 		public static Quaternion Normalize(Quaternion q)
@@ -130,12 +121,6 @@ namespace UnityEngine
 			double th = Math.Acos(d), s = Math.Sin(th);
 			float wa = (float)(Math.Sin((1 - t) * th) / s), wb = (float)(Math.Sin(t * th) / s);
 			return Normalize(new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb));
-		}
-
-		public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegrees)
-		{
-			float a = Angle(from, to);
-			return a == 0 ? to : SlerpUnclamped(from, to, Math.Min(1f, maxDegrees / a));
 		}
 
 		public bool Equals(Quaternion o) { return x.Equals(o.x) && y.Equals(o.y) && z.Equals(o.z) && w.Equals(o.w); }

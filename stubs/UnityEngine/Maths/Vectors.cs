@@ -1,4 +1,4 @@
-// Stand-in for Unity's Vector2, Vector3, Vector4 and Vector2Int (UnityEngine): plain float maths.
+// Stand-in for Unity's Vector2, Vector3 and Vector4 (UnityEngine): plain float maths.
 using System;
 using System.Globalization;
 
@@ -23,14 +23,7 @@ namespace UnityEngine
 		public void Set(float x, float y) { this.x = x; this.y = y; }
 		public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { return LerpUnclamped(a, b, Mathf.Clamp01(t)); }
 		public static Vector2 LerpUnclamped(Vector2 a, Vector2 b, float t) { return a + (b - a) * t; }
-		public static Vector2 MoveTowards(Vector2 a, Vector2 b, float d) { Vector2 v = b - a; float m = v.magnitude; return m <= d || m == 0 ? b : a + v / m * d; }
-		public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
-		public static float Dot(Vector2 a, Vector2 b) { return a.x * b.x + a.y * b.y; }
 		public static Vector2 Scale(Vector2 a, Vector2 b) { return new Vector2(a.x * b.x, a.y * b.y); }
-		public static Vector2 Min(Vector2 a, Vector2 b) { return new Vector2(Math.Min(a.x, b.x), Math.Min(a.y, b.y)); }
-		public static Vector2 Max(Vector2 a, Vector2 b) { return new Vector2(Math.Max(a.x, b.x), Math.Max(a.y, b.y)); }
-		public static float Angle(Vector2 a, Vector2 b) { return Vector3.Angle(a, b); }
-		public static Vector2 ClampMagnitude(Vector2 v, float m) { return v.sqrMagnitude > m * m ? v.normalized * m : v; }
 		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
 		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
 		public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
@@ -83,11 +76,6 @@ namespace UnityEngine
 			if (axis.sqrMagnitude < 1e-10f) axis = Cross(a, Math.Abs(a.x) < 0.9f * ma ? right : up);
 			return Quaternion.AngleAxis(ang * t * Mathf.Rad2Deg, axis) * (a / ma) * Mathf.Lerp(ma, mb, t);
 		}
-		public static Vector3 MoveTowards(Vector3 a, Vector3 b, float d) { Vector3 v = b - a; float m = v.magnitude; return m <= d || m == 0 ? b : a + v / m * d; }
-		public static Vector3 SmoothDamp(Vector3 cur, Vector3 target, ref Vector3 vel, float time, float maxSpeed = float.PositiveInfinity)
-		{
-			return new Vector3(Mathf.SmoothDamp(cur.x, target.x, ref vel.x, time, maxSpeed), Mathf.SmoothDamp(cur.y, target.y, ref vel.y, time, maxSpeed), Mathf.SmoothDamp(cur.z, target.z, ref vel.z, time, maxSpeed));
-		}
 		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 		public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
 		public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
@@ -96,11 +84,8 @@ namespace UnityEngine
 			float d = (float)Math.Sqrt(a.sqrMagnitude * b.sqrMagnitude);
 			return d < 1e-15f ? 0 : (float)Math.Acos(Mathf.Clamp(Dot(a, b) / d, -1, 1)) * Mathf.Rad2Deg;
 		}
-		public static float SignedAngle(Vector3 a, Vector3 b, Vector3 axis) { float s = Dot(axis, Cross(a, b)); return Angle(a, b) * (s < 0 ? -1 : 1); }
 		public static Vector3 Project(Vector3 v, Vector3 n) { float s = n.sqrMagnitude; return s < 1e-15f ? zero : n * (Dot(v, n) / s); }
 		public static Vector3 ProjectOnPlane(Vector3 v, Vector3 n) { return v - Project(v, n); }
-		public static Vector3 Reflect(Vector3 v, Vector3 n) { return v - 2 * Dot(v, n) * n; }
-		public static Vector3 ClampMagnitude(Vector3 v, float m) { return v.sqrMagnitude > m * m ? v.normalized * m : v; }
 		public static Vector3 Min(Vector3 a, Vector3 b) { return new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z)); }
 		public static Vector3 Max(Vector3 a, Vector3 b) { return new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z)); }
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
@@ -131,7 +116,6 @@ namespace UnityEngine
 		public Vector4 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
 		public static Vector4 Lerp(Vector4 a, Vector4 b, float t) { return LerpUnclamped(a, b, Mathf.Clamp01(t)); }
 		public static Vector4 LerpUnclamped(Vector4 a, Vector4 b, float t) { return a + (b - a) * t; }
-		public static float Dot(Vector4 a, Vector4 b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
 		public static Vector4 operator +(Vector4 a, Vector4 b) { return new Vector4(a.x + b.x, a.y + b.y, a.z + b.z, a.w + b.w); }
 		public static Vector4 operator -(Vector4 a, Vector4 b) { return new Vector4(a.x - b.x, a.y - b.y, a.z - b.z, a.w - b.w); }
 		public static Vector4 operator -(Vector4 a) { return new Vector4(-a.x, -a.y, -a.z, -a.w); }
@@ -151,22 +135,6 @@ namespace UnityEngine
 	}
 
 	[Serializable]
-	public struct Vector2Int : IEquatable<Vector2Int>
-	{
-		public int x, y;
-		public Vector2Int(int x, int y) { this.x = x; this.y = y; }
-		public static Vector2Int zero => new Vector2Int(0, 0);
-		public static Vector2Int one => new Vector2Int(1, 1);
-		public static Vector2Int operator +(Vector2Int a, Vector2Int b) { return new Vector2Int(a.x + b.x, a.y + b.y); }
-		public static Vector2Int operator -(Vector2Int a, Vector2Int b) { return new Vector2Int(a.x - b.x, a.y - b.y); }
-		public static bool operator ==(Vector2Int a, Vector2Int b) { return a.x == b.x && a.y == b.y; }
-		public static bool operator !=(Vector2Int a, Vector2Int b) { return !(a == b); }
-		public static implicit operator Vector2(Vector2Int v) { return new Vector2(v.x, v.y); }
-		public bool Equals(Vector2Int o) { return this == o; }
-		public override bool Equals(object o) { return o is Vector2Int v && this == v; }
-		public override int GetHashCode() { return HashCode.Combine(x, y); }
-		public override string ToString() { return "(" + x + ", " + y + ")"; }
-	}
 
 	static class Vectors
 	{

@@ -129,18 +129,6 @@ namespace UnityEngine.Networking
 			return SendTo(hosts[hostId], c.End, p);
 		}
 
-		public static NetworkEventType Receive(out int hostId, out int connectionId, out int channelId, byte[] buffer, int bufferSize, out int receivedSize, out byte error)
-		{
-			for (hostId = 0; hostId < hosts.Count; hostId++)
-			{
-				if (hosts[hostId] == null) continue;
-				NetworkEventType e = ReceiveFromHost(hostId, out connectionId, out channelId, buffer, bufferSize, out receivedSize, out error);
-				if (e != NetworkEventType.Nothing) return e;
-			}
-			hostId = -1; connectionId = 0; channelId = 0; receivedSize = 0; error = (byte)NetworkError.Ok;
-			return NetworkEventType.Nothing;
-		}
-
 		// Polls the host's socket without blocking; also sends due broadcasts and connect retries.
 		public static NetworkEventType ReceiveFromHost(int hostId, out int connectionId, out int channelId, byte[] buffer, int bufferSize, out int receivedSize, out byte error)
 		{
@@ -247,7 +235,6 @@ namespace UnityEngine.Networking
 
 		public static void StopBroadcastDiscovery() { broadcaster = null; }
 
-		public static bool IsBroadcastDiscoveryRunning() { return broadcaster != null; }
 
 		public static void GetBroadcastConnectionInfo(int hostId, out string address, out int port, out byte error)
 		{

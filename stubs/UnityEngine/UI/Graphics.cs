@@ -85,7 +85,6 @@ namespace UnityEngine
 
 		public float alpha = 1f;
 		public bool interactable = true;
-		public bool ignoreParentGroups;
 		float _shown = float.NaN, _from;
 		int _frames;
 

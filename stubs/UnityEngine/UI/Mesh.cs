@@ -22,31 +22,17 @@ namespace UnityEngine.UI
 		readonly List<UIVertex> _verts = new List<UIVertex>();
 		readonly List<int> _indices = new List<int>();
 
-		public int currentVertCount { get { return _verts.Count; } }
-		public int currentIndexCount { get { return _indices.Count; } }
-
 		public void Clear()
 		{
 			_verts.Clear();
 			_indices.Clear();
 		}
 
-		public void AddVert(UIVertex v) { _verts.Add(v); }
-
 		public void AddTriangle(int idx0, int idx1, int idx2)
 		{
 			_indices.Add(idx0);
 			_indices.Add(idx1);
 			_indices.Add(idx2);
-		}
-
-		// Four corners become two triangles: 0-1-2 and 2-3-0.
-		public void AddUIVertexQuad(UIVertex[] verts)
-		{
-			int start = _verts.Count;
-			for (int i = 0; i < 4; i++) AddVert(verts[i]);
-			AddTriangle(start, start + 1, start + 2);
-			AddTriangle(start + 2, start + 3, start);
 		}
 
 		// Every three vertices of the stream make one triangle.

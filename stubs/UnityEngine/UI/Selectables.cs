@@ -9,20 +9,16 @@ namespace UnityEngine.UI
 	{
 		public bool interactable = true;
 
-		// Off when this is not interactable or a CanvasGroup on it or above turns interaction off
-		// (up to a group that ignores its parents).
+		// Off when this is not interactable or a CanvasGroup on it or above turns interaction off.
 		public bool IsInteractable()
 		{
 			if (!interactable) return false;
 			for (Transform t = transform; t != null; t = t.parent)
 			{
-				bool stop = false;
 				foreach (CanvasGroup g in t.GetComponents<CanvasGroup>())
 				{
 					if (g.enabled && !g.interactable) return false;
-					stop |= g.ignoreParentGroups;
 				}
-				if (stop) break;
 			}
 			return true;
 		}
