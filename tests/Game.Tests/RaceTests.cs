@@ -52,11 +52,13 @@ public class RaceTests : GameTest
 		Assert.False(cars[0].GetComponent<CarAI>().enabled);
 		Assert.True(cars[1].GetComponent<CarAI>().enabled);
 		CarInputs2D ai = (CarInputs2D)cars[1]._CarController;
-		// The ring bends right, so the node two ahead is to the right of a car facing along it.
-		Assert.True(ai._NetworkThrottle && ai._NetworkRight && !ai._NetworkLeft);
+		// The ring bends right, so the AI steers right toward the node two ahead and the car turns
+		// right of the grid's heading, which the first car still has.
+		Assert.True(ai._NetworkThrottle && !ai._NetworkLeft);
+		Assert.True(Vector3.Dot(cars[1].transform.forward, cars[0].transform.right) > 0.1f);
 		Assert.True(Vector3.Dot(ai.GetVelocity(), cars[1].transform.forward) > 1f);
 		Assert.True(cars[0].GetComponent<Rigidbody>().velocity.magnitude < 0.1f);
-		cars[1].transform.rotation *= Quaternion.Euler(0, 180, 0);
+		cars[1].transform.rotation *= Quaternion.Euler(0, 90, 0);
 		StandIn.Step();
 		Assert.True(ai._NetworkLeft && !ai._NetworkRight);
 	}
@@ -103,16 +105,20 @@ public class RaceTests : GameTest
 		TrackSpline spline = Track.Instance.ActiveTrackSpline;
 		Place(cars[1], spline.trackNodes[3].distance);
 		Place(cars[0], spline.trackNodes[3].distance + 8f);
-		Press(KeyCode.Period, 2);
+		Press(KeyCode.Period, 1);
 		Assert.Equal(spline.trackNodes[2].nodePos + Vector3.up * 0.6f, cars[0].transform.position);
 		Assert.Equal(2, cars[0]._LapLogic.currentSegmentIndex);
 		Assert.Equal(LayerMask.NameToLayer("RespotCar"), cars[0]._RespotLogic._BodyCollider.gameObject.layer);
 
-		// Keyboard1's double respot (",", twice quickly) a second later.
-		StandIn.Step(60);
+		// It comes down onto its wheels and drives on; a second later Keyboard1's double respot
+		// (",", twice quickly).
+		StandIn.Step(50);
+		Assert.Equal(4, cars[0]._CarController.numWheelsOnGround);
+		Press(KeyCode.UpArrow, 5);
+		Assert.True(Vector3.Dot(cars[0]._CarController.GetVelocity(), cars[0].transform.forward) > 0.5f);
 		Place(cars[0], spline.trackNodes[6].distance + 8f);
 		Press(KeyCode.Comma, 8);
-		Press(KeyCode.Comma, 2);
+		Press(KeyCode.Comma, 1);
 		Assert.Equal(spline.trackNodes[6].nodePos + Vector3.up * 0.6f, cars[0].transform.position);
 	}
 

@@ -32,16 +32,18 @@ namespace UnityEngine
 		public bool isTrigger { get; set; }
 		public Rigidbody attachedRigidbody => gameObject.GetComponentInParent<Rigidbody>();
 		protected virtual Bounds LocalBounds => new Bounds(Vector3.zero, Vector3.one);
-		public Bounds bounds
+		public Bounds bounds => BoundsIn(null);
+		// The local box's eight corners taken to the frame's space (world space when null), then boxed again.
+		internal Bounds BoundsIn(Transform frame)
 		{
-			get
+			Bounds l = LocalBounds, w = default(Bounds);
+			for (int i = 0; i < 8; i++)
 			{
-				// The local box's eight corners taken to world space, then boxed again.
-				Bounds l = LocalBounds, w = new Bounds(transform.TransformPoint(l.center), Vector3.zero);
-				for (int i = 0; i < 8; i++)
-					w.Encapsulate(transform.TransformPoint(l.center + Vector3.Scale(l.extents, new Vector3((i & 1) == 0 ? -1 : 1, (i & 2) == 0 ? -1 : 1, (i & 4) == 0 ? -1 : 1))));
-				return w;
+				Vector3 p = transform.TransformPoint(l.center + Vector3.Scale(l.extents, new Vector3((i & 1) == 0 ? -1 : 1, (i & 2) == 0 ? -1 : 1, (i & 4) == 0 ? -1 : 1)));
+				if (frame != null) p = frame.InverseTransformPoint(p);
+				if (i == 0) w = new Bounds(p, Vector3.zero); else w.Encapsulate(p);
 			}
+			return w;
 		}
 		internal bool Live => this && enabled && gameObject.activeInHierarchy && !(this is WheelCollider);
 	}

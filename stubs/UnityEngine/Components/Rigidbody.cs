@@ -1,5 +1,6 @@
-// Stand-in for Unity's Rigidbody (UnityEngine): keeps forces and velocities and moves its transform each fixed step; no simulation.
+// Stand-in for Unity's Rigidbody (UnityEngine): keeps forces and velocities and moves its transform each fixed step, with gravity and the wheels' grip and support (Wheel.cs); no other simulation.
 using System;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -35,7 +36,7 @@ namespace UnityEngine
 		public void MoveRotation(Quaternion r) { rotation = r; }
 		public void Sleep() { sleeping = true; velocity = angularVelocity = Vector3.zero; }
 
-		// Inertia of a solid box the size of the body's colliders (a unit cube when it has none).
+		// Inertia of a solid box round the body's colliders in its own axes (a unit cube when it has none).
 		public Vector3 inertiaTensor
 		{
 			get
@@ -45,7 +46,7 @@ namespace UnityEngine
 				foreach (Collider c in GetComponentsInChildren<Collider>())
 				{
 					if (!c.Live) continue;
-					Bounds w = c.bounds, l = new Bounds(transform.InverseTransformPoint(w.center), w.size);
+					Bounds l = c.BoundsIn(transform);
 					if (any) b.Encapsulate(l); else b = l;
 					any = true;
 				}
@@ -70,12 +71,18 @@ namespace UnityEngine
 		public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
 		{
 			sleeping = false;
+			if (mode == ForceMode.Force || mode == ForceMode.Impulse) torque = PerInertia(torque);
+			if (mode == ForceMode.Force || mode == ForceMode.Acceleration) torque *= Time.fixedDeltaTime;
+			angularVelocity += torque;
+		}
+
+		// A world torque divided by the inertia about each of the body's own axes.
+		internal Vector3 PerInertia(Vector3 torque)
+		{
 			Quaternion r = rotation;
 			Vector3 local = Quaternion.Inverse(r) * torque, inertia = inertiaTensor;
-			if (mode == ForceMode.Force || mode == ForceMode.Impulse)
-				for (int i = 0; i < 3; i++) local[i] = inertia[i] > 1e-6f ? local[i] / inertia[i] : 0;
-			if (mode == ForceMode.Force || mode == ForceMode.Acceleration) local *= Time.fixedDeltaTime;
-			angularVelocity += r * local;
+			for (int i = 0; i < 3; i++) local[i] = inertia[i] > 1e-6f ? local[i] / inertia[i] : 0;
+			return r * local;
 		}
 		public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { AddTorque(transform.TransformDirection(torque), mode); }
 
@@ -93,6 +100,12 @@ namespace UnityEngine
 			foreach (Rigidbody rb in Object.FindObjectsOfType<Rigidbody>())
 			{
 				if (!rb || rb.isKinematic || rb.sleeping || !rb.gameObject.activeInHierarchy) continue;
+				// Gravity, then the wheels: each grips on the ground, carrying an equal share of the
+				// weight, and a wheel resting on the ground stops the body falling.
+				rb.velocity += Physics.gravity * dt;
+				WheelCollider[] wheels = rb.GetComponentsInChildren<WheelCollider>();
+				foreach (WheelCollider wheel in wheels) wheel.Grip(rb, rb.mass * Physics.gravity.magnitude / wheels.Length);
+				if (rb.velocity.y < 0 && wheels.Any(wheel => wheel.Resting)) rb.velocity = new Vector3(rb.velocity.x, 0, rb.velocity.z);
 				Vector3 v = rb.velocity / (1 + rb.drag * dt), w = rb.angularVelocity / (1 + rb.angularDrag * dt);
 				if (w.magnitude > rb.maxAngularVelocity) w = w.normalized * rb.maxAngularVelocity;
 				var c = rb.constraints;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's WheelCollider, WheelHit and WheelFrictionCurve (UnityEngine): ground found by a short ray down; no tyre forces.
+// Stand-in for Unity's WheelCollider, WheelHit and WheelFrictionCurve (UnityEngine): ground found by a short ray down; the tyre grips sideways and holds the body up (Rigidbody's step), no spring or forward friction.
 namespace UnityEngine
 {
 	public struct WheelFrictionCurve
@@ -43,6 +43,25 @@ namespace UnityEngine
 				sidewaysSlip = Vector3.Dot(GroundVelocity, side)
 			};
 			return true;
+		}
+
+		// The tyre on the ground stops the sideways slide at the wheel centre, pushing at most its
+		// friction (the sideways curve's extremum times stiffness) times the weight it carries.
+		internal void Grip(Rigidbody body, float weight)
+		{
+			WheelHit hit;
+			if (!GetGroundHit(out hit)) return;
+			Vector3 r = Top - body.worldCenterOfMass, n = hit.sidewaysDir;
+			// The body's mass as felt at the wheel along n, so one push cancels the slide there.
+			float k = 1 / body.mass + Vector3.Dot(Vector3.Cross(body.PerInertia(Vector3.Cross(r, n)), r), n);
+			float max = sidewaysFriction.extremumValue * sidewaysFriction.stiffness * weight * Time.fixedDeltaTime;
+			body.AddForceAtPosition(n * Mathf.Clamp(-hit.sidewaysSlip / k, -max, max), Top, ForceMode.Impulse);
+		}
+
+		// The wheel rests on the ground within half its suspension travel (where Unity's spring aims).
+		internal bool Resting
+		{
+			get { WheelHit hit; return GetGroundHit(out hit) && Vector3.Distance(Top, hit.point) <= radius + suspensionDistance / 2; }
 		}
 	}
 }
