@@ -19,8 +19,10 @@ namespace UnityEngine
 		internal static Type TypeByName(string name)
 		{
 			if (name == null) return null;
+			bool known = types.TryGetValue(name, out var t);
+			if (t != null) return t;
 			var assemblies = AppDomain.CurrentDomain.GetAssemblies();
-			if (types.TryGetValue(name, out var t) && (t != null || assemblies.Length == assemblyCount)) return t;
+			if (known && assemblies.Length == assemblyCount) return null;
 			if (all == null || assemblies.Length != assemblyCount)
 			{
 				assemblyCount = assemblies.Length;
