@@ -116,8 +116,8 @@ public class BackfireSound : MonoBehaviour
 			{
 				MakeSound();
 				howMany--;
-				period = RandomPeriod();
 				age -= period;
+				period = RandomPeriod();
 			}
 			if (howMany <= 0)
 			{

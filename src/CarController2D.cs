@@ -608,10 +608,7 @@ public abstract class CarController2D : MonoBehaviour {
                     leftTorqueForce *= 0.50f;
                     break;
             }
-            // numWheelsOnGround / 4 is integer division, so it is 0 below four wheels and 1 at
-            // four. The torque therefore survives only with all four wheels down, and the switch
-            // above then has no lasting effect.
-            leftTorqueForce *= numWheelsOnGround / 4;
+            leftTorqueForce *= numWheelsOnGround / 4f;
             
 
             GetComponent<Rigidbody>().AddForce(leftAttraction);
@@ -1052,9 +1049,8 @@ public abstract class CarController2D : MonoBehaviour {
 
     private void OnCollisionEnter(Collision collision)
     {
-        // Only player 0's hard car-to-car hits, with an impulse over 1000, start the extra angular
-        // drag.
-        if (playerNum == 0 && collision.collider.gameObject.layer == LayerMask.NameToLayer("Cars"))
+        // Hard car-to-car hits, with an impulse over 1000, start the extra angular drag.
+        if (collision.collider.gameObject.layer == LayerMask.NameToLayer("Cars"))
         {
             if (collision.impulse.magnitude > 1000.0f)
             {

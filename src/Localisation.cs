@@ -350,6 +350,11 @@ public class Localisation
                 else if (i < 2 || i > 4 || (j >= 12 && j <= 14))
                     category = ePluralCategory.many;
                 break;
+            // 0 and 1 are one.
+            case "fr":
+                if (zAmount == 0 || zAmount == 1)
+                    category = ePluralCategory.one;
+                break;
             // 1 is one; everything else, including 0, is other.
             default:
                 if (zAmount == 1)
@@ -368,14 +373,14 @@ public class Localisation
     /// <returns></returns>
     public string LocalisePlural(int zKeyID, int zAmount)
     {
-        // Negative keys skip the plural offset and go straight to Localise, which returns the
-        // unset marker.
-        if (zKeyID <= -1)
+        // Unset keys (zero or negative) skip the plural offset and go straight to Localise, which
+        // returns the unset marker.
+        if (zKeyID <= 0)
             return Localise(zKeyID);
         ePluralCategory category = ePluralCategory.other;
-        // Plural rules follow the device language, which setting CurrentLocale does not change.
+        // Plural rules follow the language in use, the one GetLanguage chose for CurrentLocale.
         // E.g. base key 100 with amount 5 in "en" gives other, so key 105 is read.
-        category = PluralCategory(zAmount, _deviceLanguage);
+        category = PluralCategory(zAmount, _warriorsLocale.Split('_')[0]);
         return Localise(zKeyID + (int)category);
     }
 }

@@ -112,8 +112,8 @@ public class PlayerTextItem : PlayerDisplayItem
 			{
 				if(EventConfig._ActiveGameMode == GameMode.Race)
 				{
-					// Shows the stored zero-based value, unlike the postfix form which adds one.
-					TextWidget.text = player._FinishingPosition.ToString();
+					// The stored position is zero-based, so one is added as in the postfix form.
+					TextWidget.text = (player._FinishingPosition+1).ToString();
 				}
 				else
 				{

@@ -90,13 +90,12 @@ public class TrackSceneHelper : SceneSingleton<TrackSceneHelper>
 
 			PlayerManager.Instance.DebugAddPlayers(_DebugNumberOfPlayers.Value);
 		
-			// Finds the track whose scene is the active one; if several match, the last one in the
-			// list wins.
+			// Finds the track whose scene is the active one, in the chosen direction.
 			for (int i = 0; i < Tracks.Instance.AllTrack.Count; i++)
 			{
 				if (Tracks.Instance.AllTrack[i] != null)
 				{
-					if (Tracks.Instance.AllTrack[i]._Scene == UnityEngine.SceneManagement.SceneManager.GetActiveScene().name)
+					if (Tracks.Instance.AllTrack[i]._Scene == UnityEngine.SceneManagement.SceneManager.GetActiveScene().name && Tracks.Instance.AllTrack[i]._Reverse == EventConfig._Reverse)
 					{
 						EventConfig._Track = Tracks.Instance.AllTrack[i];
 					}

@@ -5,8 +5,7 @@ public class UpdateGameState : EventReceiver {
 
 	public override void Trigger()
 	{
-		// Always sets pre-event; the serialised _GameState field is not used.
-		EventConfig._GameState = GameState.PreEvent;
+		EventConfig._GameState = _GameState;
 		NetworkControllerServer.Instance.UpdateGameState();
 	}
 }

@@ -31,20 +31,19 @@ public class WarriorsCertificatePolicy : ICertificatePolicy
 
         Debug.Log("Potential certificate problem accessing " + request.RequestUri + " ~ " + hash);
 
-        // A defined CertificateProblem code is always rejected, even for a known fingerprint. Only
-        // undefined codes reach the fingerprint check.
+        // A defined CertificateProblem code is logged; a known fingerprint is approved whatever the code.
         if (System.Enum.IsDefined(typeof(CertificateProblem), (long)problem))
         {
             Debug.Log(string.Format("Problem code 0x{0:X8}, -Certificateproblem:{1}", problem, System.Enum.GetName(typeof(CertificateProblem), problem)));
         }
-        else if (knownSHA1Fingerprints.Contains(hash))
-        {
-            Debug.Log(string.Format("Phew! No certificate problems here!  Problem code 0x{0:X8}.  The certificate has a known SHA1 Fingerprint: {1}, ExpirationDate: {2}", problem, hash, certificate.GetExpirationDateString()));
-            bapprove = true;
-        }
         else
         {
             Debug.Log(string.Format("Problem code 0x{0:X8}, Unknown Certificate Problem", problem));
+        }
+        if (knownSHA1Fingerprints.Contains(hash))
+        {
+            Debug.Log(string.Format("Phew! No certificate problems here!  Problem code 0x{0:X8}.  The certificate has a known SHA1 Fingerprint: {1}, ExpirationDate: {2}", problem, hash, certificate.GetExpirationDateString()));
+            bapprove = true;
         }
 
         // False unless the fingerprint branch approved.

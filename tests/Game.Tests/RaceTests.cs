@@ -48,6 +48,7 @@ public class RaceTests : GameTest
 	{
 		BootRace(2, 5);
 		StandIn.Step(280);
+		Assert.Equal("ParkRaceway", EventConfig._Track.AssetName);
 		Car[] cars = PlayerCars;
 		Assert.False(cars[0].GetComponent<CarAI>().enabled);
 		Assert.True(cars[1].GetComponent<CarAI>().enabled);
@@ -91,6 +92,10 @@ public class RaceTests : GameTest
 		StandIn.Step(61);
 		Assert.Equal(RaceEventLogic.RaceState.AllPlayersFinished, RaceEventLogic.Instance.State);
 		Assert.Equal(new[] { 1, 0 }, players.Select(p => p._FinishingPosition));
+		PlayerTextItem winner = new GameObject("Winner", typeof(UnityEngine.UI.Text)).AddComponent<PlayerTextItem>();
+		winner._Info = PlayerTextItem.Info.FinishingPosition;
+		winner.Initialise(players[1]);
+		Assert.Equal("1", winner.GetComponent<UnityEngine.UI.Text>().text);
 		Assert.Equal(new[] { 8, 10 }, players.Select(p => p._Points));
 		Assert.True(first._CarController.disableInputs && first._CarController.EngineOff);
 	}

@@ -61,7 +61,7 @@ public class SettingsTests : GameTest, IDisposable
 	}
 
 	[Theory]
-	[InlineData("en", 0, "other"), InlineData("en", 1, "one"), InlineData("fr", 1, "one"), InlineData("fr", 2, "other")]
+	[InlineData("en", 0, "other"), InlineData("en", 1, "one"), InlineData("fr", 0, "one"), InlineData("fr", 2, "other")]
 	[InlineData("ru", 21, "one"), InlineData("ru", 3, "few"), InlineData("ru", 22, "few")]
 	[InlineData("ru", 5, "many"), InlineData("ru", 10, "many"), InlineData("ru", 11, "many"), InlineData("ru", 12, "many")]
 	public void PluralRules(string language, int count, string category)
@@ -75,8 +75,10 @@ public class SettingsTests : GameTest, IDisposable
 		PluralisableString laps = new PluralisableString("", 200);
 		Assert.Equal("Race over ### lap", laps.Translate(1));
 		Assert.Equal("Race over ### laps", laps.Translate(5));
+		Assert.Equal("KeyID Not Set", new PluralisableString().Translate(1));
+		// The rules follow the language switched to, where 0 is singular.
 		Localisation.Instance.CurrentLocale = "fr_FR";
-		Assert.Equal("Course en ### tour", laps.Translate(1));
+		Assert.Equal("Course en ### tour", laps.Translate(0));
 		Assert.Equal("Course en ### tours", laps.Translate(3));
 	}
 
