@@ -30,6 +30,14 @@ public class Translator : MonoBehaviour
     }
 
     /// <summary>
+    /// a screen shown again shows the language in use
+    /// </summary>
+    void OnEnable()
+    {
+        OnTranslate();
+    }
+
+    /// <summary>
     /// called when the translation needs refreshing
     /// </summary>
     void OnTranslate()

@@ -40,14 +40,26 @@ public class SettingsTests : GameTest, IDisposable
 	}
 
 	[Fact]
-	public void CheatMenuSwitchesMenuTextsToFrench()
+	public void CheatMenuSwitchesToEveryLanguageAndAScreenHiddenAtTheSwitchShowsItWhenItReturns()
 	{
 		Boot();
+		System.Collections.Generic.List<int> keys = Localisation.Instance.Data._Translatables.ConvertAll(t => t._ID);
+		Press(KeyCode.Escape); // closes the first-run help
+		Press(KeyCode.Return, 60); // the lobby
 		Press(KeyCode.F1);
+		foreach (Localisation.LocaleInfo locale in Localisation.Instance._SupportedLocales)
+		{
+			GUI.StandInClick(locale._LanguageFileName);
+			StandIn.Step(2);
+			Assert.Equal(locale._LanguageFileName, Localisation.Instance.LanguageFilename);
+			Assert.All(keys, key => Assert.True(Localisation.Instance.IsKeyIDValid(key)));
+		}
 		GUI.StandInClick("French");
 		StandIn.Step(2);
-		Assert.Contains("[Play] JOUER", Log.ToString());
-		Assert.Equal("French", Localisation.Instance.LanguageFilename);
+		Assert.Contains("[Title] SALON", Log.ToString());
+		int at = Log.ToString().Length;
+		Press(KeyCode.Escape, 60);
+		Assert.Contains("[Play] JOUER", Log.ToString().Substring(at));
 	}
 
 	[Theory]
