@@ -100,10 +100,13 @@ public class RemoteTests : GameTest
 	}
 
 	[Fact]
-	public void TvRemoteKeysDriveTheAndroidRemoteButtonsOfTheSystemPlayer()
+	public void TvRemoteKeysDriveTheAndroidRemoteButtonsOfTheSystemPlayerAndItsCentreKeyClicks()
 	{
 		Boot(60);
 		Assert.Contains("Found CustomController AndroidRemote", Log.ToString());
+		Press(KeyCode.JoystickButton0); // closes the first-run help
+		Press(KeyCode.JoystickButton0);
+		Assert.Equal("Lobby", UIScreenController.Instance.CurrentScreenKey);
 		Rewired.Player system = ReInput.players.SystemPlayer;
 		CustomController remote = system.controllers.GetControllerWithTag<CustomController>("AndroidRemote");
 		KeyCode[] keys = { KeyCode.UpArrow, KeyCode.DownArrow, KeyCode.LeftArrow, KeyCode.RightArrow,

@@ -1,4 +1,4 @@
-// Stand-in for Unity's EventSystem (UnityEngine.EventSystems): keeps the selection; Return submits, arrows move the selection.
+// Stand-in for Unity's EventSystem (UnityEngine.EventSystems): keeps the selection; Return, keypad Enter and joystick button 0 submit, arrows move the selection.
 using System.Collections.Generic;
 using UnityEngine.UI;
 
@@ -36,7 +36,7 @@ namespace UnityEngine.EventSystems
 
 		void Update()
 		{
-			if (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter)) Submit();
+			if (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter) || Input.GetKeyDown(KeyCode.JoystickButton0)) Submit();
 			if (Input.GetKeyDown(KeyCode.UpArrow) || Input.GetKeyDown(KeyCode.LeftArrow)) Move(-1);
 			else if (Input.GetKeyDown(KeyCode.DownArrow) || Input.GetKeyDown(KeyCode.RightArrow)) Move(1);
 		}
