@@ -17,9 +17,11 @@ public class PracticeTests : GameTest
 		Assert.Contains("[TrackBest] TRACK BEST 20.150", Log.ToString());
 		Assert.Equal(1, GameStats.Instance._NumberOfPractices);
 
-		// Player 2 is faster; the ghost cars drive through each other for two timed laps.
+		// Player 2 is faster: player 1 sets off first and is passed on the same line in the second
+		// lap; the ghost cars drive through each other.
 		Car[] cars = PlayerCars;
-		Drive(cars, new[] { 2f, 2.5f }, 400, () => cars.All(c => c._LapLogic.LapIndex >= 2));
+		Drive(cars, new[] { 2f, 0f }, 50, () => false);
+		Drive(cars, new[] { 2f, 3f }, 400, () => cars.All(c => c._LapLogic.LapIndex >= 2));
 		float best = cars[1]._LapLogic.bestLapTime;
 		Assert.True(best < cars[0]._LapLogic.bestLapTime);
 		Assert.Equal(best, PlayerPrefs.GetFloat("BL_ParkRaceway"));
@@ -29,9 +31,11 @@ public class PracticeTests : GameTest
 		Assert.Contains("Submitting score " + ms + " to leaderboard id :GPGS_ID_LEADERBOARD_PARK_RACEWAY\nSocial: ReportScore " + ms, Log.ToString());
 		Assert.Contains("[TrackBest] TRACK BEST " + LapLogic.LaptimeShortFormat(best), Log.ToString());
 		Assert.Equal(AchievementState.AchievementStatus.COMPLETE, State("ParkRacewayHero")._Status);
+		Assert.Equal(4, GameStats.Instance._NumberOfCleanLaps);
 
 		// Pause, End: the results list the faster player first; Continue goes back to the menu.
 		Press(KeyCode.P, 30);
+		Assert.Equal(4, State("SqueakyClean")._Progress);
 		Press(KeyCode.DownArrow, 5);
 		Press(KeyCode.Return, 60);
 		Assert.Contains("[Title] PRACTICE RESULTS\n[Continue] CONTINUE\n[Position] 1st\n[Name] Player 2\n[BestLap] Best " + cars[1]._LapLogic.FormatedBestLap

@@ -58,8 +58,8 @@ namespace UnityEngine
 	{
 		public const int IgnoreRaycastLayer = 4, DefaultRaycastLayers = ~IgnoreRaycastLayer;
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
-		// The game's layer collision matrix: a car being respotted passes through the other cars.
-		static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)> { Layers(LayerMask.NameToLayer("Cars"), LayerMask.NameToLayer("RespotCar")) };
+		// The game's layer collision matrix: a car being respotted (or a practice ghost) passes through the other cars.
+		static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)> { Layers(LayerMask.NameToLayer("Cars"), LayerMask.NameToLayer("RespotCar")), Layers(LayerMask.NameToLayer("RespotCar"), LayerMask.NameToLayer("RespotCar")) };
 		static Dictionary<(Collider, Collider), bool> touching = new Dictionary<(Collider, Collider), bool>();
 
 		static (Collider, Collider) Key(Collider a, Collider b) { return a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a); }
