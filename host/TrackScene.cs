@@ -44,6 +44,12 @@ public static class TrackScene
 
 		TrackSceneHelper helper = new GameObject("TrackSceneHelper").AddComponent<TrackSceneHelper>();
 		helper._DebugGameMode = new EnumDebugVariable { _Value = (int)GameMode.Boot };
+		// GAME_RECORDINGS=1: car recordings on, recorded from the player's car, as the scene's inspector would set them.
+		if (System.Environment.GetEnvironmentVariable("GAME_RECORDINGS") == "1")
+		{
+			helper._UseRecordings = new BoolDebugVariable { _Value = true };
+			helper._RecordFromPlayer = true;
+		}
 	}
 
 	// A ring of nodes (radius 40, 12 nodes) with the start line at node 0; the reverse direction

@@ -177,6 +177,11 @@ public class TrackSceneHelper : SceneSingleton<TrackSceneHelper>
 			PlayerPrefs.SetInt("SeenHelp", 2);
 			_seenHelp = true;
 		}
+
+		if (_UseRecordings.Value && _carRecorders.Count > 0)
+		{
+			_CurrentFrame = _carRecorders[0].CurrentFrame;
+		}
 }
 
 	#endregion
@@ -193,6 +198,27 @@ public class TrackSceneHelper : SceneSingleton<TrackSceneHelper>
 		{
 			return;
 		}
+
+		// One entry per grid slot: the player's slot records, the others play back what they hold.
+		CarRecorderData recordings = Resources.Load("CarRecorderData") as CarRecorderData;
+		bool record = _RecordFromPlayer && gridSlot == _PlayerStartIndex;
+		if (!record && recordings._CarFrames[gridSlot]._Frames.Count == 0)
+		{
+			return;
+		}
+		if (record)
+		{
+			recordings._CarFrames[gridSlot] = new CarRecorderData.CarFrames();
+		}
+		CarRecorder recorder = car.gameObject.AddComponent<CarRecorder>();
+		recorder._LeftWheel = car._CarController.rearLeftWheel;
+		recorder._RightWheel = car._CarController.rearRightWheel;
+		recorder._PlayBack = !record;
+		recorder._Loop = _Loop;
+		recorder._StartFrame = _StartFrame;
+		recorder._EndFrame = _EndFrame;
+		recorder.Frames = recordings._CarFrames[gridSlot];
+		_carRecorders.Add(recorder);
 	}
 
 	#endregion

@@ -155,37 +155,52 @@ public class RemoteTests : GameTest
 	}
 
 	[Fact]
-	public void CarRecorderRecordsADrivenCarAndPlaysTheFramesBackInALoop()
+	public void RecordingsRecordThePlayersCarAndAFollowingPracticePlaysThemBackInALoop()
 	{
-		Boot(60);
-		Press(KeyCode.Slash);
-		Car car = PlayerManager.Instance.ConnectedPlayers.Find(p => p._Controller is KeyboardController).CreateCar();
-		CarRecorder recorder = car.gameObject.AddComponent<CarRecorder>();
-		recorder._LeftWheel = car.transform.Find("Wheels/RearLeft").GetComponent<Wheel2D>();
-		recorder._RightWheel = car.transform.Find("Wheels/RearRight").GetComponent<Wheel2D>();
-		// Nothing in the game hands a recorder its frames (TrackSceneHelper.CarCreated stops at
-		// its check), so the test does.
-		recorder.Frames = new CarRecorderData.CarFrames();
-		StandIn.Step(3);
+		// Practices whose helper uses recordings from the player's grid slot 1, as a scene's inspector sets it.
+		bool recordFromPlayer = true;
+		TrackScene.Register();
+		StandIn.RegisterScene(TrackScene.FirstScene, () =>
+		{
+			TrackScene.Build();
+			TrackSceneHelper helper = UnityEngine.Object.FindObjectOfType<TrackSceneHelper>();
+			helper._DebugGameMode._Value = (int)GameMode.Practice;
+			helper._UseRecordings = new BoolDebugVariable { _Value = true };
+			helper._RecordFromPlayer = recordFromPlayer;
+			helper._PlayerStartIndex = 1;
+			helper._Loop = true;
+			helper._StartFrame = 10;
+			helper._EndFrame = 20;
+		});
+		UnityEngine.SceneManagement.SceneManager.LoadScene(TrackScene.FirstScene);
+		StandIn.Step(5);
+		Press(KeyCode.Slash, 250);
+		CarRecorder recorder = PlayerCars[0].GetComponent<CarRecorder>();
+		List<CarFrame> frames = recorder.Frames._Frames;
+		Assert.Same(frames, ((CarRecorderData)Resources.Load("CarRecorderData"))._CarFrames[1]._Frames);
+		int recorded = frames.Count;
 		for (int i = 0; i < 4; i++) { StandIn.PressKey(KeyCode.UpArrow); StandIn.PressKey(KeyCode.LeftArrow); StandIn.Step(5); }
 		StandIn.Step(30);
-		var frames = recorder.Frames._Frames;
-		Assert.InRange(frames.Count, 30, 50);
+		Assert.InRange(frames.Count - recorded, 30, 50);
 		Assert.Contains(frames, f => f._Accel && f._Left && !f._Right && !f._Brake);
 		Assert.True(frames[frames.Count - 1]._Position.x > frames[0]._Position.x + 0.5f);
 
-		// Played back in a loop over frames 10..20: the car takes the recorded state and the
-		// recorded buttons reach its inputs.
-		recorder._PlayBack = true;
-		recorder._Loop = true;
-		recorder._StartFrame = 10;
-		recorder._EndFrame = 20;
+		// The next practice records nothing: the car on slot 1 takes the recorded state in a loop
+		// over frames 10..20, and the recorded buttons reach its inputs.
+		recordFromPlayer = false;
+		UnityEngine.SceneManagement.SceneManager.LoadScene(TrackScene.FirstScene);
 		StandIn.Step(1);
-		Assert.Equal(frames[0]._Position, car.transform.position - frames[0]._Velocity * Time.fixedDeltaTime);
+		int count = frames.Count;
 		StandIn.Step(60);
-		Assert.Equal(frames.Count, recorder.Frames._Frames.Count);
+		Car car = PlayerCars[0];
+		recorder = car.GetComponent<CarRecorder>();
+		Assert.True(recorder._PlayBack);
+		Assert.Same(frames, recorder.Frames._Frames);
+		Assert.Equal(count, frames.Count);
 		Assert.InRange(recorder.CurrentFrame, 10, 20);
+		Assert.Equal(recorder.CurrentFrame, TrackSceneHelper.Instance._CurrentFrame);
 		CarFrame last = frames[recorder.CurrentFrame == 10 ? 20 : recorder.CurrentFrame - 1];
+		Assert.True(Vector3.Distance(last._Position, car.transform.position) < 0.5f);
 		CarInputs2D inputs = car.GetComponent<CarInputs2D>();
 		Assert.Equal(last._Accel, inputs._NetworkThrottle);
 		Assert.Equal(last._Left, inputs._NetworkLeft);
