@@ -66,6 +66,14 @@ public class ControllerManager : SceneSingleton<ControllerManager>
 		}
 		
 		AddUnassignedKeyboard();
+		
+		// Controllers that held a seat in the scene before take it again, so a pad (which joining
+		// moved to the system player) keeps driving after a track loads, and the lobby's first
+		// JoinGame press after an event leaves.
+		for( int i = _unassignedControllers.Count - 1; i >= 0; i-- )
+		{
+			if( _controllerSlots.ContainsValue( _unassignedControllers[i].Id ) ) AssignController( _unassignedControllers[i] );
+		}
 	}
 	
 	void AddUnassignedKeyboard()

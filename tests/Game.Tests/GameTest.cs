@@ -13,14 +13,21 @@ using Xunit;
 /// </summary>
 public abstract class GameTest : IDisposable
 {
-	protected readonly StringWriter Log = new StringWriter();
+	protected readonly StringWriter Log = new LogWriter();
 	readonly TextWriter _console = Console.Out;
+
+	// Other threads (the REST client's) log too: reading takes the lock that the synchronized writer holds while writing.
+	sealed class LogWriter : StringWriter
+	{
+		internal TextWriter Synced;
+		public override string ToString() { lock (Synced) return base.ToString(); }
+	}
 
 	protected GameTest()
 	{
 		StandIn.PlayerPrefsFolder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Restart(0);
-		Console.SetOut(TextWriter.Synchronized(Log));
+		Console.SetOut(((LogWriter)Log).Synced = TextWriter.Synchronized(Log));
 	}
 
 	/// <summary>

@@ -87,6 +87,36 @@ public class LobbyTests : GameTest
 	}
 
 	[Fact]
+	public void APadJoinsBesideAKeyboardAndDrivesAndASecondPadJoinsAndLeaves()
+	{
+		StandIn.JoystickNames = new[] { "Pad A", "Pad B" };
+		try
+		{
+			Restart(0); // the pads are attached when the game starts
+			ToLobby();
+			Press(KeyCode.Slash);
+			Press(KeyCode.Joystick1Button0);
+			Assert.Equal(2, PlayerManager.Instance.ConnectedPlayers.Count);
+			Assert.Contains("[Name] Player 2\n[Points] Points: 0\n[Device] Pad A", Log.ToString());
+			Press(KeyCode.Joystick2Button0);
+			Assert.Equal(3, PlayerManager.Instance.ConnectedPlayers.Count);
+			Press(KeyCode.Joystick2Button0);
+			Assert.Equal(2, PlayerManager.Instance.ConnectedPlayers.Count);
+			Assert.Contains("[Left] Left: Player 3", Log.ToString());
+
+			// In a race pad 1's throttle and left (buttons 10 and 12) drive its car; the keyboard's stays.
+			OpenTrackSelect(GameMode.Race, 2);
+			Press(KeyCode.Return, 300);
+			Car[] cars = PlayerCars;
+			for (int i = 0; i < 4; i++) { StandIn.PressKey(KeyCode.Joystick1Button10); StandIn.PressKey(KeyCode.Joystick1Button12); StandIn.Step(5); }
+			Assert.True(Vector3.Dot(cars[1].GetComponent<Rigidbody>().velocity, cars[1].transform.forward) > 3f);
+			Assert.True(cars[1]._CarController.frontLeftWheel.GetComponent<WheelCollider>().steerAngle < 0);
+			Assert.True(cars[0].GetComponent<Rigidbody>().velocity.magnitude < 0.1f);
+		}
+		finally { StandIn.JoystickNames = new string[0]; }
+	}
+
+	[Fact]
 	public void LapsStopAt99()
 	{
 		EventConfig._NumberOfLaps = 99;

@@ -27,7 +27,12 @@ namespace Rewired
 		public ControllerType type { get; }
 		public int buttonCount { get { return buttons.Length; } }
 
-		public bool GetButton(int index) { return index < buttons.Length && buttons[index]; }
+		// A pad's button M is Unity's key Joystick<N>Button<M>, pad N being the joystick with id N - 1.
+		public bool GetButton(int index)
+		{
+			if (type == ControllerType.Joystick) return index < buttons.Length && Input.GetKey(KeyCode.Joystick1Button0 + 20 * id + index);
+			return index < buttons.Length && buttons[index];
+		}
 
 		internal float Value(Binding b)
 		{

@@ -110,12 +110,14 @@ namespace Rewired
 				get { return _list.FindAll(c => c is Joystick).ConvertAll(c => (Joystick)c); }
 			}
 
+			// A joystick brings its map from the data (category and layout Default) to the player, and takes it away again.
 			public void AddController(Controller controller, bool removeFromOtherPlayers)
 			{
 				if (removeFromOtherPlayers)
 					foreach (Player p in ReInput.players.AllPlayers)
-						if (p != _owner) p.controllers._list.Remove(controller);
+						if (p != _owner) p.controllers.RemoveController(controller);
 				if (!_list.Contains(controller)) _list.Add(controller);
+				if (controller.type == ControllerType.Joystick && maps.GetMap(ControllerType.Joystick, controller.id, 0, 0) == null) maps.LoadMap(ControllerType.Joystick, controller.id, 0, 0);
 			}
 
 			public void AddController(ControllerType type, int controllerId, bool removeFromOtherPlayers)
@@ -124,7 +126,11 @@ namespace Rewired
 				if (c != null) AddController(c, removeFromOtherPlayers);
 			}
 
-			public void RemoveController(Controller controller) { _list.Remove(controller); }
+			public void RemoveController(Controller controller)
+			{
+				_list.Remove(controller);
+				if (controller.type == ControllerType.Joystick) maps.list.RemoveAll(m => m.controllerType == ControllerType.Joystick && m.controllerId == controller.id);
+			}
 
 			public T GetControllerWithTag<T>(string tag) where T : Controller
 			{

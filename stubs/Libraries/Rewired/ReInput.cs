@@ -43,6 +43,7 @@ namespace Rewired
 			controllers = new ControllerHelper();
 			mapping = new MappingHelper();
 			time = new TimeHelper();
+			AttachJoysticks();
 			int customId = 0;
 			foreach (Player p in players.AllPlayers)
 				foreach (CustomData cd in _data.customControllers)
@@ -58,15 +59,25 @@ namespace Rewired
 			isReady = true;
 		}
 
-		// A fresh engine (StandIn.Reset): nobody playing, no keyboard map held, and the scene objects that listened are gone.
+		// A fresh engine (StandIn.Reset): nobody playing, no keyboard map or pad held, the pads attached read again, and the scene objects that listened are gone.
 		static void Restart()
 		{
 			foreach (Player p in players.AllPlayers)
 			{
 				p.isPlaying = p.id == SystemPlayerId;
 				p.controllers.maps.list.RemoveAll(m => m.controllerType == ControllerType.Keyboard);
+				foreach (Joystick j in p.controllers.Joysticks) p.controllers.RemoveController(j);
 			}
+			AttachJoysticks();
 			ControllerConnectedEvent = null; ControllerPreDisconnectEvent = null; ControllerDisconnectedEvent = null; InputSourceUpdateEvent = null;
+		}
+
+		// The pads Unity reports, with Unity's 20 buttons each.
+		static void AttachJoysticks()
+		{
+			controllers.joysticks.Clear();
+			string[] names = Input.GetJoystickNames();
+			for (int i = 0; i < names.Length; i++) controllers.joysticks.Add(new Joystick(i, names[i], Guid.Empty, 0, 20));
 		}
 
 		public static bool isReady { get; private set; }
@@ -119,11 +130,11 @@ namespace Rewired
 		{
 			internal readonly Controller keyboard = new Controller(ControllerType.Keyboard, 0, "Keyboard", null, 0, 0);
 			internal readonly List<CustomController> customs = new List<CustomController>();
-			readonly List<Joystick> _joysticks = new List<Joystick>();
+			internal readonly List<Joystick> joysticks = new List<Joystick>();
 
-			public IList<Joystick> Joysticks { get { return _joysticks.AsReadOnly(); } }
+			public IList<Joystick> Joysticks { get { return joysticks.AsReadOnly(); } }
 
-			public Joystick GetJoystick(int joystickId) { return _joysticks.Find(j => j.id == joystickId); }
+			public Joystick GetJoystick(int joystickId) { return joysticks.Find(j => j.id == joystickId); }
 
 			internal Controller Find(ControllerType type, int controllerId)
 			{

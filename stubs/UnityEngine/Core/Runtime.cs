@@ -19,6 +19,8 @@ namespace UnityEngine
 		static string prefsFolder = Environment.GetEnvironmentVariable("GAME_PLAYERPREFS") ?? Path.Combine(AppContext.BaseDirectory, "PlayerPrefs");
 		public static string PlayerPrefsFolder { get { return prefsFolder; } set { prefsFolder = value; PlayerPrefs.Forget(); } }
 		public static string DeviceModel { get; set; } = Environment.GetEnvironmentVariable("GAME_DEVICE_MODEL") ?? "PC";
+		// The pads attached (GAME_PADS, names separated by commas); Rewired reads them again at each Reset.
+		public static string[] JoystickNames { get; set; } = (Environment.GetEnvironmentVariable("GAME_PADS") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries);
 
 		internal static int assetMode, suspend;
 		static readonly List<GameObject> objects = new List<GameObject>();
