@@ -78,20 +78,29 @@ public abstract class GameTest : IDisposable
 
 	protected static Car[] PlayerCars { get { return PlayerManager.Instance.ConnectedPlayers.Select(p => p._Car).ToArray(); } }
 
-	// The track scene opened on its own (testing mode) as a two-lap race of the debug players.
-	protected void BootRace(int debugPlayers, int frames)
+	// The track scene opened on its own (testing mode), its helper set as a scene's inspector sets it;
+	// later loads of the scene build it the same way.
+	protected void BootTrackScene(Action<TrackSceneHelper> inspector, int frames)
 	{
 		TrackScene.Register();
 		StandIn.RegisterScene(TrackScene.FirstScene, () =>
 		{
 			TrackScene.Build();
-			TrackSceneHelper helper = UnityEngine.Object.FindObjectOfType<TrackSceneHelper>();
-			helper._DebugGameMode._Value = (int)GameMode.Race;
-			helper._DebugNumberOfPlayers = new IntDebugVariable { _Value = debugPlayers };
+			inspector(UnityEngine.Object.FindObjectOfType<TrackSceneHelper>());
 		});
-		EventConfig._NumberOfLaps = 2;
 		SceneManager.LoadScene(TrackScene.FirstScene);
 		StandIn.Step(frames);
+	}
+
+	// The track scene opened on its own as a two-lap race of the debug players.
+	protected void BootRace(int debugPlayers, int frames)
+	{
+		EventConfig._NumberOfLaps = 2;
+		BootTrackScene(helper =>
+		{
+			helper._DebugGameMode._Value = (int)GameMode.Race;
+			helper._DebugNumberOfPlayers = new IntDebugVariable { _Value = debugPlayers };
+		}, frames);
 	}
 
 	// What the physics would do on a real track: puts the car s metres along the active spline,

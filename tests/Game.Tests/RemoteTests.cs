@@ -159,11 +159,8 @@ public class RemoteTests : GameTest
 	{
 		// Practices whose helper uses recordings from the player's grid slot 1, as a scene's inspector sets it.
 		bool recordFromPlayer = true;
-		TrackScene.Register();
-		StandIn.RegisterScene(TrackScene.FirstScene, () =>
+		BootTrackScene(helper =>
 		{
-			TrackScene.Build();
-			TrackSceneHelper helper = UnityEngine.Object.FindObjectOfType<TrackSceneHelper>();
 			helper._DebugGameMode._Value = (int)GameMode.Practice;
 			helper._UseRecordings = new BoolDebugVariable { _Value = true };
 			helper._RecordFromPlayer = recordFromPlayer;
@@ -171,9 +168,7 @@ public class RemoteTests : GameTest
 			helper._Loop = true;
 			helper._StartFrame = 10;
 			helper._EndFrame = 20;
-		});
-		UnityEngine.SceneManagement.SceneManager.LoadScene(TrackScene.FirstScene);
-		StandIn.Step(5);
+		}, 5);
 		Press(KeyCode.Slash, 250);
 		CarRecorder recorder = PlayerCars[0].GetComponent<CarRecorder>();
 		List<CarFrame> frames = recorder.Frames._Frames;
