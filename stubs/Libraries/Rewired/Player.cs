@@ -117,7 +117,7 @@ namespace Rewired
 					foreach (Player p in ReInput.players.AllPlayers)
 						if (p != _owner) p.controllers.RemoveController(controller);
 				if (!_list.Contains(controller)) _list.Add(controller);
-				if (controller.type == ControllerType.Joystick && maps.GetMap(ControllerType.Joystick, controller.id, 0, 0) == null) maps.LoadMap(ControllerType.Joystick, controller.id, 0, 0);
+				if (controller.type == ControllerType.Joystick) maps.LoadMap(ControllerType.Joystick, controller.id, 0, 0);
 			}
 
 			public void AddController(ControllerType type, int controllerId, bool removeFromOtherPlayers)
