@@ -73,10 +73,11 @@ public class Track : MonoBehaviour
 	{
 		// Exactly one direction is enabled; the enabled one rebuilds the grid slot list and the
 		// camera.
+		GameCamera = null;
 		SetupDirection(_Forward, !EventConfig._Reverse);
 		SetupDirection(_Reverse, EventConfig._Reverse);
 
-		// Falls back to the shared camera when neither direction sets its own.
+		// Falls back to the shared camera when the enabled direction has none of its own.
 		if(GameCamera == null)
 		{
 			GameCamera = _GameCamera;

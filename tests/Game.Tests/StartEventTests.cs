@@ -55,6 +55,21 @@ public class StartEventTests : GameTest
 	}
 
 	[Fact]
+	public void AReversedTestingRaceOnATrackWithoutAReverseCameraUsesTheSharedCamera()
+	{
+		WholeTrackCameraV3 shared = null;
+		BootTrackScene(helper =>
+		{
+			helper._DebugGameMode._Value = (int)GameMode.Race;
+			helper._DebugReverse = new BoolDebugVariable { _Value = true };
+			Track track = Object.FindObjectOfType<Track>();
+			track._Reverse._GameCamera = null;
+			shared = track._GameCamera = new GameObject("GameCamera").AddComponent<WholeTrackCameraV3>();
+		}, 5);
+		Assert.Same(shared, Track.Instance.GameCamera);
+	}
+
+	[Fact]
 	public void RandomPracticeLoadsAListedTrackWithGhostCarsHeldUntilTheCountdown()
 	{
 		ToTrackSelect(GameMode.Practice);
