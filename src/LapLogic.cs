@@ -295,8 +295,7 @@ public class LapLogic : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Mirror of NewSegmentForward: here a wrap with positive flipped diff lowers the lap. This
-	/// path neither raises LapCompleted nor sets lastLapTime.
+	/// Mirror of NewSegmentForward: here a wrap with positive flipped diff lowers the lap.
 	/// </summary>
 	public void NewSegmentBackward(int newSegmentIndex, float newTotalDistance)
 	{
@@ -330,11 +329,13 @@ public class LapLogic : MonoBehaviour
 			
 			if (lapNumber > currentLapTimeIndex)
 			{	
+				LapCompleted();
 				currentLapTimeIndex = lapNumber;
-				if(currentLapTime < bestLapTime && lapTimingStarted)
+				if(currentLapTime < bestLapTime && lapTimingStarted && !raceFinished)
 				{
 					bestLapTime = currentLapTime;
 				}
+				lastLapTime = currentLapTime;
 				currentLapTime = 0.0f;
 			}
 			
