@@ -34,15 +34,28 @@ public class QuadIntersectionTest : MonoBehaviour {
 
 		float uA = eb*eb-4.0f*ec*ea;
 
-		// Takes the minus-sign root of ec*u*u + eb*u + ea = 0.
-		u = (-eb - Mathf.Sqrt(uA))/(2.0f*ec);
+		// Takes the minus-sign root of ec*u*u + eb*u + ea = 0, in its conjugate form, so that
+		// parallel opposite edges (ec zero, as in any rectangle) give the linear root -ea/eb.
+		u = (2.0f*ea)/(-eb + Mathf.Sqrt(uA));
 
 		float x1 = a.x + (b.x-a.x)*u;
 		float x2 = d.x + (c.x-d.x)*u;
 
 		float x3 = p.x;
 
-		v = (x3-x1)/(x2-x1);
+		float z1 = a.z + (b.z-a.z)*u;
+		float z2 = d.z + (c.z-d.z)*u;
+
+		// Measured along the axis on which the two edge points lie further apart, so edge points
+		// that share x (an axis-aligned quad) divide by their z gap instead.
+		if (Mathf.Abs(x2-x1) >= Mathf.Abs(z2-z1))
+		{
+			v = (x3-x1)/(x2-x1);
+		}
+		else
+		{
+			v = (p.z-z1)/(z2-z1);
+		}
 
 	}
 
