@@ -222,9 +222,12 @@ public class JumpBox : MonoBehaviour
 		{
 			enter = true;
 			triggeredMidPointSound = false;
-			triggeredLaunchSound = true;
 
-			launchSound.Play();
+			if (!triggeredLaunchSound)
+			{
+				launchSound.Play();
+			}
+			triggeredLaunchSound = true;
 
 			time = (enterEnd - halfExtents.x) - pos.x;
 		}
