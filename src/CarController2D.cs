@@ -773,10 +773,9 @@ public abstract class CarController2D : MonoBehaviour {
             throttleInput += _playerInput.GetAxis("Throttle");
 
             // DEBUG RESPAWN FUNC, NOT FOR RETAIL
-            if (Input.GetKeyDown(KeyCode.V) && playerNum == 0)
+            // Moves the car in slot 1 of ConnectedPlayers, so only with two players or more.
+            if (Input.GetKeyDown(KeyCode.V) && playerNum == 0 && PlayerManager.Instance.ConnectedPlayers.Count > 1)
             {
-                // Uses slot 1 of ConnectedPlayers, so this throws if fewer than two players are
-                // connected.
                 Car player = PlayerManager.Instance.ConnectedPlayers[1]._Car;
                 player.transform.position = _DebugRepotPoint.transform.position;
                 player.transform.rotation = _DebugRepotPoint.transform.rotation;

@@ -364,7 +364,7 @@ public class RaceEventLogic : PrefabSingleton<RaceEventLogic>
 		// Save game stats
 		SelfInstantiatingSingleton<GameStats>.Instance.Save();
 		// Timeline 0 is jumped to its end before stopping so its final state is applied.
-		if(_Timelines[0].isPlaying)
+		if(_Timelines[0] && _Timelines[0].isPlaying)
 		{
 			_Timelines[0].GoToEnd();
 			_Timelines[0].Stop();

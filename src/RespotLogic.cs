@@ -22,7 +22,7 @@ public class RespotLogic : MonoBehaviour
 			{
 				_BodyCollider.gameObject.layer = LayerMask.NameToLayer("RespotCar");
 			}
-			else
+			else if(!_collisionDisabled)
 			{
 				_BodyCollider.gameObject.layer = LayerMask.NameToLayer("Cars");
 			}

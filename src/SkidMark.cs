@@ -105,7 +105,7 @@ public class SkidMark {
 			{
 				
 				targetcolour = tracks.colours[vert];
-				newalpha = targetcolour.a * ( 1f - proportion );
+				newalpha = trackAlphaStrong * ( 1f - proportion );
 				
 				// Alpha is only ever lowered, so a vertex already fainter than the new value keeps
 				// its alpha.

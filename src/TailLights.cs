@@ -18,7 +18,7 @@ public class TailLights : MonoBehaviour {
 		if (rigid) {
 			var v = rigid.velocity;
 			float vmag = v.magnitude;
-			if (vmag > thresholdSpeed) {
+			if (vmag >= thresholdSpeed) {
 				trail.time = lifetime;
 			} else {
 				// Below the threshold speed the trail lifetime scales linearly with speed, e.g.

@@ -49,13 +49,13 @@ public class TrackSplineNode : MonoBehaviour, IComparable
 			positions++;
 
 		}
-		// Division by zero when the node has no neighbours, leaving NaN vectors.
-		normal *= (1.0f/positions);
+		// A node with no neighbours keeps zero vectors, so its left and right are its own position.
+		normal *= (1.0f/Mathf.Max(positions, 1));
 		normal.Normalize();
 
 		// When both neighbours exist tan holds only the forward direction, so this is the
 		// direction to the next node.
-		tangent         = tan * (1.0f / (float)positions);
+		tangent         = tan * (1.0f / (float)Mathf.Max(positions, 1));
 		tangent.Normalize();
 
 		//Convert into a unit normal LeftWidth and RightWidths
