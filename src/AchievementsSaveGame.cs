@@ -36,8 +36,8 @@ public class AchievementsSaveGame : SelfInstantiatingSingleton<AchievementsSaveG
 
     public bool IsAchievementAlreadyCollected( string achievementId)
     {
-        // True once any state exists, complete or not, because GetState adds entries when read.
-        return _data._Achievements.ContainsKey(achievementId);
+        // Only a complete state counts: GetState adds incomplete entries when read.
+        return _data._Achievements.ContainsKey(achievementId) && _data._Achievements[achievementId]._Status == AchievementState.AchievementStatus.COMPLETE;
     }
 
     public void Save()

@@ -96,9 +96,11 @@ public class PracticeTests : GameTest
 		PlayerPrefs.SetFloat("BL_SunsetValley", 22f);
 		StandIn.Step();
 		Assert.Equal(AchievementState.AchievementStatus.INICOMPLETE, State("SunsetValleyHero")._Status);
+		Assert.False(AchievementsSaveGame.Instance.IsAchievementAlreadyCollected("SunsetValleyHero"));
 		PlayerPrefs.SetFloat("BL_SunsetValley", 21.99f);
 		StandIn.Step();
 		Assert.Equal(AchievementState.AchievementStatus.COMPLETE, State("SunsetValleyHero")._Status);
+		Assert.True(AchievementsSaveGame.Instance.IsAchievementAlreadyCollected("SunsetValleyHero"));
 		Assert.Equal(AchievementState.AchievementStatus.INICOMPLETE, State("SunsetValleyReverseHero")._Status);
 	}
 
