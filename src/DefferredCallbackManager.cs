@@ -33,12 +33,15 @@ public class DefferredCallbackManager : LazilyCreatedSceneSingleton<DefferredCal
 		
 		//Run the callbacks.
 		foreach(var callback in _callBackBuffer) {
-			callback();
+			try {
+				callback();
+			} catch (Exception e) {
+				Debug.LogException(e);
+			}
 		}
 	}
 
 	void Awake() {
-		_lockObject = new object();
 		DontDestroyOnLoad(gameObject);
 	}
 	

@@ -45,7 +45,7 @@ public class GameConfig
             // We have a file so we need to supply the version and build time from it.
             string[] splitVersionString = versionAndBuildTimeText.text.Split("\n"[0]);
             _versionString = splitVersionString[0];
-            _buildTimeString = splitVersionString[1];
+            _buildTimeString = splitVersionString.Length > 1 ? splitVersionString[1] : DEFAULT_BUILD_TIME;
         }
         else
         {

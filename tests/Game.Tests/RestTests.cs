@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -82,6 +84,37 @@ public class RestTests : GameTest
 
 		Until(() => answers.Count == 2);
 		Assert.Equal(new[] { "put BoTrue", "get BoTrue" }, answers);
+	}
+
+	[Fact]
+	public void ACallbackThatThrowsIsLoggedAndTheOthersStillRun()
+	{
+		DefferredCallbackManager.EnsureInitialised();
+		bool ran = false;
+		DefferredCallbackManager.AddCallback(() => { throw new InvalidOperationException("bad answer"); });
+		DefferredCallbackManager.AddCallback(() => ran = true);
+		StandIn.Step(2);
+		Assert.True(ran);
+		Assert.Contains("bad answer", Log.ToString());
+	}
+
+	[Fact]
+	public void AVersionFileOfOneLineGivesItsVersionAndTheDefaultBuildTime()
+	{
+		string resources = StandIn.ResourcesFolder;
+		string folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(folder);
+		File.Copy(Path.Combine(resources, "GameServerUrl.txt"), Path.Combine(folder, "GameServerUrl.txt"));
+		File.WriteAllText(Path.Combine(folder, "VersionAndBuildTimestamp.txt"), "1.8.0");
+		FieldInfo version = typeof(GameConfig).GetField("_versionString", BindingFlags.NonPublic | BindingFlags.Static);
+		StandIn.ResourcesFolder = folder;
+		version.SetValue(null, null);
+		try
+		{
+			Assert.Equal("1.8.0", GameConfig.VersionString);
+			Assert.Equal("???", GameConfig.BuildTime);
+		}
+		finally { StandIn.ResourcesFolder = resources; version.SetValue(null, null); }
 	}
 
 	[Fact]
