@@ -50,8 +50,8 @@ public class SoundWobble : MonoBehaviour {
 		wobblelength = wobbleDuration;
 		wobbleMag = wobbleSize;
 		age = 0f;
-		// Volume starts at volumeDip and steps by volumeRecovery each frame toward zero; a step
-		// larger than the remaining gap overshoots.
+		// Volume starts at volumeDip and steps by volumeRecovery each 60th of a second toward zero,
+		// stopping there.
 		volume = volumeDip;
 	}
 	
@@ -79,8 +79,8 @@ public class SoundWobble : MonoBehaviour {
 		{
 			wobblelength -= Time.deltaTime;
 			age += Time.deltaTime;
-			// Magnitude decays per frame, not per second, so the decay depends on frame rate.
-			wobbleMag = wobbleMag * wobbleDamp;
+			// Magnitude decays by wobbleDamp each 60th of a second, whatever the frame rate.
+			wobbleMag = wobbleMag * Mathf.Pow(wobbleDamp, Time.deltaTime * 60f);
 			// A raised cosine from wobbleMag down to 0; it starts at full size when age is 0.
 			wobble = wobbleMag * 0.5f * ( 1f + Mathf.Cos(age * wobbleK));
 			
@@ -91,11 +91,11 @@ public class SoundWobble : MonoBehaviour {
 				
 			if ( volume < 0f )
 			{
-				volume += volumeRecovery;
+				volume = Mathf.Min(volume + volumeRecovery * Time.deltaTime * 60f, 0f);
 			}
 			else if ( volume > 0f )
 			{
-				volume -= volumeRecovery;
+				volume = Mathf.Max(volume - volumeRecovery * Time.deltaTime * 60f, 0f);
 			}
 		}
 		else

@@ -44,6 +44,26 @@ public class RaceTests : GameTest
 	}
 
 	[Fact]
+	public void AnEngineWobbleDecaysAndRecoversAlikeAtTwiceTheFrameRate()
+	{
+		// Half the time scale stands for twice the frame rate: the same 0.1 s in twice the frames.
+		SoundWobble wobble = new GameObject("Wobble").AddComponent<SoundWobble>();
+		wobble.volumeDip = -0.1f;
+		wobble.volumeRecovery = 0.01f;
+		float[] sizes = new float[2], volumes = new float[2];
+		for (int run = 0; run < 2; run++)
+		{
+			Time.timeScale = 1f / (run + 1);
+			wobble.Fire();
+			StandIn.Step(6 * (run + 1));
+			sizes[run] = wobble.Size();
+			volumes[run] = wobble.Volume();
+		}
+		Assert.Equal(sizes[0], sizes[1], 4);
+		Assert.Equal(volumes[0], volumes[1], 4);
+	}
+
+	[Fact]
 	public void InTestingModeTheSecondPlayersCarDrivesItselfTowardTheNodeAhead()
 	{
 		BootRace(2, 5);
