@@ -19,6 +19,7 @@ public abstract class AssetRef : IDisposable
 public class AssetRef<AssetType> : AssetRef where AssetType : UnityEngine.Object
 {
     private bool _disposed;
+    private string _name;
 
     private Action<AssetType> _loadedCallbacks = a => { return; };
 
@@ -26,7 +27,7 @@ public class AssetRef<AssetType> : AssetRef where AssetType : UnityEngine.Object
     {
         Type assetType = typeof( AssetType );
 
-        if( assetType.IsAssignableFrom( typeof( Texture ) ) && assetType != typeof( AudioClip ) && assetType != typeof( Mesh ) && assetType != typeof( TextAsset ) ){
+        if( !typeof( Texture ).IsAssignableFrom( assetType ) && assetType != typeof( AudioClip ) && assetType != typeof( Mesh ) && assetType != typeof( TextAsset ) ){
             throw new InvalidOperationException( "AssetRefs can only be used on individual assets not "+ assetType );
         }
 
@@ -35,6 +36,7 @@ public class AssetRef<AssetType> : AssetRef where AssetType : UnityEngine.Object
         }
 
         QueueName = queueName;
+        _name = name;
 
         ManagedAsset = new ManagedAsset<AssetType>( path );
         LoadMethod = loadMethod;
@@ -63,7 +65,7 @@ public class AssetRef<AssetType> : AssetRef where AssetType : UnityEngine.Object
         }
     }
 
-    public override string Name{ get{ return string.Empty; } }
+    public override string Name{ get{ return _name; } }
     public override void AssetLoaded( UnityEngine.Object asset )
     {
         Action<AssetType> cashedLoadedCallbacks = _loadedCallbacks;

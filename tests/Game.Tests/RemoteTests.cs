@@ -133,22 +133,24 @@ public class RemoteTests : GameTest
 		Assert.Null(ManagedAssets.GetLoadedAsset(text.ManagedAsset));
 		Assert.Throws<InvalidOperationException>(() => text.WhenLoaded(a => { }));
 
-		var prefab = new AssetRef<GameObject>("CameraManager", LoadMethod.Async, "camera", "cameras");
-		var second = new AssetRef<GameObject>("CameraManager", LoadMethod.Async, "camera");
-		GameObject camera = null;
+		// A texture is a single asset; a prefab, made of objects and components, is not.
+		Assert.Throws<InvalidOperationException>(() => new AssetRef<GameObject>("CameraManager", LoadMethod.Async, "camera"));
+		var texture = new AssetRef<Texture>("Art/Flag", LoadMethod.Async, "flag", "art");
+		var second = new AssetRef<Texture>("Art/Flag", LoadMethod.Async, "flag");
+		GameObject flag = null;
 		int calls = 0;
-		prefab.WhenLoaded(p => { camera = UnityEngine.Object.Instantiate(p); calls++; });
-		second.WhenLoaded(p => calls++);
-		Assert.True(prefab.IsLoading);
-		Assert.Null(camera);
+		texture.WhenLoaded(t => { flag = new GameObject(t.name); calls++; });
+		second.WhenLoaded(t => calls++);
+		Assert.True(texture.IsLoading);
+		Assert.Null(flag);
 		StandIn.Step(3);
 		Assert.Equal(2, calls);
-		Assert.Equal("CameraManager(Clone)", camera.name);
+		Assert.Equal("Flag", flag.name);
 
-		camera.AddComponent<InstantiatedAsset>().Setup(prefab);
-		UnityEngine.Object.Destroy(camera);
+		flag.AddComponent<InstantiatedAsset>().Setup(texture);
+		UnityEngine.Object.Destroy(flag);
 		StandIn.Step();
-		Assert.Throws<InvalidOperationException>(() => prefab.WhenLoaded(p => { }));
+		Assert.Throws<InvalidOperationException>(() => texture.WhenLoaded(t => { }));
 		Assert.NotNull(ManagedAssets.GetLoadedAsset(second.ManagedAsset));
 		second.Dispose();
 		Assert.Null(ManagedAssets.GetLoadedAsset(second.ManagedAsset));
