@@ -72,15 +72,17 @@ public class FabricSpringBoard : MonoBehaviour
     }
 
 
-    // Returns the first FabricManager found whose object is not hidden in the hierarchy.
+    // Returns the first FabricManager found whose object is in a scene and not hidden in the hierarchy.
     public static FabricManager GetFabricManagerInEditor()
     {
-        // FindObjectsOfTypeAll also returns inactive objects and assets such as prefabs.
+        // FindObjectsOfTypeAll also returns inactive objects and assets such as prefabs; an asset
+        // has no scene.
         var objs = Resources.FindObjectsOfTypeAll(typeof(FabricManager)) as FabricManager[];
 
         for(int i = 0; i < objs.Length; i++)
         {            
             if (objs[i].gameObject != null
+                && objs[i].gameObject.scene.IsValid()
                 && objs[i].hideFlags != HideFlags.HideInHierarchy)
             {
                 return objs[i];

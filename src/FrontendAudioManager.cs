@@ -24,7 +24,6 @@ public class FrontendAudioManager : MonoBehaviour
 
 	public float musicFadeTime = 1;
 	private bool fadingMusicDown = false;
-	private float fadeTimer;
 	private float startVolume;
 
 	public float cheerFadeInTime = 0.25f;
@@ -105,9 +104,8 @@ public class FrontendAudioManager : MonoBehaviour
 
 	IEnumerator FadeDownMusic()
 	{
-		// fadeTimer is one field shared by every fade coroutine. Two fades running at once both
-		// step it down and cut each other short.
-		fadeTimer = musicFadeTime;
+		// Each fade coroutine keeps its own timer, so fades running at once don't cut each other short.
+		float fadeTimer = musicFadeTime;
 
 		while (fadeTimer > 0)
 		{
@@ -123,7 +121,7 @@ public class FrontendAudioManager : MonoBehaviour
 
 	IEnumerator CheerFadeOut()
 	{
-		fadeTimer = cheerFadeOutTime;
+		float fadeTimer = cheerFadeOutTime;
 
 		while (fadeTimer > 0)
 		{
@@ -141,7 +139,7 @@ public class FrontendAudioManager : MonoBehaviour
 	{
 		cheer.Play();
 
-		fadeTimer = cheerFadeInTime;
+		float fadeTimer = cheerFadeInTime;
 
 		while (fadeTimer > 0)
 		{
@@ -162,7 +160,7 @@ public class FrontendAudioManager : MonoBehaviour
 	{
 		cheer.Play();
 
-		fadeTimer = cheerFadeInTime;
+		float fadeTimer = cheerFadeInTime;
 
 		while (fadeTimer > 0)
 		{
