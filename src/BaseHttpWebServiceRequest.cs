@@ -215,17 +215,19 @@ public abstract class BaseHttpWebServiceRequest
 				Failure(ServiceReturnError.Offline);
 			} else {
 				//We are a reachable callback with actual internet so we need to manage the queue
-				Queue<BaseHttpWebServiceRequest> myQueue = GetQueue();
-				
-				if (myQueue == null) { 
-					//This request wants to run independently of the others
-					InternalRequest();
-				} else {
-					//Requests is queued, add it to the end of the queue.
-					myQueue.Enqueue(this); 
-					//If we are only request in the queue then initiate it
-					if (myQueue.Count == 1) {
-						InternalRequest(); 
+				lock (_requestQueues) {
+					Queue<BaseHttpWebServiceRequest> myQueue = GetQueue();
+					
+					if (myQueue == null) { 
+						//This request wants to run independently of the others
+						InternalRequest();
+					} else {
+						//Requests is queued, add it to the end of the queue.
+						myQueue.Enqueue(this); 
+						//If we are only request in the queue then initiate it
+						if (myQueue.Count == 1) {
+							InternalRequest(); 
+						}
 					}
 				}
 			}
@@ -249,6 +251,7 @@ public abstract class BaseHttpWebServiceRequest
 		{
 			Debug.LogError("Top level thread caught exception when sending request: " + ex);
 			Failure(ServiceReturnError.Other);
+			StartNextInQueue();
 		}
 	}
 
@@ -318,7 +321,7 @@ public abstract class BaseHttpWebServiceRequest
 		
 		if(!string.IsNullOrEmpty(_dataString))
 		{
-			byte[] dataBytes = Encoding.ASCII.GetBytes(_dataString);
+			byte[] dataBytes = Encoding.UTF8.GetBytes(_dataString);
 			_httpWebRequest.ContentLength = dataBytes.Length;
 
 			Stream requestStream = null;
@@ -332,6 +335,7 @@ public abstract class BaseHttpWebServiceRequest
 			{				
 				Debug.LogWarning ("WebException received, calling failure callback. Source exception: " + webEx.GetType() + " ~ " + webEx.Message + "\n" + webEx.StackTrace);
 				Failure (ServiceReturnError.Offline);
+				StartNextInQueue();
 				return;
 			}
 			
@@ -406,6 +410,7 @@ public abstract class BaseHttpWebServiceRequest
 				if (errResponse != null) {
 					//If we're going to throw an error, don't bother retrying.
 					if (HandleErrorResponseWithBody(errResponse)) {
+						StartNextInQueue();
 						return;
 					}
 				}
@@ -419,14 +424,17 @@ public abstract class BaseHttpWebServiceRequest
 			if (Retries > 0) {
 				Debug.LogWarning ("Request failed with " + Retries + " retries left with error response: " + e.Response);
 				Retries--;
-				InternalRequest_Worker();
+				TryCatchInternalRequest_Worker();
 			} else {
 				Failure (returnStatus);
+				StartNextInQueue();
 			}	
 			
 			return;
 		} catch (Exception e) {
 			Debug.LogException (e);
+			Failure (ServiceReturnError.Other);
+			StartNextInQueue();
 			return;
 		}
 	}
@@ -502,7 +510,16 @@ public abstract class BaseHttpWebServiceRequest
 	{
 		var responseStream = _httpWebResponse.GetResponseStream();
 		
-		int bytesRead = responseStream.EndRead(asyncResult);
+		int bytesRead;
+		try {
+			bytesRead = responseStream.EndRead(asyncResult);
+		} catch (Exception e) {
+			//The connection dropped or the timeout aborted the request while the body was read
+			Debug.LogWarning ("Reading the response of " + FullUri + " failed: " + e.Message);
+			Failure (ServiceReturnError.Offline);
+			StartNextInQueue();
+			return;
+		}
 		DebugLog ("ReadCallback read " + bytesRead + " bytes" );
 		
 		//This is like the official example from
@@ -590,27 +607,29 @@ public abstract class BaseHttpWebServiceRequest
 	public Dictionary<HttpStatusCode, Action<string>> RecoverableErrors { get; set; }
 	
 	protected void StartNextInQueue() {
-		Queue<BaseHttpWebServiceRequest> myQueue = GetQueue();
+		lock (_requestQueues) {
+			Queue<BaseHttpWebServiceRequest> myQueue = GetQueue();
+			
+			//We don't need be on the queue so don't do queue processing, m'lord.
+			if (myQueue == null) {
+				return;
+			}
 		
-		//We don't need be on the queue so don't do queue processing, m'lord.
-		if (myQueue == null) {
-			return;
-		}
-	
-		//Remove the service request who's request/response cycle has just been completed from head of the queue
-		BaseHttpWebServiceRequest dequeuedRequest = myQueue.Dequeue();
-		
-		//Check our loop logic is correct, this dequeued item should be us
-		if (dequeuedRequest != this) {
-			throw new InvalidOperationException("A service request finished that wasn't at the head of the queue");
-		}
-		
-		//If the queue is empty, remove the queue from the dictionary
-		if (myQueue.Count == 0) {
-			_requestQueues.Remove(Queue);
-		} else {
-			//Otherwise, peek, leaving the next request in the queue and initiate it
-			myQueue.Peek().InternalRequest();
+			//Remove the service request who's request/response cycle has just been completed from head of the queue
+			BaseHttpWebServiceRequest dequeuedRequest = myQueue.Dequeue();
+			
+			//Check our loop logic is correct, this dequeued item should be us
+			if (dequeuedRequest != this) {
+				throw new InvalidOperationException("A service request finished that wasn't at the head of the queue");
+			}
+			
+			//If the queue is empty, remove the queue from the dictionary
+			if (myQueue.Count == 0) {
+				_requestQueues.Remove(Queue);
+			} else {
+				//Otherwise, peek, leaving the next request in the queue and initiate it
+				myQueue.Peek().InternalRequest();
+			}
 		}
 	}
 

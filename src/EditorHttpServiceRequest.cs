@@ -32,6 +32,7 @@ public class EditorHttpServiceRequest : HttpServiceRequest<string>
 			}
 		} catch (Exception e) {
 			Debug.LogWarning(e);
+			Failure(ServiceReturnError.Other);
 		}
 	}
 	

@@ -86,6 +86,7 @@ public class HttpServiceRequest<T> : BaseHttpWebServiceRequest
 			}
 		} catch (Exception e) {
 			Debug.LogWarning(e);
+			Failure(ServiceReturnError.Other);
 		}
 	}
 	

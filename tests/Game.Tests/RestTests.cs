@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -66,22 +69,46 @@ public class RestTests : GameTest
 		Assert.Equal(ServiceReturnError.Other, failures[0]);
 	}
 
+	// A server at a free local port that announces 100 bytes of body, sends 4 and drops the connection while the rest is awaited.
+	static string CutOffServer()
+	{
+		var listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		new Thread(() => {
+			using (TcpClient client = listener.AcceptTcpClient())
+			{
+				client.GetStream().Read(new byte[4096], 0, 4096);
+				byte[] head = Encoding.ASCII.GetBytes("HTTP/1.0 200 OK\r\nContent-Length: 100\r\n\r\n{\"Dr");
+				client.GetStream().Write(head, 0, head.Length);
+				Thread.Sleep(200);
+			}
+			listener.Stop();
+		}) { IsBackground = true }.Start();
+		return "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/";
+	}
+
 	[Fact]
-	public void QueuedRequestsRunInOrderAndAnswerOnTheMainThread()
+	public void QueuedRequestsRunInOrderAfterFailuresAndAnswerOnTheMainThread()
 	{
 		DefferredCallbackManager.EnsureInitialised();
 		var answers = new List<string>();
 		int mainThread = Thread.CurrentThread.ManagedThreadId;
+		var explained = new HttpServiceRequest<LapRecord>("/laps/bad", HttpMethod.POST) { DataString = "not json", Queue = "laps" };
+		explained.ExplicitFailureCallback = error => answers.Add(error.Error);
+		var missing = new HttpServiceRequest<LapRecord>("/laps/nobody", HttpMethod.GET) { Queue = "laps" };
+		missing.FailureCallback = error => answers.Add(error.ToString());
+		var cut = new HttpServiceRequest<LapRecord>(CutOffServer(), "/laps/cut", HttpMethod.GET) { Queue = "laps" };
+		cut.FailureCallback = error => answers.Add(error.ToString());
 		var put = new HttpServiceRequest<LapRecord>("/laps/queued", HttpMethod.PUT) { Queue = "laps" };
-		put.DataObject = new LapRecord { Driver = "Bo", Seconds = 19f };
+		put.DataObject = new LapRecord { Driver = "Zoë", Seconds = 19f };
 		put.SuccessCallback = record => answers.Add("put " + record.Driver + (Thread.CurrentThread.ManagedThreadId == mainThread));
 		var get = new HttpServiceRequest<LapRecord>("/laps/queued", HttpMethod.GET) { Queue = "laps" };
 		get.SuccessCallback = record => answers.Add("get " + record.Driver + (Thread.CurrentThread.ManagedThreadId == mainThread));
-		put.Request();
-		get.Request();
+		foreach (var request in new[] { explained, missing, cut, put, get })
+			request.Request();
 
-		Until(() => answers.Count == 2);
-		Assert.Equal(new[] { "put BoTrue", "get BoTrue" }, answers);
+		Until(() => answers.Count == 5);
+		Assert.Equal(new[] { "BAD_JSON", "ServerNotFound", "Offline", "put ZoëTrue", "get ZoëTrue" }, answers);
 	}
 
 	[Fact]
