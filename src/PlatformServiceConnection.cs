@@ -16,7 +16,7 @@ public class PlatformServiceConnection :LazilyCreatedSceneSingleton<PlatformServ
 	{
 		// The first instance claims the singleton and survives scene loads; any later copy
 		// destroys itself.
-		if( !IsInitialised() || !isPlatformSetUp )
+		if( !IsInitialised() || _instance == this )
 		{
 			_instance = this;
 

@@ -125,6 +125,10 @@ public class PracticeTests : GameTest
 		Press(KeyCode.DownArrow, 5);
 		Press(KeyCode.Return, 5);
 		Assert.Contains("Social: ShowAchievementsUI [", LogSince(restart));
+		PlatformServiceConnection connection = PlatformServiceConnection.Instance;
+		new GameObject("Copy").AddComponent<PlatformServiceConnection>();	// as when a scene that holds one loads again
+		StandIn.Step();
+		Assert.Same(connection, PlatformServiceConnection.Instance);
 
 		// The developer panel, wherever a scene places it.
 		new GameObject("Panel").AddComponent<LeaderboardTestUI>()._Score = 1234;
