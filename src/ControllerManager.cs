@@ -15,7 +15,7 @@ public class ControllerManager : SceneSingleton<ControllerManager>
 	
 	/// <summary>
 	/// Slot index to the Id of the controller that last held it; entries are not cleared on
-	/// unassign, so a returning controller gets its old slot.
+	/// unassign, so a returning controller gets its old slot unless a newcomer found none free.
 	/// </summary>
 	Dictionary<int, string> _controllerSlots = new Dictionary<int, string>();
 	
@@ -180,10 +180,24 @@ public class ControllerManager : SceneSingleton<ControllerManager>
     				_assignedControllers.Remove( controller );
     			}
     		}
+    		
+    		// A phone that leaves before it joins leaves the join list too.
+    		_unassignedControllers.RemoveAll( c => c is NetworkController && ((NetworkController)c).IPAddress == connectionIP );
 
 	    }
 	}
     
+	protected override void OnDestroy()
+	{
+		base.OnDestroy();
+		
+		// Rewired's events are static: the next scene's manager takes them over.
+		Rewired.ReInput.ControllerConnectedEvent -= OnControllerConnected;
+		Rewired.ReInput.ControllerDisconnectedEvent -= OnControllerDisconnected;
+		Rewired.ReInput.ControllerPreDisconnectEvent -= OnControllerPreDisconnect;
+		Rewired.ReInput.InputSourceUpdateEvent -= OnInputSourceUpdate;
+	}
+	
 	private void OnControllerConnected(Rewired.ControllerStatusChangedEventArgs args)
 	{	    
 	    switch( args.controllerType )
@@ -297,14 +311,33 @@ public class ControllerManager : SceneSingleton<ControllerManager>
 				}
 			}
 		}else{
-			// Otherwise takes the first free slot; if none is free, slot stays 0 and the
-			// controller replaces whoever held slot 0.
+			// Otherwise takes the first free slot; if none is free, the first slot whose controller
+			// has left, so a newcomer never shares a seat with a player who is still in.
 			foreach( KeyValuePair<int, string> keyValuePair in _controllerSlots )
 			{
 				if( keyValuePair.Value == null )
 				{
 					slot = keyValuePair.Key;
 					break;
+				}
+			}
+			if( _controllerSlots[slot] != null )
+			{
+				slot = -1;
+				foreach( KeyValuePair<int, string> keyValuePair in _controllerSlots )
+				{
+					if( GetContollerForPlayer( keyValuePair.Key ) == null )
+					{
+						slot = keyValuePair.Key;
+						break;
+					}
+				}
+				// Every seat is held: the controller waits in the join list for one to free.
+				if( slot == -1 )
+				{
+					_assignedControllers.Remove( controller );
+					_unassignedControllers.Add( controller );
+					return;
 				}
 			}
 		}

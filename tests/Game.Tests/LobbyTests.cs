@@ -117,6 +117,26 @@ public class LobbyTests : GameTest
 	}
 
 	[Fact]
+	public void PadsThatLeftGiveTheirSeatsToNewcomersAndWithEverySeatHeldAPadWaits()
+	{
+		StandIn.JoystickNames = new[] { "Pad A", "Pad B", "Pad C" };
+		StandIn.DeviceModel = "Amazon AFTMM"; // four seats
+		try
+		{
+			Restart(0);
+			ToLobby();
+			foreach (KeyCode key in new[] { KeyCode.Slash, KeyCode.Space, KeyCode.Joystick1Button0, KeyCode.Joystick2Button0, KeyCode.Joystick1Button0, KeyCode.Joystick2Button0 }) Press(key);
+			Assert.Equal(2, PlayerManager.Instance.ConnectedPlayers.Count);
+
+			// Pad C takes pad A's seat and pad A pad B's; pad B waits in the join list.
+			foreach (KeyCode key in new[] { KeyCode.Joystick3Button0, KeyCode.Joystick1Button0, KeyCode.Joystick2Button0 }) Press(key);
+			Assert.Equal(new[] { "Keyboard1", "Keyboard2", "2", "0" }, Enumerable.Range(0, 4).Select(i => PlayerManager.Instance.ConnectedPlayersDict[i]._Controller.Id));
+			Assert.Equal("1", ControllerManager.Instance.GetUnassignedController(0).Id);
+		}
+		finally { StandIn.JoystickNames = new string[0]; StandIn.DeviceModel = "PC"; }
+	}
+
+	[Fact]
 	public void LapsStopAt99()
 	{
 		EventConfig._NumberOfLaps = 99;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -86,6 +87,12 @@ public class PhoneTests : GameTest
 	static Player Seat(string name)
 	{
 		return PlayerManager.Instance.ConnectedPlayers.Find(p => p.Name == name);
+	}
+
+	// The controllers the lobby's free seats show (the placeholder's Id is null).
+	static string[] JoinList()
+	{
+		return Enumerable.Range(0, 4).Select(i => ControllerManager.Instance.GetUnassignedController(i).Id).ToArray();
 	}
 
 	Phone Direct(int port)
@@ -185,6 +192,15 @@ public class PhoneTests : GameTest
 		Assert.NotEqual(-1, phone.Conn);
 		Assert.Empty(PlayerManager.Instance.ConnectedPlayers);
 		Assert.Empty(phone.Got);
+
+		// A phone that leaves before it is named leaves the join list too.
+		Phone gone = new Phone("127.0.0.2", 0, null);
+		NetworkTransport.Connect(gone.Host, "127.0.0.1", port, 0, out error);
+		Run(20, phone, gone);
+		Assert.Contains("127.0.0.2", JoinList());
+		NetworkTransport.Disconnect(gone.Host, gone.Conn, out error);
+		Run(5, phone, gone);
+		Assert.DoesNotContain("127.0.0.2", JoinList());
 
 		phone.Send(Encoding.UTF8.GetBytes("\u0001Carol"));
 		Run(5, phone);

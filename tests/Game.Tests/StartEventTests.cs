@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using EasyWiFi.Core;
 using EasyWiFi.ServerControls;
 using UnityEngine;
@@ -32,6 +33,9 @@ public class StartEventTests : GameTest
 		StandIn.Step(60);
 		Assert.False(EventConfig._Testing);
 		Assert.Equal("SunsetValley", SceneManager.GetActiveScene().name);
+		// The menu scene's ControllerManager went with that scene: only the new one hears Rewired's events.
+		foreach (string name in new[] { "ControllerConnectedEvent", "ControllerPreDisconnectEvent", "ControllerDisconnectedEvent", "InputSourceUpdateEvent" })
+			Assert.Single(((System.Delegate)typeof(Rewired.ReInput).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).GetInvocationList(), h => h.Target is ControllerManager);
 		Assert.Contains("GameAnalytics: EventStarted:Race:SunsetValley_Reverse 2", Log.ToString());
 		Assert.Contains("[Lap] LAP 0/3", Log.ToString());
 		Assert.Equal("Event", UIScreenController.Instance.CurrentScreenKey);
