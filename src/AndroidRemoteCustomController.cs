@@ -59,6 +59,12 @@ public class AndroidRemoteCustomController : MonoBehaviour
         initialized = true;
     }
 
+    void OnDestroy()
+    {
+        // The event is static: unsubscribe so a destroyed remote stops setting the buttons.
+        ReInput.InputSourceUpdateEvent -= OnInputSourceUpdate;
+    }
+
 
 
 

@@ -50,6 +50,16 @@ public class WifiControllerManager : SceneSingleton<WifiControllerManager>
 		AddRemote();
 	}
 
+	protected override void OnDestroy()
+	{
+		base.OnDestroy();
+		// Rewired's events are static, so a destroyed manager would keep setting the players.
+		ReInput.ControllerConnectedEvent -= OnControllerConnected;
+		ReInput.ControllerDisconnectedEvent -= OnControllerDisconnected;
+		ReInput.ControllerPreDisconnectEvent -= OnControllerPreDisconnect;
+		ReInput.InputSourceUpdateEvent -= OnInputSourceUpdate;
+	}
+
 	void OnControllerConnected(ControllerStatusChangedEventArgs args)
 	{
 		// New joysticks follow the local slot while it is connected. Otherwise they go to the
@@ -138,6 +148,11 @@ public class WifiControllerManager : SceneSingleton<WifiControllerManager>
 		else
 		{
 			controller = GetFreeController();
+			// Every slot is held by a connected phone, so there is none for the local player.
+			if(controller == null)
+			{
+				return;
+			}
 		}
 		_controllerLookUps["Local"] = controller;
 		controller._Connected = true;
