@@ -41,8 +41,19 @@ public class RemoteInput : IDisposable
     {
         AccelerationEvents = new AccelerationEvent[0];
 
-        // The thread ends when Dispose closes the listener or stream (or the device disconnects).
-        _thread = new System.Threading.Thread( () => { try{ NetworkThread(); } catch( Exception e ){ if( !_disposed ) Debug.Log( "Remote input stopped: " + e.Message ); } } );
+        // A device that leaves ends its stream (an IOException): its connection is closed and the
+        // thread listens for the next one. The thread ends when Dispose closes the listener or stream.
+        _thread = new System.Threading.Thread( () => {
+            while( !_disposed ){
+                try{ NetworkThread(); }
+                catch( Exception e ){ if( !_disposed ) Debug.Log( "Remote input stopped: " + e.Message ); if( !( e is IOException ) ) break; }
+                finally{
+                    IsConnected = false;
+                    if( _tcpListener != null ) _tcpListener.Stop();
+                    if( _networkStream != null ) _networkStream.Close();
+                }
+            }
+        } );
         _thread.IsBackground = true;
         _thread.Start();
     }
@@ -53,11 +64,12 @@ public class RemoteInput : IDisposable
 
             lock( _webCamTexturedDataMutex ){
                 _lastWebcamUpdateFrame = Time.frameCount;
-                if( _texture == null ){
+                if( _texture == null || _texture.width != _webCamTextureSize.x || _texture.height != _webCamTextureSize.y ){
                     _texture = new Texture2D( _webCamTextureSize.x, _webCamTextureSize.y );
                 }
 
-                _RawWebCamTextureData = _webCamTextureData;
+                // A copy: the network thread fills _webCamTextureData in place with the next frame.
+                _RawWebCamTextureData = (Color32[])_webCamTextureData.Clone();
                 _texture.SetPixels32( _webCamTextureData );
                 _texture.Apply();
 
@@ -79,6 +91,8 @@ public class RemoteInput : IDisposable
         // The address to listen on is a setting: the REMOTE_INPUT_IP environment variable, else this machine.
         _tcpListener = new TcpListener( IPAddress.Parse( Environment.GetEnvironmentVariable( "REMOTE_INPUT_IP" ) ?? "127.0.0.1" ), 7654 );
         _tcpListener.Start();
+        // Disposed while the listener was being made: stopped, so the port is not left bound.
+        if( _disposed ) _tcpListener.Stop();
 
         var tcpClient = _tcpListener.AcceptTcpClient();
         Debug.Log( "Remote input connected" );
@@ -104,6 +118,8 @@ public class RemoteInput : IDisposable
 
                     int dataLength  = _binaryReader.ReadInt32();
                     byte[] rawData  = _binaryReader.ReadBytes( dataLength );
+                    // A device that leaves in the middle of a frame ends its stream as well.
+                    if( rawData.Length < dataLength ) throw new EndOfStreamException();
 
                     int numPixels = _webCamTextureSize.x * _webCamTextureSize.y;
 

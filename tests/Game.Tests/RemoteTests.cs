@@ -79,21 +79,31 @@ public class RemoteTests : GameTest
 	}
 
 	[Fact]
-	public void RemoteInputListensOnTheSetAddressAndADeviceLeavingEndsTheThreadWithoutACrash()
+	public void RemoteInputListensOnTheSetAddressAndADeviceLeavingMidFrameLetsTheNextOneConnect()
 	{
 		Environment.SetEnvironmentVariable("REMOTE_INPUT_IP", "127.0.0.2");
 		try
 		{
 			RemoteInput remote = new RemoteInput();
+			var events = new List<RemoteInput.AccelerationEvent>();
 			using (TcpClient device = Device("127.0.0.2"))
 			{
-				Send(new BinaryWriter(device.GetStream()), "GYRO", 0f, 0f, 0f, 1f, 0f, 0f, 0f, 0f, 0f, 0f, 0f, 0f, -1f);
-				var events = new List<RemoteInput.AccelerationEvent>();
+				BinaryWriter w = new BinaryWriter(device.GetStream());
+				Send(w, "GYRO", 0f, 0f, 0f, 1f, 0f, 0f, 0f, 0f, 0f, 0f, 0f, 0f, -1f);
 				UpdateUntil(remote, events, () => remote.GyroscopeGravity.z == -1f);
 				Assert.Equal(new Vector3(0, 0, -1), remote.GyroscopeGravity);
+				w.Write("CAM"); w.Write(2); w.Write(1); w.Write(6); w.Write(new byte[] { 255, 0, 0 });
+				w.Flush();
 			}
-			for (int i = 0; i < 100 && !Log.ToString().Contains("Remote input stopped"); i++) Thread.Sleep(20);
-			Assert.Contains("Remote input stopped", Log.ToString());
+			for (int i = 0; i < 100 && remote.IsConnected; i++) Thread.Sleep(20);
+			Assert.False(remote.IsConnected);
+			using (TcpClient device = Device("127.0.0.2"))
+			{
+				Send(new BinaryWriter(device.GetStream()), "GYRO", 0f, 0f, 0f, 1f, 0f, 0f, 0f, 0f, 0f, 0f, 0f, 0f, 1f);
+				UpdateUntil(remote, events, () => remote.GyroscopeGravity.z == 1f);
+				Assert.True(remote.IsConnected);
+				Assert.Equal(new Vector3(0, 0, 1), remote.GyroscopeGravity);
+			}
 			remote.Dispose();
 		}
 		finally { Environment.SetEnvironmentVariable("REMOTE_INPUT_IP", null); }
