@@ -16,7 +16,7 @@ public class PlatformServiceConnection :LazilyCreatedSceneSingleton<PlatformServ
 	{
 		// The first instance claims the singleton and survives scene loads; any later copy
 		// destroys itself.
-		if( !IsInitialised() || _instance == this )
+		if( !IsInitialised() || !_instance.isPlatformSetUp )
 		{
 			_instance = this;
 
