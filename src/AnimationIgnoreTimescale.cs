@@ -11,6 +11,13 @@ public class AnimationIgnoreTimescale : MonoBehaviour
         _animation = GetComponent<Animation>();
     }
 
+    // The gap starts now, so a component shown while paused adds one frame's gap on its first
+    // Update, not the time since startup or since it was hidden.
+    private void OnEnable()
+    {
+        _lastTime = Time.realtimeSinceStartup;
+    }
+
     private void Update()
     {
         // With timeScale 0 animations still advance by real elapsed time times each state's speed.

@@ -34,9 +34,19 @@ public class SetTimelineToPlatform : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Jumps to the label named after the platform: the debug override when set, else tvOS, Amazon
+    /// (by device model, as it runs the Android build) or Android.
+    /// </summary>
     void Start()
     {
-        TargetTimeline.GotoLabel("Android");
+        PlatformOverride platform = _DebugPlatformOverride.Value<PlatformOverride>();
+        if (platform == PlatformOverride.None)
+        {
+            platform = Application.platform == RuntimePlatform.tvOS ? PlatformOverride.tvOS
+                : SystemInfo.deviceModel.StartsWith("Amazon") ? PlatformOverride.Amazon : PlatformOverride.Android;
+        }
+        TargetTimeline.GotoLabel(platform.ToString());
 
     }
 }

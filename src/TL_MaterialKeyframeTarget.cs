@@ -42,7 +42,7 @@ public class TL_MaterialKeyframeTarget : TL_KeyframeTarget
 			GetRenderer();
 		}
 
-		if (_Renderer != null)
+		if (_Renderer != null && _Renderer.sharedMaterial != null)
 		{
 			foreach (var name in _validColorNames)
 			{
@@ -163,6 +163,12 @@ public class TL_MaterialKeyframeTarget : TL_KeyframeTarget
          // exactly 1.
          var frame = zProgress == 1 ? frameTo : frameFrom;
 
+        // Not serialized, so it is fetched here too when the target was loaded.
+        if (_Renderer == null)
+		{
+			GetRenderer();
+		}
+
         if (_Renderer != null)
 		{            
 			var material = _Renderer.material;
@@ -239,6 +245,7 @@ public class TL_MaterialKeyframeTarget : TL_KeyframeTarget
             originalScale = _scaleOfNulledOutTargetForFixup;
         }
         Target = newTarget;
+        GetRenderer();
 
         var offsetPosition = Target.transform.localPosition - _materialKeyframes[0]._Position;
         var offsetRotation = Target.transform.localEulerAngles - _materialKeyframes[0]._Rotation;

@@ -139,7 +139,8 @@ public class TL_UGUIKeyframeTarget : TL_KeyframeTarget
     public override bool EvaluateProgressAtFrame(int zKeyframe, float zProgress, int zTrackMask, bool zZeroZPos)
     {
         var frameFrom = _nguikeyframes[zKeyframe];
-        TL_UGUIKeyframe frameTo = null;
+        // A single keyframe is both ends, so the fill and rect lerps below hold it.
+        TL_UGUIKeyframe frameTo = frameFrom;
         if (GetKeyframeCount() > 1)
             frameTo = _nguikeyframes[zKeyframe + 1];
         else
@@ -175,9 +176,8 @@ public class TL_UGUIKeyframeTarget : TL_KeyframeTarget
 
             if (TL_Keyframe.IsTrackEnabled((int)TL_UGUIKeyframe.eTracks.SPRITE_FILL, zTrackMask) && (_Image != null))
             {
-                // Fill and rect values use plain Lerp even at progress 0. That needs frameTo, so
-                // they require two or more keyframes. Mathf.Lerp and Vector2.Lerp clamp progress
-                // to 0..1.
+                // Fill and rect values use plain Lerp even at progress 0. Mathf.Lerp and
+                // Vector2.Lerp clamp progress to 0..1.
                 _Image.fillAmount = Mathf.Lerp(frameFrom._SpriteFill, frameTo._SpriteFill, zProgress);
             }
         }
@@ -226,8 +226,7 @@ public class TL_UGUIKeyframeTarget : TL_KeyframeTarget
             originalScale = _scaleOfNulledOutTargetForFixup;
         }
         
-		// Image and CanvasGroup are looked up again on the new target, but Graphic and
-		// RectTransform keep the old target's references.
+		// The UI components are looked up again on the new target.
 		Target = newTarget;
         _Image = Target.GetComponent<Image>();
 
@@ -242,6 +241,8 @@ public class TL_UGUIKeyframeTarget : TL_KeyframeTarget
         }
 
         _CanvasGroup = Target.GetComponent<CanvasGroup>();
+        _Graphic = Target.GetComponent<Graphic>();
+        _RectTransform = Target.GetComponent<RectTransform>();
 
         // Same offset and scale retargeting as the base, using the saved fixup scale when the
         // target was nulled.

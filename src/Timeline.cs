@@ -54,7 +54,9 @@ public class Timeline : MonoBehaviour
 		TimelineManager.Instance.AddTimeline(this);
 		UpdateEffects();
 		CreateSortedStartStopEvents();
-		playTime = 0;
+		// Backwards playback starts from the end, as after Stop.
+		playTime = _TimeMode == TimeMode.BACKWARDS ? totalLength : 0;
+		lastPlayTime = playTime;
 		// Every effect starts hidden. Update activates them as the playhead reaches them.
 		DeactivateAll();
 
@@ -210,8 +212,9 @@ public class Timeline : MonoBehaviour
 			{
 				float endTime = effect.start + effect.duration;
 				DebugLog("Start: {0} End:{1} isEffectActive: {2}", effect.start, endTime, effect.isEffectActive);
+				// Played backwards, the playhead leaves an effect's window at its start.
 				if (effect.isEffectActive &&
-					endTime < time)
+					(_TimeMode == TimeMode.BACKWARDS ? time < effect.start : endTime < time))
 				{
 					_deactivatedTimelineEffects.Add(effect);
 				}
@@ -608,7 +611,7 @@ public class Timeline : MonoBehaviour
 
 	public void RemoveDeletedEffects()
 	{
-		allEffects.Remove(null);
+		allEffects.RemoveAll(IsNull);
 	}
 
 	public void GotoTime(float time)
@@ -742,8 +745,11 @@ public class Timeline : MonoBehaviour
 		
 		// Warn unity developer that they are trying to goto a label that doesn't exist
 		Debug.LogWarning( "Couldn't find label '" + zLabelName + "' in this timeline!", this );
-		foreach( Timeline.Label label in _Labels ) {
-			Debug.LogWarning( "  Label : '" + label._Name + "'" );
+		if( _Labels != null )
+		{
+			foreach( Timeline.Label label in _Labels ) {
+				Debug.LogWarning( "  Label : '" + label._Name + "'" );
+			}
 		}
 		GotoTime( 0 );
 	}

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>Records the playhead of its timeline each time a TimelineEffectTrigger fires it.</summary>
@@ -124,6 +126,13 @@ public class TimelineTests : GameTest
 		Assert.Single(goFired.Fired);
 		Assert.Empty(tvFired.Fired);
 		Assert.False(tvOnly.activeSelf || inGroup.activeSelf);
+
+		// Effects destroyed with their objects all leave the list.
+		Object.Destroy(tvOnly);
+		Object.Destroy(android);
+		StandIn.Step(1);
+		timeline.RemoveDeletedEffects();
+		Assert.DoesNotContain(timeline.effects, effect => effect == null);
 	}
 
 	static TimedReceiver Build(Timeline.TimeMode mode, out Timeline timeline)
@@ -158,5 +167,136 @@ public class TimelineTests : GameTest
 		StandIn.Step(15);
 		Assert.Single(normal.Fired);
 		Assert.Single(slowMo.Fired);
+	}
+
+	[Fact]
+	public void BackwardsTimelinesSwitchEffectsOffBeforeTheirStart()
+	{
+		TimedReceiver fired = Build(Timeline.TimeMode.BACKWARDS, out Timeline _);
+		StandIn.Step(15);
+		Assert.True(fired.gameObject.activeSelf);
+		StandIn.Step(10);
+		Assert.False(fired.gameObject.activeSelf);
+		Assert.Single(fired.Fired);
+
+		// Set up before it wakes, a backwards timeline plays from its end on its first Play too.
+		GameObject go = new GameObject("Fresh");
+		go.SetActive(false);
+		Timeline fresh = go.AddComponent<Timeline>();
+		fresh._TimeMode = Timeline.TimeMode.BACKWARDS;
+		go.SetActive(true);
+		fresh.Play();
+		StandIn.Step(5);
+		Assert.True(fresh.isPlaying);
+	}
+
+	[Fact]
+	public void PausedAnimationsAdvanceByTheRealTimeSinceTheyWereShown()
+	{
+		Time.timeScale = 0;
+		StandIn.Step(120);
+		GameObject menu = new GameObject("PauseMenu");
+		Animation animation = menu.AddComponent<Animation>();
+		animation.clip = new AnimationClip { name = "Pulse" };
+		menu.AddComponent<AnimationIgnoreTimescale>();
+		StandIn.Step(1);
+		AnimationState pulse = animation["Pulse"];
+		Assert.Equal(Frame, pulse.time, 4);
+		menu.SetActive(false);
+		StandIn.Step(60);
+		menu.SetActive(true);
+		StandIn.Step(1);
+		Assert.Equal(2 * Frame, pulse.time, 4);
+	}
+
+	static Timeline PlatformSections(SetTimelineToPlatform.PlatformOverride platform)
+	{
+		GameObject go = new GameObject("Sections");
+		Timeline timeline = go.AddComponent<Timeline>();
+		timeline.length = 3;
+		timeline._Labels = new List<Timeline.Label> { new Timeline.Label("Amazon", 0), new Timeline.Label("Android", 1), new Timeline.Label("tvOS", 2) };
+		go.AddComponent<SetTimelineToPlatform>()._DebugPlatformOverride = new EnumDebugVariable { _Value = (int)platform };
+		return timeline;
+	}
+
+	[Fact]
+	public void PlatformSectionFollowsTheOverrideOrTheDevice()
+	{
+		Timeline overridden = PlatformSections(SetTimelineToPlatform.PlatformOverride.tvOS);
+		Timeline device = PlatformSections(SetTimelineToPlatform.PlatformOverride.None);
+		StandIn.DeviceModel = "Amazon AFTMM";
+		StandIn.Step(1);
+		StandIn.DeviceModel = "PC";
+		Assert.Equal(2f, overridden.currentTime);
+		Assert.Equal(0f, device.currentTime);
+
+		// A timeline whose label list was never set warns and jumps to the start.
+		Timeline unlabelled = new GameObject("Unlabelled").AddComponent<Timeline>();
+		unlabelled.GotoTime(1);
+		unlabelled.GotoLabel("Android");
+		Assert.Equal(0f, unlabelled.currentTime);
+		Assert.Contains("Couldn't find label 'Android'", Log.ToString());
+	}
+
+	[Fact]
+	public void UiTracksHoldASingleKeyAndFollowTheirNewTarget()
+	{
+		GameObject bar = new GameObject("Bar", typeof(RectTransform)), other = new GameObject("Other", typeof(RectTransform));
+		Image fill = bar.AddComponent<Image>(), otherFill = other.AddComponent<Image>();
+		RectTransform rect = (RectTransform)bar.transform;
+		fill.fillAmount = 0.25f;
+		rect.sizeDelta = new Vector2(100, 10);
+		TL_UGUIKeyframeTarget target = new TL_UGUIKeyframeTarget(bar);
+		target.StoreCurrentDataAtIndex(0, false);
+		fill.fillAmount = 1;
+		rect.sizeDelta = Vector2.zero;
+		target.EvaluateProgressAtFrame(0, 0, -1, false);
+		Assert.Equal(0.25f, fill.fillAmount);
+		Assert.Equal(new Vector2(100, 10), rect.sizeDelta);
+
+		fill.color = Color.red;
+		rect.sizeDelta = new Vector2(50, 5);
+		target.StoreCurrentDataAtIndex(1, false);
+		fill.color = Color.blue;
+		target.SwitchTarget(other);
+		target.EvaluateProgressAtFrame(0, 1, -1, false);
+		Assert.Equal(Color.red, otherFill.color);
+		Assert.Equal(new Vector2(50, 5), ((RectTransform)other.transform).sizeDelta);
+		Assert.Equal(Color.blue, fill.color);
+	}
+
+	[Fact]
+	public void MaterialTracksTintTheirTargetsRendererAfterALoadAndARetarget()
+	{
+		GameObject root = new GameObject("Tint"), car = new GameObject("Car"), fx = new GameObject("Fx");
+		car.transform.SetParent(root.transform, false);
+		fx.transform.SetParent(root.transform, false);
+		Renderer body = car.AddComponent<MeshRenderer>();
+		// The renderer has no material yet.
+		TL_MaterialKeyframeTarget target = new TL_MaterialKeyframeTarget(car);
+		body.material.color = Color.red;
+		target.StoreCurrentDataAtIndex(0, false);
+		body.material.color = Color.blue;
+		target.StoreCurrentDataAtIndex(1, false);
+		body.material.color = Color.white;
+		TL_MaterialKeyframeEffect effect = fx.AddComponent<TL_MaterialKeyframeEffect>();
+		effect._KeyInfoList = new List<TL_KeyframeEffect.KeyInfo> { new TL_KeyframeEffect.KeyInfo { mTime = 0 }, new TL_KeyframeEffect.KeyInfo { mTime = 1 } };
+		// As the prefab's data fills it.
+		typeof(TL_MaterialKeyframeEffect).GetField("_MaterialTargetObjects", BindingFlags.NonPublic | BindingFlags.Instance)
+			.SetValue(effect, new List<TL_MaterialKeyframeTarget> { target });
+		root.AddComponent<Timeline>();
+
+		// A loaded copy: its target's renderer (not serialized) is looked up when sampled.
+		GameObject copy = Object.Instantiate(root);
+		copy.GetComponent<Timeline>().GotoTime(0.5f);
+		Material copyBody = copy.transform.Find("Car").GetComponent<Renderer>().material;
+		Assert.Equal(new Color(0.5f, 0, 0.5f, 1), copyBody.color);
+
+		GameObject rival = new GameObject("Rival");
+		Material rivalBody = rival.AddComponent<MeshRenderer>().material;
+		copy.GetComponentInChildren<TL_MaterialKeyframeEffect>().FixupTimeline(rival);
+		copy.GetComponent<Timeline>().GotoTime(1);
+		Assert.Equal(Color.blue, rivalBody.color);
+		Assert.Equal(new Color(0.5f, 0, 0.5f, 1), copyBody.color);
 	}
 }
