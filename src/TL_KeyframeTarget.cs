@@ -91,7 +91,7 @@ public class TL_KeyframeTarget
 
     public virtual void StoreTransformDataAtIndex(int zIndex, Transform zTransform)
     {
-        if (zIndex < 0 || zIndex > GetKeyframeCount())
+        if (zIndex < 0 || zIndex >= GetKeyframeCount())
         {
             Debug.Log("Index is out of range [0," + _keyframes.Count + "] : " + zIndex);
             return;

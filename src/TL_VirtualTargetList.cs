@@ -44,7 +44,7 @@ public class TL_VirtualTargetList : SceneSingleton<TL_VirtualTargetList>
     {
         foreach(GameObject go in _targetValues)
         {
-            if(go.Equals(target))
+            if(go == target)
             {
                 return true;
             }

@@ -33,9 +33,17 @@ public class TimelineMaterialManager : LazilyCreatedSceneSingleton<TimelineMater
 			return;
 		}
 		
+		// Edit mode allows only DestroyImmediate.
 		foreach(Material mat in _materials)
 		{
-			Destroy(mat);
+			if (Application.isPlaying)
+			{
+				Destroy(mat);
+			}
+			else
+			{
+				DestroyImmediate(mat);
+			}
 		}
 		
 		_materials = null;
