@@ -30,9 +30,9 @@ public class PlatformTimelineCondition : TriggerCondition
 	{
 		bool trigger = false;
 
-		// Android is always treated as the current platform, so only the Android setting triggers
-		// unless _Not is set.
-		trigger = _Platform == ePlatform.Android;
+		// The debug override when set, else Android, the platform of this build.
+		PlatformOverride platform = _DebugPlatformOverride.Value<PlatformOverride>();
+		trigger = _Platform.ToString() == (platform == PlatformOverride.None ? PlatformOverride.Android : platform).ToString();
 
 		// Equivalent to trigger XOR _Not.
 		return (trigger && !_Not) || (!trigger && _Not);

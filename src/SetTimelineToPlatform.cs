@@ -34,17 +34,13 @@ public class SetTimelineToPlatform : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// Jumps to the label named after the platform: the debug override when set, else tvOS, Amazon
-    /// (by device model, as it runs the Android build) or Android.
-    /// </summary>
     void Start()
     {
+        // The debug override when set; else Android, the platform of this build.
         PlatformOverride platform = _DebugPlatformOverride.Value<PlatformOverride>();
         if (platform == PlatformOverride.None)
         {
-            platform = Application.platform == RuntimePlatform.tvOS ? PlatformOverride.tvOS
-                : SystemInfo.deviceModel.StartsWith("Amazon") ? PlatformOverride.Amazon : PlatformOverride.Android;
+            platform = PlatformOverride.Android;
         }
         TargetTimeline.GotoLabel(platform.ToString());
 

@@ -34,9 +34,9 @@ public class TL_MaterialKeyframeEffect : TL_KeyframeEffect
             {
                 target.SwitchTarget(root);
             }
-            else
+            else if (root.transform.Find(target._fixupPath) != null)
             {
-                // Find returns null when the path is missing, and .gameObject then fails.
+                // A target whose path is missing under this root is skipped.
                 target.SwitchTarget(root.transform.Find(target._fixupPath).gameObject);
             }
         }

@@ -87,6 +87,14 @@ public class TimelineTests : GameTest
 		return effect.AddComponent<TimedReceiver>();
 	}
 
+	// As the prefab's data fills it: no debug override.
+	static PlatformTimelineCondition Condition(GameObject effect)
+	{
+		PlatformTimelineCondition condition = effect.AddComponent<PlatformTimelineCondition>();
+		condition._DebugPlatformOverride = new EnumDebugVariable();
+		return condition;
+	}
+
 	[Fact]
 	public void EffectsSwitchOnInTheirWindowWhenTheirConditionsPassAndFireTheirEvents()
 	{
@@ -94,14 +102,14 @@ public class TimelineTests : GameTest
 		GameObject go = Effect(root.transform, "Go", 0.5f, 0.25f);
 		TimedReceiver goFired = Fires(go);
 		GameObject tvOnly = Effect(root.transform, "TvOnly", 0f, 2f);
-		tvOnly.AddComponent<PlatformTimelineCondition>()._Platform = PlatformTimelineCondition.ePlatform.tvOS;
+		Condition(tvOnly)._Platform = PlatformTimelineCondition.ePlatform.tvOS;
 		TimedReceiver tvFired = Fires(tvOnly);
 		GameObject android = Effect(root.transform, "Android", 0f, 2f);
-		android.AddComponent<PlatformTimelineCondition>();
+		Condition(android);
 		GameObject group = new GameObject("NotAndroid");
 		group.transform.SetParent(root.transform, false);
 		group.AddComponent<TimelineEffectGroup>();
-		group.AddComponent<PlatformTimelineCondition>()._Not = true;
+		Condition(group)._Not = true;
 		GameObject inGroup = Effect(group.transform, "InGroup", 0f, 2f);
 		// Added last: the timeline gathers its effects when it wakes.
 		Timeline timeline = root.AddComponent<Timeline>();
@@ -220,15 +228,19 @@ public class TimelineTests : GameTest
 	}
 
 	[Fact]
-	public void PlatformSectionFollowsTheOverrideOrTheDevice()
+	public void PlatformSectionFollowsTheOverrideElseAndroid()
 	{
 		Timeline overridden = PlatformSections(SetTimelineToPlatform.PlatformOverride.tvOS);
 		Timeline device = PlatformSections(SetTimelineToPlatform.PlatformOverride.None);
-		StandIn.DeviceModel = "Amazon AFTMM";
 		StandIn.Step(1);
-		StandIn.DeviceModel = "PC";
 		Assert.Equal(2f, overridden.currentTime);
-		Assert.Equal(0f, device.currentTime);
+		Assert.Equal(1f, device.currentTime);
+		// A platform condition follows the same override.
+		PlatformTimelineCondition tvOnly = Condition(overridden.gameObject);
+		tvOnly._Platform = PlatformTimelineCondition.ePlatform.tvOS;
+		Assert.False(tvOnly.ShouldTrigger());
+		tvOnly._DebugPlatformOverride._Value = (int)PlatformTimelineCondition.PlatformOverride.tvOS;
+		Assert.True(tvOnly.ShouldTrigger());
 
 		// A timeline whose label list was never set warns and jumps to the start.
 		Timeline unlabelled = new GameObject("Unlabelled").AddComponent<Timeline>();
