@@ -37,6 +37,7 @@ public abstract class BaseHttpWebServiceRequest
 	#endregion
 
 	private string _dataString = string.Empty;
+	private string _uriWithoutGUID;
 	
 	//CONSTRUCTORS
 	public BaseHttpWebServiceRequest (string serviceHostUri, string uri, HttpMethod method, bool addHash, params object[] uriArgs)
@@ -59,6 +60,7 @@ public abstract class BaseHttpWebServiceRequest
 
 		ServiceHostUri = serviceHostUri.TrimEnd(new []{'/'});
 		Uri = string.Format(uri, uriArgs);
+		_uriWithoutGUID = Uri;
 		HttpMethod = method;
 		AddHash = addHash;
 	}
@@ -267,6 +269,8 @@ public abstract class BaseHttpWebServiceRequest
 		//Add a fresh hash to the Uri.
 		//It's important this is the same guid as the RequestGUID header so we have a system which gives us a guaranteed unique URI string
 		Guid newRequestGUID = Guid.NewGuid();
+		//A retry replaces the hash of the attempt before instead of adding another
+		Uri = _uriWithoutGUID;
 		
 		//We only want to affect the default service host
 		if (_CurrentDefaultServiceHostUri.TrimEnd(new []{'/'}) == ServiceHostUri) {
