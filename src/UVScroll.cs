@@ -18,15 +18,13 @@ public class UVScroll : MonoBehaviour
 
 	private void Start()
 	{
-		bool isRender = IsRender;
-		if (isRender)
+		if (IsRender)
 		{
 			// When the flag is set, this overwrites any Inspector reference with this object's own
 			// component.
 			OffsetObjectRen = base.GetComponent<Renderer>();
 		}
-		bool isProjector = IsProjector;
-		if (isProjector)
+		if (IsProjector)
 		{
 			OffsetObjectPro = base.GetComponent<Projector>();
 		}
@@ -38,14 +36,12 @@ public class UVScroll : MonoBehaviour
 		// per frame.
 		mCurrentUVScroll.x += Time.deltaTime * UVScrollSpeed.x;
 		mCurrentUVScroll.y += Time.deltaTime * UVScrollSpeed.y;
-		bool isRender = IsRender;
-		if (isRender)
+		if (IsRender)
 		{
 			// The named texture property must exist on the material, or the offset has no effect.
 			OffsetObjectRen.material.SetTextureOffset(propertyName, mCurrentUVScroll);
 		}
-		bool isProjector = IsProjector;
-		if (isProjector)
+		if (IsProjector)
 		{
 			OffsetObjectPro.material.SetTextureOffset(propertyName, mCurrentUVScroll);
 		}
