@@ -35,15 +35,13 @@ public class WaveMesh_Alt : MonoBehaviour
 		// Reading MeshFilter.mesh gives this object its own mesh, so the edits don't reach other
 		// users of the shared mesh.
 		this.mesh = base.GetComponent<MeshFilter>().mesh;
-		bool flag = this.hasMeshcolours;
-		if (flag)
+		if (this.hasMeshcolours)
 		{
 			// When enabled, the mesh needs one colour per vertex, because Update indexes colours
 			// by vertex.
 			this.vertColour = this.mesh.colors;
 		}
-		bool flag2 = this.baseVertices == null;
-		if (flag2)
+		if (this.baseVertices == null)
 		{
 			// Rest positions are captured once, and each frame starts again from them so the
 			// offsets never accumulate.
@@ -56,9 +54,8 @@ public class WaveMesh_Alt : MonoBehaviour
 	{
 		for (int i = 0; i < this.vertices.Length; i++)
 		{
-			Vector3 vector = this.baseVertices[i];
-			bool flag = this.hasMeshcolours;
-			if (flag)
+			Vector3 vertex = this.baseVertices[i];
+			if (this.hasMeshcolours)
 			{
 				// The red channel scales the wave height, so a vertex with red 0 stays still.
 				this.tempScale01 = this.vertColour[i].r * this.scale01;
@@ -71,14 +68,13 @@ public class WaveMesh_Alt : MonoBehaviour
 			}
 			// The wave phase mixes x and z through the direction multipliers. With scale 1 and
 			// speed 1, a vertex at phase 0 rises 1 unit at time π/2.
-			float num = this.tempScale01 * Mathf.Sin(Time.time * this.speed01 + (this.baseVertices[i].x * this.directionMultiplier01.x + this.baseVertices[i].y + this.baseVertices[i].z * this.directionMultiplier01.y));
-			float num2 = this.tempScale02 * Mathf.Sin(Time.time * this.speed02 + (this.baseVertices[i].x * this.directionMultiplier02.x + this.baseVertices[i].y + this.baseVertices[i].z * this.directionMultiplier02.y));
-			vector.y += num + num2;
-			this.vertices[i] = vector;
+			float wave01 = this.tempScale01 * Mathf.Sin(Time.time * this.speed01 + (this.baseVertices[i].x * this.directionMultiplier01.x + this.baseVertices[i].y + this.baseVertices[i].z * this.directionMultiplier01.y));
+			float wave02 = this.tempScale02 * Mathf.Sin(Time.time * this.speed02 + (this.baseVertices[i].x * this.directionMultiplier02.x + this.baseVertices[i].y + this.baseVertices[i].z * this.directionMultiplier02.y));
+			vertex.y += wave01 + wave02;
+			this.vertices[i] = vertex;
 		}
 		this.mesh.vertices = this.vertices;
-		bool flag2 = this.recalculateNormals;
-		if (flag2)
+		if (this.recalculateNormals)
 		{
 			this.mesh.RecalculateNormals();
 		}
