@@ -367,8 +367,8 @@ public class Timeline : MonoBehaviour
 		isCurrentlyPlaying = true;
 		
 		// Iterates a copy, so changes to allEffects during OnPlayFromStart don't break the loop.
-		List<TimelineEffect> allEffectsArray = new List<TimelineEffect>(allEffects);
-		foreach (TimelineEffect effect in allEffectsArray)
+		List<TimelineEffect> allEffectsCopy = new List<TimelineEffect>(allEffects);
+		foreach (TimelineEffect effect in allEffectsCopy)
 		{
 			DebugLog(effect.ToString());
 			TL_KeyframeEffect keyEffect = effect as TL_KeyframeEffect;
