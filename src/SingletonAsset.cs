@@ -11,8 +11,7 @@ public abstract class SingletonAsset<T> : ConfigDiffObject where T : ScriptableO
 	{
 		get
 		{
-			bool flag = SingletonAsset<T>._instance == null;
-			if (flag)
+			if (SingletonAsset<T>._instance == null)
 			{
 				// First access loads the asset and runs OnInitialise; later calls return the
 				// cached instance.
@@ -49,6 +48,6 @@ public abstract class SingletonAsset<T> : ConfigDiffObject where T : ScriptableO
 	public static void Dispose()
 	{
 		// The next Instance access loads the asset again and calls OnInitialise again.
-		SingletonAsset<T>._instance = (T)((object)null);
+		SingletonAsset<T>._instance = null;
 	}
 }
