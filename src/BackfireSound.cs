@@ -61,23 +61,22 @@ public class BackfireSound : MonoBehaviour
 
 	private void CreateSound(AudioClip clip, out AudioSource source)
 	{
-		GameObject gameObject = new GameObject();
-		gameObject.transform.parent = base.gameObject.transform;
-		gameObject.AddComponent(typeof(AudioSource));
-		gameObject.GetComponent<AudioSource>().clip = clip;
-		gameObject.GetComponent<AudioSource>().playOnAwake = false;
-		gameObject.GetComponent<AudioSource>().minDistance = 70f;
-		gameObject.GetComponent<AudioSource>().volume = volume;
-		gameObject.GetComponent<AudioSource>().loop = false;
-		source = gameObject.GetComponent<AudioSource>();
+		GameObject soundObject = new GameObject();
+		soundObject.transform.parent = base.gameObject.transform;
+		soundObject.AddComponent(typeof(AudioSource));
+		soundObject.GetComponent<AudioSource>().clip = clip;
+		soundObject.GetComponent<AudioSource>().playOnAwake = false;
+		soundObject.GetComponent<AudioSource>().minDistance = 70f;
+		soundObject.GetComponent<AudioSource>().volume = volume;
+		soundObject.GetComponent<AudioSource>().loop = false;
+		source = soundObject.GetComponent<AudioSource>();
 	}
 
 	public void Fire()
 	{
-		float value = Random.value;
 		// Fires only if a roll is within chanceToFire, no burst is playing and the cooldown has
 		// run out.
-		if (!(value > chanceToFire) && state != eBackfirePlayState.PLAYING && !(wait > 0f))
+		if (!(Random.value > chanceToFire) && state != eBackfirePlayState.PLAYING && !(wait > 0f))
 		{
 			if (soundChoiceOverride < 0)
 			{
@@ -136,7 +135,7 @@ public class BackfireSound : MonoBehaviour
 		switch (state)
 		{
 		case eBackfirePlayState.PLAYING:
-			return 0f - antiVolume;
+			return -antiVolume;
 		case eBackfirePlayState.NOT_PLAYING:
 			return 0f;
 		default:
@@ -148,7 +147,7 @@ public class BackfireSound : MonoBehaviour
 	{
 		sounds[chosenSource].volume = volume;
 		sounds[chosenSource].Play();
-		if ((bool)particles)
+		if (particles)
 		{
 			particles.Play();
 		}
@@ -159,8 +158,8 @@ public class BackfireSound : MonoBehaviour
 	/// </summary>
 	private float RandomPeriod()
 	{
-		float num = periodMax - periodMin;
-		num *= Random.value;
-		return periodMin + num;
+		float offset = periodMax - periodMin;
+		offset *= Random.value;
+		return periodMin + offset;
 	}
 }
