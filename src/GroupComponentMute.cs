@@ -18,6 +18,6 @@ public class GroupComponentMute : MonoBehaviour
 	/// </summary>
 	private void Update()
 	{
-		((Fabric.Component)_group).Mute = AudioMuteManager.GetMutedState(_Type);
+		_group.Mute = AudioMuteManager.GetMutedState(_Type);
 	}
 }
