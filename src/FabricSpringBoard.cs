@@ -35,24 +35,24 @@ public class FabricSpringBoard : MonoBehaviour
         if (existing == null)
         {
             Debug.Log("FabricSpringBoard::Refresh::Adding New");
-            GameObject toInst2 = null;
+            GameObject prefab = null;
 
             // The "Audio_Mute" prefab is chosen only when both Music and SFX are muted.
             if (AudioMuteManager.CompletelyMuted)
             {
-                toInst2 = Resources.Load("Audio_Mute", typeof(GameObject)) as GameObject;
+                prefab = Resources.Load("Audio_Mute", typeof(GameObject)) as GameObject;
                 Debug.Log("FabricSpringBoard::Refresh::Adding Muted");
             }
             else
             {
-                toInst2 = Resources.Load("Audio", typeof(GameObject)) as GameObject;
+                prefab = Resources.Load("Audio", typeof(GameObject)) as GameObject;
                 Debug.Log("FabricSpringBoard::Refresh::Adding Normal");
             }
 
             // If the resource is missing, LastLoadedFabricManager keeps its previous value.
-            if (toInst2)
+            if (prefab)
             {
-                GameObject toInst = GameObject.Instantiate(toInst2) as GameObject;
+                GameObject toInst = GameObject.Instantiate(prefab) as GameObject;
                 LastLoadedFabricManager = toInst.GetComponent<FabricManager>();
             }
         }
