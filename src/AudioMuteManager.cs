@@ -84,12 +84,12 @@ public static class AudioMuteManager
             PlayerPrefs.SetInt(key.ToString(), value ? 1 : 0);
 
             // Read before the update so the comparison below detects a flip of the combined state.
-            var cm = CompletelyMuted;
+            var wasCompletelyMuted = CompletelyMuted;
 
             var index = (key == MuteType.Music) ? 0 : 1;
             _mutedStates[index]._Value = value;
 
-            if (cm != CompletelyMuted && (StateChangedCallback != null))
+            if (wasCompletelyMuted != CompletelyMuted && (StateChangedCallback != null))
             {
                 StateChangedCallback();                
             }
