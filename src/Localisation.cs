@@ -221,7 +221,7 @@ public class Localisation
         // Accepts hyphenated tags, so "en-GB" is treated as "en_GB".
         zLocale = zLocale.Replace('-', '_');
         string[] split = zLocale.Split('_');
-        string language2 = split[0];
+        string localeLanguage = split[0];
 
         foreach (LocaleInfo li in _SupportedLocales)
         {
@@ -233,7 +233,7 @@ public class Localisation
             }
             else if (li._AllRegions)
             {
-                if (language2.CompareTo(li._LocalePattern) == 0)
+                if (localeLanguage.CompareTo(li._LocalePattern) == 0)
                 {
                     language = li._LanguageFileName;
                     _warriorsLocale = li._LocaleIdentifier;
