@@ -27,18 +27,18 @@ public static class ListExtension
           .Where(i => predicate(list[i]));
     }
 
-    public static void Fill<T>(this List<T> empty, int num)
+    public static void Fill<T>(this List<T> empty, int count)
     {
-        for(var i = 0; i < num; i++)
+        for(var i = 0; i < count; i++)
             empty.Add(default(T));
     }
 
     /// <summary>
-    /// Repeats the first element num times, and throws on an empty list.
+    /// Repeats the first element count times, and throws on an empty list.
     /// </summary>
-    public static List<T> Duplicate<T>(this List<T> singleton, int num)
+    public static List<T> Duplicate<T>(this List<T> singleton, int count)
     {
-        return Enumerable.Range(0, num)
+        return Enumerable.Range(0, count)
                 .Select(i => singleton.First())
                 .ToList();
     }
