@@ -287,11 +287,11 @@ public class SoundController2D : MonoBehaviour {
 		
 		gearBottom = Mathf.Lerp(gearBottom, gearBottoms[gear], 0.05f);
 		
-		// The variable name reads the opposite way: this branch runs when inAirTimer is zero or
+		// On the ground: this branch runs when inAirTimer is zero or
 		// below, and the else branch handles a positive timer.
-		bool intheair = carcontroller.inAirTimer <= 0f;
+		bool onTheGround = carcontroller.inAirTimer <= 0f;
 			
-		if ( intheair )
+		if ( onTheGround )
 		{
 		
 			if ( drift && carthrottle > 0f )
@@ -501,11 +501,9 @@ public class SoundController2D : MonoBehaviour {
 		// Random.Range with ints excludes the upper bound.
 		loadMixValue += rand;
 				
-		int n = highMix;
-		
 		// With highMix 10, MixTweak 1 and a load value of 5, the mix is 0.5, meaning equal volume
 		// from both clips.
-		float mixvalue = loadMixValue / n;
+		float mixvalue = loadMixValue / highMix;
 		
 		mixvalue *= MixTweak;
 		
