@@ -43,10 +43,10 @@ public class ControllerManager : SceneSingleton<ControllerManager>
 		Rewired.ReInput.ControllerPreDisconnectEvent += OnControllerPreDisconnect;
 		Rewired.ReInput.InputSourceUpdateEvent += OnInputSourceUpdate;
 
-		LazilyCreatedSceneSingleton<DefferredCallbackManager>.EnsureInitialised();
+		DefferredCallbackManager.EnsureInitialised();
 
-		SceneSingleton<NetworkControllerServer>.Instance.On_ConnectionsChanged += new NetworkControllerServer.controllerConnectionsChangedHandler(ControllerConnectionsChangedHandler);
-		SceneSingleton<NetworkControllerServer>.Instance.Initialize();
+		NetworkControllerServer.Instance.On_ConnectionsChanged += ControllerConnectionsChangedHandler;
+		NetworkControllerServer.Instance.Initialize();
 
 		// Placeholder returned when no visible unassigned controller exists for a slot.
 		_dummyNetworkController = new NetworkController();

@@ -65,14 +65,14 @@ public class Player
 
 	public Car CreateCar()
 	{
-		GameObject carObject = GameObjectUtils.Instantiate(SingletonAsset<Cars>.Instance._Cars[0]);
+		GameObject carObject = GameObjectUtils.Instantiate(Cars.Instance._Cars[0]);
 		_Car = carObject.GetComponent<Car>();
 		_Car._CarController.PlayerNum = _PlayerNumber;
 		
 		foreach(Renderer r in _Car._CarController._CarRenderers)
 		{
 			// Colours wrap with the modulo, so player 5 with four colours gets colour 1.
-			r.material.color = SingletonAsset<Cars>.Instance._Colours[_PlayerNumber % SingletonAsset<Cars>.Instance._Colours.Length];
+			r.material.color = Cars.Instance._Colours[_PlayerNumber % Cars.Instance._Colours.Length];
 		}
 		
 		Track.Instance.SetGridSlotTransform(carObject.transform, _PlayerNumber);

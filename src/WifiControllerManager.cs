@@ -213,9 +213,9 @@ public class WifiControllerManager : SceneSingleton<WifiControllerManager>
 
 	void Initialise()
 	{
-		LazilyCreatedSceneSingleton<DefferredCallbackManager>.EnsureInitialised();
-		SceneSingleton<NetworkControllerServer>.Instance.On_ConnectionsChanged += new NetworkControllerServer.controllerConnectionsChangedHandler(ControllerConnectionsChangedHandler);
-		SceneSingleton<NetworkControllerServer>.Instance.Initialize();
+		DefferredCallbackManager.EnsureInitialised();
+		NetworkControllerServer.Instance.On_ConnectionsChanged += ControllerConnectionsChangedHandler;
+		NetworkControllerServer.Instance.Initialize();
 		ReInput.InputSourceUpdateEvent += OnInputSourceUpdate;
 		for (int i = 0; i < _Controllers.Length;i++)
 		{
@@ -265,7 +265,7 @@ public class WifiControllerManager : SceneSingleton<WifiControllerManager>
 		{
 			// The colour index is the slot index, so _UIColours needs at least as many entries as
 			// _Controllers.
-			_controllerLookUps[connectionIP]._Connection.SendColour(SingletonAsset<Cars>.Instance._UIColours[_controllerLookUps[connectionIP]._Index]);
+			_controllerLookUps[connectionIP]._Connection.SendColour(Cars.Instance._UIColours[_controllerLookUps[connectionIP]._Index]);
 			// A phone that joins during a race is shown PreEvent rather than the live race state.
 			if(EventConfig._GameState == GameState.InEvent && EventConfig._GameMode == GameMode.Race)
 			{
@@ -393,9 +393,9 @@ public class WifiControllerManager : SceneSingleton<WifiControllerManager>
 			controllerRef._Player.isPlaying = controllerRef._Connected;
 			if(controllerRef._Connection == null)
 				continue;
-			if(PrefabSingleton<PlayerManager>.Instance.ConnectedPlayersDict.ContainsKey(i))
+			if(PlayerManager.Instance.ConnectedPlayersDict.ContainsKey(i))
 			{
-				PrefabSingleton<PlayerManager>.Instance.ConnectedPlayersDict[i]._Name = controllerRef._Connection.Name;
+				PlayerManager.Instance.ConnectedPlayersDict[i]._Name = controllerRef._Connection.Name;
 			}
 			controllerRef._Horizontal = 0f;
 			// Left takes priority over Right, and Accel over Brake, so each axis is always -1, 0
