@@ -62,7 +62,7 @@ public class ControllerManager : SceneSingleton<ControllerManager>
 		{
 			// Joysticks already attached before this component woke never raise
 			// ControllerConnectedEvent, so they are added here.
-			AddUnassignedJoystick( (joystick as Rewired.Controller).id );
+			AddUnassignedJoystick( joystick.id );
 		}
 		
 		AddUnassignedKeyboard();
@@ -375,7 +375,7 @@ public class ControllerManager : SceneSingleton<ControllerManager>
 				
 				foreach( Rewired.Joystick joystick in Rewired.ReInput.controllers.Joysticks )
 				{
-					if( (joystick as Rewired.Controller).id == joystickController.JoystickId )
+					if( joystick.id == joystickController.JoystickId )
 					{
 						hasJoystick = true;
 						break;
@@ -401,7 +401,7 @@ public class ControllerManager : SceneSingleton<ControllerManager>
 				
 				foreach( Rewired.Joystick joystick in Rewired.ReInput.controllers.Joysticks )
 				{
-					if( (joystick as Rewired.Controller).id == joystickController.JoystickId )
+					if( joystick.id == joystickController.JoystickId )
 					{
 						hasJoystick = true;
 						break;
