@@ -292,12 +292,12 @@ public class WifiControllerManager : SceneSingleton<WifiControllerManager>
 		else
 		{
 			string key = String.Empty;
-			foreach(KeyValuePair<string, ControllerStatus> value in _controllerLookUps)
+			foreach(KeyValuePair<string, ControllerStatus> entry in _controllerLookUps)
 			{
-				if(!value.Value._Connected)
+				if(!entry.Value._Connected)
 				{
-					key = value.Key;
-					status = value.Value;
+					key = entry.Key;
+					status = entry.Value;
 					break;
 				}
 			}
