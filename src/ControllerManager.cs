@@ -43,10 +43,10 @@ public class ControllerManager : SceneSingleton<ControllerManager>
 		Rewired.ReInput.ControllerPreDisconnectEvent += OnControllerPreDisconnect;
 		Rewired.ReInput.InputSourceUpdateEvent += OnInputSourceUpdate;
 
-		LazilyCreatedSceneSingleton<DefferredCallbackManager>.EnsureInitialised();
+		DefferredCallbackManager.EnsureInitialised();
 
-		SceneSingleton<NetworkControllerServer>.Instance.On_ConnectionsChanged += new NetworkControllerServer.controllerConnectionsChangedHandler(ControllerConnectionsChangedHandler);
-		SceneSingleton<NetworkControllerServer>.Instance.Initialize();
+		NetworkControllerServer.Instance.On_ConnectionsChanged += ControllerConnectionsChangedHandler;
+		NetworkControllerServer.Instance.Initialize();
 
 		// Placeholder returned when no visible unassigned controller exists for a slot.
 		_dummyNetworkController = new NetworkController();
@@ -62,7 +62,7 @@ public class ControllerManager : SceneSingleton<ControllerManager>
 		{
 			// Joysticks already attached before this component woke never raise
 			// ControllerConnectedEvent, so they are added here.
-			AddUnassignedJoystick( (joystick as Rewired.Controller).id );
+			AddUnassignedJoystick( joystick.id );
 		}
 		
 		AddUnassignedKeyboard();
@@ -375,7 +375,7 @@ public class ControllerManager : SceneSingleton<ControllerManager>
 				
 				foreach( Rewired.Joystick joystick in Rewired.ReInput.controllers.Joysticks )
 				{
-					if( (joystick as Rewired.Controller).id == joystickController.JoystickId )
+					if( joystick.id == joystickController.JoystickId )
 					{
 						hasJoystick = true;
 						break;
@@ -401,7 +401,7 @@ public class ControllerManager : SceneSingleton<ControllerManager>
 				
 				foreach( Rewired.Joystick joystick in Rewired.ReInput.controllers.Joysticks )
 				{
-					if( (joystick as Rewired.Controller).id == joystickController.JoystickId )
+					if( joystick.id == joystickController.JoystickId )
 					{
 						hasJoystick = true;
 						break;
