@@ -13,7 +13,7 @@ public class HttpServiceRequest : BaseHttpWebServiceRequest
 	{
 		if (!_verifyResponseSignaturesValid)
 		{
-			_verifyResponseSignatures = PlayerPrefs.GetInt("VerifyResponseSignatures", 1) == 1 ? true : false;
+			_verifyResponseSignatures = PlayerPrefs.GetInt("VerifyResponseSignatures", 1) == 1;
 			_verifyResponseSignaturesValid = true;
 		}
 	}
@@ -23,7 +23,7 @@ public class HttpServiceRequest : BaseHttpWebServiceRequest
 	{
 		if (!_verifyResponseSignaturesValid)
 		{
-			_verifyResponseSignatures = PlayerPrefs.GetInt("VerifyResponseSignatures", 1) == 1 ? true : false;
+			_verifyResponseSignatures = PlayerPrefs.GetInt("VerifyResponseSignatures", 1) == 1;
 			_verifyResponseSignaturesValid = true;
 		}
 	}
