@@ -708,7 +708,7 @@ public abstract class BaseHttpWebServiceRequest
 	}
 
 	#region log helpers
-	private string lu(string header) {
+	private string HeaderLogLine(string header) {
 		return "\t" + header + ":" + _httpWebRequest.Headers[header];
 	}
 	#endregion	
