@@ -78,7 +78,7 @@ public class LeaderboardData : SingletonAsset<LeaderboardData> {
 		//Currently only play services supported
 		leaderboardID = LeaderboardLookup[leaderboard]._PlayServicesID;
 
-		LazilyCreatedSceneSingleton<PlatformServiceConnection>.Instance.SubmitScore(score, leaderboardID);
+		PlatformServiceConnection.Instance.SubmitScore(score, leaderboardID);
 	}
     #endregion
 }

@@ -29,7 +29,7 @@ public class PlatformServiceConnection :LazilyCreatedSceneSingleton<PlatformServ
 			if( !ConnectionRefusedByUser )
 			{
 				// Achievements are synced once auth finishes, whatever the result.
-				StartCoroutine( Connect( SceneSingleton<AchievementController>.Instance.SyncAchievements ) );
+				StartCoroutine( Connect( AchievementController.Instance.SyncAchievements ) );
 			}
 		}else{
 			Destroy( gameObject );
