@@ -67,32 +67,32 @@ public class GradientUIModifier : BaseMeshEffect
 		{
 			_gradientParams.Add(_Gradient.colorKeys[i].time);
 		}
-		for (int j = 0; j < _Gradient.alphaKeys.Length; j++)
+		for (int i = 0; i < _Gradient.alphaKeys.Length; i++)
 		{
-			_gradientParams.Add(_Gradient.alphaKeys[j].time);
+			_gradientParams.Add(_Gradient.alphaKeys[i].time);
 		}
 		_gradientParams.Sort();
-		List<UIVertex> list = ListPool<UIVertex>.Get();
-		vh.GetUIVertexStream(list);
-		int count = list.Count;
+		List<UIVertex> verts = ListPool<UIVertex>.Get();
+		vh.GetUIVertexStream(verts);
+		int count = verts.Count;
 		// Bounds of the whole mesh, so a gradient time of 0 maps to the lowest vertex and 1 to the
 		// highest, across every quad.
 		_min = Vector3.one * float.MaxValue;
 		_max = Vector3.one * float.MinValue;
-		for (int k = 0; k < list.Count; k++)
+		for (int i = 0; i < verts.Count; i++)
 		{
-			_min = Vector3.Min(_min, list[k].position);
-			_max = Vector3.Max(_max, list[k].position);
+			_min = Vector3.Min(_min, verts[i].position);
+			_max = Vector3.Max(_max, verts[i].position);
 		}
 		// The stream holds six vertices per quad, two triangles. Only the original quads are
 		// walked because count was taken before ProcessQuad appends new bands.
-		for (int l = 0; l < count; l += 6)
+		for (int i = 0; i < count; i += 6)
 		{
-			ProcessQuad(list, l);
+			ProcessQuad(verts, i);
 		}
 		vh.Clear();
-		vh.AddUIVertexTriangleStream(list);
-		ListPool<UIVertex>.Release(list);
+		vh.AddUIVertexTriangleStream(verts);
+		ListPool<UIVertex>.Release(verts);
 	}
 
 	/// <summary>
@@ -102,73 +102,71 @@ public class GradientUIModifier : BaseMeshEffect
 	/// </summary>
 	private void ProcessQuad(List<UIVertex> verts, int index)
 	{
-		UIVertex uIVertex = verts[index + 1];
-		UIVertex uIVertex2 = verts[index];
-		UIVertex uIVertex3 = verts[index + 2];
-		UIVertex uIVertex4 = verts[index + 4];
-		Vector3 position = verts[index + 1].position;
-		Vector3 position2 = verts[index].position;
-		Vector3 position3 = verts[index + 2].position;
-		Vector3 position4 = verts[index + 4].position;
-		VertLerpParms vertLerpParms = new VertLerpParms
+		UIVertex topLeft = verts[index + 1];
+		UIVertex bottomLeft = verts[index];
+		UIVertex topRight = verts[index + 2];
+		UIVertex bottomRight = verts[index + 4];
+		Vector3 topPosition = verts[index + 1].position;
+		Vector3 bottomPosition = verts[index].position;
+		VertLerpParms bottom = new VertLerpParms
 		{
 			_Position = 0f,
-			_Colour = Mathf.InverseLerp(_min.y, _max.y, position2.y)
+			_Colour = Mathf.InverseLerp(_min.y, _max.y, bottomPosition.y)
 		};
-		VertLerpParms vertLerpParms2 = new VertLerpParms
+		VertLerpParms top = new VertLerpParms
 		{
 			_Position = 1f,
-			_Colour = Mathf.InverseLerp(_min.y, _max.y, position.y)
+			_Colour = Mathf.InverseLerp(_min.y, _max.y, topPosition.y)
 		};
-		VertLerpParms item = vertLerpParms;
-		List<VertLerpParms> list = ListPool<VertLerpParms>.Get();
-		list.Add(vertLerpParms);
+		VertLerpParms split = bottom;
+		List<VertLerpParms> splits = ListPool<VertLerpParms>.Get();
+		splits.Add(bottom);
 		for (int i = 0; i < _gradientParams.Count; i++)
 		{
 			// Only keys strictly between the bottom and top colour values split the quad. A quad
 			// whose top lies below its bottom gets no splits.
-			if (item._Colour < _gradientParams[i] && vertLerpParms2._Colour > _gradientParams[i])
+			if (split._Colour < _gradientParams[i] && top._Colour > _gradientParams[i])
 			{
-				item._Colour = _gradientParams[i];
-				item._Position = Mathf.InverseLerp(vertLerpParms._Colour, vertLerpParms2._Colour, _gradientParams[i]);
-				list.Add(item);
+				split._Colour = _gradientParams[i];
+				split._Position = Mathf.InverseLerp(bottom._Colour, top._Colour, _gradientParams[i]);
+				splits.Add(split);
 			}
 		}
-		list.Add(vertLerpParms2);
+		splits.Add(top);
 		// Bands are built from the top down. Every band above the first is appended as six new
 		// vertices; the lowest band overwrites the quad's original six in place.
-		for (int num = list.Count - 1; num >= 1; num--)
+		for (int i = splits.Count - 1; i >= 1; i--)
 		{
-			if (num > 1)
+			if (i > 1)
 			{
-				UIVertex vertex = uIVertex2.Lerp(uIVertex, list[num - 1]._Position);
-				vertex.color = _Gradient.Evaluate(list[num - 1]._Colour);
-				UIVertex vertex2 = uIVertex2.Lerp(uIVertex, list[num]._Position);
-				vertex2.color = _Gradient.Evaluate(list[num]._Colour);
-				UIVertex vertex3 = uIVertex4.Lerp(uIVertex3, list[num - 1]._Position);
-				vertex3.color = _Gradient.Evaluate(list[num - 1]._Colour);
-				UIVertex vertex4 = uIVertex4.Lerp(uIVertex3, list[num]._Position);
-				vertex4.color = _Gradient.Evaluate(list[num]._Colour);
-				verts.Add(vertex);
-				verts.Add(vertex2);
-				verts.Add(vertex4);
-				verts.Add(vertex4);
-				verts.Add(vertex3);
-				verts.Add(vertex);
+				UIVertex bandBottomLeft = bottomLeft.Lerp(topLeft, splits[i - 1]._Position);
+				bandBottomLeft.color = _Gradient.Evaluate(splits[i - 1]._Colour);
+				UIVertex bandTopLeft = bottomLeft.Lerp(topLeft, splits[i]._Position);
+				bandTopLeft.color = _Gradient.Evaluate(splits[i]._Colour);
+				UIVertex bandBottomRight = bottomRight.Lerp(topRight, splits[i - 1]._Position);
+				bandBottomRight.color = _Gradient.Evaluate(splits[i - 1]._Colour);
+				UIVertex bandTopRight = bottomRight.Lerp(topRight, splits[i]._Position);
+				bandTopRight.color = _Gradient.Evaluate(splits[i]._Colour);
+				verts.Add(bandBottomLeft);
+				verts.Add(bandTopLeft);
+				verts.Add(bandTopRight);
+				verts.Add(bandTopRight);
+				verts.Add(bandBottomRight);
+				verts.Add(bandBottomLeft);
 				continue;
 			}
 			// This reassigns the local corners, which is safe only because this is the final pass.
-			uIVertex = uIVertex2.Lerp(uIVertex, list[num]._Position);
-			uIVertex3 = uIVertex4.Lerp(uIVertex3, list[num]._Position);
-			uIVertex.color = _Gradient.Evaluate(list[num]._Colour);
-			uIVertex3.color = _Gradient.Evaluate(list[num]._Colour);
-			uIVertex2.color = _Gradient.Evaluate(list[num - 1]._Colour);
-			uIVertex4.color = _Gradient.Evaluate(list[num - 1]._Colour);
-			verts[index + 1] = uIVertex;
-			verts[index + 5] = (verts[index] = uIVertex2);
-			verts[index + 3] = (verts[index + 2] = uIVertex3);
-			verts[index + 4] = uIVertex4;
+			topLeft = bottomLeft.Lerp(topLeft, splits[i]._Position);
+			topRight = bottomRight.Lerp(topRight, splits[i]._Position);
+			topLeft.color = _Gradient.Evaluate(splits[i]._Colour);
+			topRight.color = _Gradient.Evaluate(splits[i]._Colour);
+			bottomLeft.color = _Gradient.Evaluate(splits[i - 1]._Colour);
+			bottomRight.color = _Gradient.Evaluate(splits[i - 1]._Colour);
+			verts[index + 1] = topLeft;
+			verts[index + 5] = (verts[index] = bottomLeft);
+			verts[index + 3] = (verts[index + 2] = topRight);
+			verts[index + 4] = bottomRight;
 		}
-		ListPool<VertLerpParms>.Release(list);
+		ListPool<VertLerpParms>.Release(splits);
 	}
 }
