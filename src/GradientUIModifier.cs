@@ -102,12 +102,12 @@ public class GradientUIModifier : BaseMeshEffect
 	/// </summary>
 	private void ProcessQuad(List<UIVertex> verts, int index)
 	{
-		UIVertex topLeft = verts[index + 1];
-		UIVertex bottomLeft = verts[index];
-		UIVertex topRight = verts[index + 2];
-		UIVertex bottomRight = verts[index + 4];
-		Vector3 topPosition = verts[index + 1].position;
-		Vector3 bottomPosition = verts[index].position;
+		UIVertex topLeft = verts[index + (int)QuadLookup.TopLeft];
+		UIVertex bottomLeft = verts[index + (int)QuadLookup.BottomLeft];
+		UIVertex topRight = verts[index + (int)QuadLookup.TopRight];
+		UIVertex bottomRight = verts[index + (int)QuadLookup.BottomRight];
+		Vector3 topPosition = verts[index + (int)QuadLookup.TopLeft].position;
+		Vector3 bottomPosition = verts[index + (int)QuadLookup.BottomLeft].position;
 		VertLerpParms bottom = new VertLerpParms
 		{
 			_Position = 0f,
@@ -162,10 +162,10 @@ public class GradientUIModifier : BaseMeshEffect
 			topRight.color = _Gradient.Evaluate(splits[i]._Colour);
 			bottomLeft.color = _Gradient.Evaluate(splits[i - 1]._Colour);
 			bottomRight.color = _Gradient.Evaluate(splits[i - 1]._Colour);
-			verts[index + 1] = topLeft;
-			verts[index + 5] = (verts[index] = bottomLeft);
-			verts[index + 3] = (verts[index + 2] = topRight);
-			verts[index + 4] = bottomRight;
+			verts[index + (int)QuadLookup.TopLeft] = topLeft;
+			verts[index + (int)QuadLookup.AltBottomLeft] = (verts[index + (int)QuadLookup.BottomLeft] = bottomLeft);
+			verts[index + (int)QuadLookup.AltTopRight] = (verts[index + (int)QuadLookup.TopRight] = topRight);
+			verts[index + (int)QuadLookup.BottomRight] = bottomRight;
 		}
 		ListPool<VertLerpParms>.Release(splits);
 	}
