@@ -36,19 +36,18 @@ public class UIScreen : MonoBehaviour
 
 	private void Awake()
 	{
-		UIScreenTransition[] transitions = this.Transitions;
-		foreach (UIScreenTransition uIScreenTransition in transitions)
+		foreach (UIScreenTransition transition in this.Transitions)
 		{
-			switch (uIScreenTransition._Type)
+			switch (transition._Type)
 			{
 			case UIScreenTransition.Type.OFF:
-				uIScreenTransition._CanPlayCallback = CanPlayTransitionOff;
+				transition._CanPlayCallback = CanPlayTransitionOff;
 				break;
 			case UIScreenTransition.Type.ON:
-				uIScreenTransition._CanPlayCallback = CanPlayTransitionOn;
+				transition._CanPlayCallback = CanPlayTransitionOn;
 				break;
 			case UIScreenTransition.Type.STARTUP:
-				uIScreenTransition._CanPlayCallback = CanPlayTransitionStartup;
+				transition._CanPlayCallback = CanPlayTransitionStartup;
 				break;
 			}
 		}
@@ -78,31 +77,31 @@ public class UIScreen : MonoBehaviour
 	/// </summary>
 	public UIScreenTransition GetTransition(UIScreenTransition.Type type, string contextKey)
 	{
-		UIScreenTransition uIScreenTransition = null;
+		UIScreenTransition defaultTransition = null;
 		for (int i = 0; i < Transitions.Length; i++)
 		{
-			UIScreenTransition uIScreenTransition2 = Transitions[i];
-			if (uIScreenTransition2._Type != type)
+			UIScreenTransition transition = Transitions[i];
+			if (transition._Type != type)
 			{
 				continue;
 			}
-			if (string.IsNullOrEmpty(uIScreenTransition2._context))
+			if (string.IsNullOrEmpty(transition._context))
 			{
-				if (uIScreenTransition == null)
+				if (defaultTransition == null)
 				{
-					uIScreenTransition = uIScreenTransition2;
+					defaultTransition = transition;
 				}
 			}
 			else
 			{
-				if (!string.IsNullOrEmpty(uIScreenTransition2._context) && uIScreenTransition2._context != contextKey)
+				if (!string.IsNullOrEmpty(transition._context) && transition._context != contextKey)
 				{
 					continue;
 				}
-				return uIScreenTransition2;
+				return transition;
 			}
 		}
-		return uIScreenTransition;
+		return defaultTransition;
 	}
 
 	public void SetTouchesEnabled(bool zEnable)
