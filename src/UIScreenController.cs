@@ -72,7 +72,7 @@ public class UIScreenController : PrefabSingleton<UIScreenController>
 			Debug.Log("Screen no found loading:" + toScreenKey);
 			LoadScreen(toScreenKey);
 		}
-		UIScreen uIScreen = _screens[toScreenKey];
+		UIScreen toScreen = _screens[toScreenKey];
 		if (_currentScreen != null)
 		{
 			// The outgoing screen gets the target key as context, and the incoming screen gets the
@@ -83,14 +83,14 @@ public class UIScreenController : PrefabSingleton<UIScreenController>
 				_currentBreadcrumbTrail.Push(CurrentScreenKey);
 			}
 		}
-		if (uIScreen != null)
+		if (toScreen != null)
 		{
-			PlayTransition(uIScreen, UIScreenTransition.Type.ON, CurrentScreenKey);
+			PlayTransition(toScreen, UIScreenTransition.Type.ON, CurrentScreenKey);
 		}
 		// Listeners receive the old key and then the new one, before the current screen changes.
 		this.OnScreenTransition(CurrentScreenKey, toScreenKey);
 		_previousScreen = _currentScreen;
-		_currentScreen = uIScreen;
+		_currentScreen = toScreen;
 		if ((bool)_previousScreen && _previousScreen._IncludeInBreadcrumbTrail)
 		{
 			SceneSingleton<BackButton>.Instance.PushAction(Back);
@@ -137,18 +137,18 @@ public class UIScreenController : PrefabSingleton<UIScreenController>
 			Debug.LogError("Cannot go 'back' in frontend screen because the current breadcrumb trail is empty!");
 			return;
 		}
-		string text = _currentBreadcrumbTrail.Pop();
+		string toScreenKey = _currentBreadcrumbTrail.Pop();
 		if (_currentScreen != null)
 		{
-			PlayTransition(_currentScreen, UIScreenTransition.Type.OFF, text);
+			PlayTransition(_currentScreen, UIScreenTransition.Type.OFF, toScreenKey);
 		}
-		UIScreen uIScreen = _screens[text];
-		if (uIScreen != null)
+		UIScreen toScreen = _screens[toScreenKey];
+		if (toScreen != null)
 		{
-			PlayTransition(uIScreen, UIScreenTransition.Type.ON, (!(_currentScreen != null)) ? null : CurrentScreenKey);
+			PlayTransition(toScreen, UIScreenTransition.Type.ON, (!(_currentScreen != null)) ? null : CurrentScreenKey);
 		}
-		this.OnScreenTransition(CurrentScreenKey, text);
-		_currentScreen = uIScreen;
+		this.OnScreenTransition(CurrentScreenKey, toScreenKey);
+		_currentScreen = toScreen;
 	}
 
 	public void StopGoingBack()
@@ -190,25 +190,25 @@ public class UIScreenController : PrefabSingleton<UIScreenController>
 			Debug.LogError("Attempted to play transition on a screen that doesn't exist");
 			return;
 		}
-		UIScreen uIScreen = null;
+		UIScreen contextScreen = null;
 		if (contextKey != null && _screens.ContainsKey(contextKey))
 		{
-			uIScreen = _screens[contextKey];
+			contextScreen = _screens[contextKey];
 		}
 		if (transitionType == UIScreenTransition.Type.OFF)
 		{
-			if (uIScreen != null && uIScreen._TransitionOverExisting)
+			if (contextScreen != null && contextScreen._TransitionOverExisting)
 			{
 				Debug.LogWarning("Skipping OFF transition for " + screen.name + " as " + contextKey + " goes on top...");
 				screen.SetTouchesEnabled(false);
-				uIScreen.SetTouchesEnabled(true);
+				contextScreen.SetTouchesEnabled(true);
 				return;
 			}
 		}
-		else if (uIScreen != null && uIScreen._TransitionOverExisting)
+		else if (contextScreen != null && contextScreen._TransitionOverExisting)
 		{
 			Debug.LogWarning("Skipping ON transition for " + screen.name + " as " + contextKey + " was on top...");
-			uIScreen.SetTouchesEnabled(false);
+			contextScreen.SetTouchesEnabled(false);
 			screen.SetTouchesEnabled(true);
 			return;
 		}
@@ -277,11 +277,11 @@ public class UIScreenController : PrefabSingleton<UIScreenController>
 	{
 		if (!_screens.ContainsKey(screenName))
 		{
-			GameObject original = Resources.Load("UIScreens/" + screenName) as GameObject;
-			GameObject gameObject = GameObjectUtils.Instantiate(original);
-			UIScreen component = gameObject.GetComponent<UIScreen>();
-			gameObject.SetActive(true);
-			RegisterScreen(component, screenName);
+			GameObject prefab = Resources.Load("UIScreens/" + screenName) as GameObject;
+			GameObject screenObject = GameObjectUtils.Instantiate(prefab);
+			UIScreen screen = screenObject.GetComponent<UIScreen>();
+			screenObject.SetActive(true);
+			RegisterScreen(screen, screenName);
 		}
 	}
 
@@ -301,12 +301,12 @@ public class UIScreenController : PrefabSingleton<UIScreenController>
 
 	private void LogBreadcrumbTrail()
 	{
-		string text = string.Empty;
-		foreach (string item in _currentBreadcrumbTrail)
+		string trail = string.Empty;
+		foreach (string screenKey in _currentBreadcrumbTrail)
 		{
-			text = text + " -> " + item;
+			trail = trail + " -> " + screenKey;
 		}
-		Debug.Log("<color=cyan>CURRENT BREADCRUMB TRAIL: " + text + "</color>");
+		Debug.Log("<color=cyan>CURRENT BREADCRUMB TRAIL: " + trail + "</color>");
 	}
 
 	private void Update()
