@@ -37,7 +37,7 @@ public class UIScreenController : PrefabSingleton<UIScreenController>
 	{
 		get
 		{
-			return (!(_currentScreen != null)) ? null : _currentScreen.ScreenName;
+			return (_currentScreen != null) ? _currentScreen.ScreenName : null;
 		}
 	}
 
@@ -45,7 +45,7 @@ public class UIScreenController : PrefabSingleton<UIScreenController>
 	{
 		get
 		{
-			return (!(_previousScreen != null)) ? null : _previousScreen.ScreenName;
+			return (_previousScreen != null) ? _previousScreen.ScreenName : null;
 		}
 	}
 
@@ -91,7 +91,7 @@ public class UIScreenController : PrefabSingleton<UIScreenController>
 		this.OnScreenTransition(CurrentScreenKey, toScreenKey);
 		_previousScreen = _currentScreen;
 		_currentScreen = toScreen;
-		if ((bool)_previousScreen && _previousScreen._IncludeInBreadcrumbTrail)
+		if (_previousScreen && _previousScreen._IncludeInBreadcrumbTrail)
 		{
 			SceneSingleton<BackButton>.Instance.PushAction(Back);
 		}
@@ -145,7 +145,7 @@ public class UIScreenController : PrefabSingleton<UIScreenController>
 		UIScreen toScreen = _screens[toScreenKey];
 		if (toScreen != null)
 		{
-			PlayTransition(toScreen, UIScreenTransition.Type.ON, (!(_currentScreen != null)) ? null : CurrentScreenKey);
+			PlayTransition(toScreen, UIScreenTransition.Type.ON, (_currentScreen != null) ? CurrentScreenKey : null);
 		}
 		this.OnScreenTransition(CurrentScreenKey, toScreenKey);
 		_currentScreen = toScreen;
