@@ -91,10 +91,10 @@ public class UIScreenTransition : MonoBehaviour
 	{
 		if (_Type == Type.ON)
 		{
-			UIScreenTransition uIScreenTransition = PrefabSingleton<UIScreenController>.Instance.ActiveTransition(Type.OFF);
+			UIScreenTransition offTransition = PrefabSingleton<UIScreenController>.Instance.ActiveTransition(Type.OFF);
 			// An ON transition waits for a running OFF to finish when either side asks to queue.
 			// SkipQueue lets one OFF stop holding it back.
-			if (uIScreenTransition != null && uIScreenTransition.QueueOnOff || _QueueOnOff)
+			if (offTransition != null && offTransition.QueueOnOff || _QueueOnOff)
 			{
 				return PrefabSingleton<UIScreenController>.Instance.TransitionActive(Type.OFF);
 			}

@@ -10,8 +10,7 @@ public class UIScreenTransitionEvents : EventReceiver
 	{
 		if (_SkipQueue)
 		{
-			UIScreenTransition uIScreenTransition = GetComponentInParent<UIScreenTransition>();
-			uIScreenTransition.SkipQueue();
+			GetComponentInParent<UIScreenTransition>().SkipQueue();
 		}
 	}
 }
