@@ -63,8 +63,7 @@ public class BackButton : SceneSingleton<BackButton>
 		if (_buttonActionStack.Count > 0)
 		{
 			ButtonActionData act = _buttonActionStack.Pop();
-			Action a = act._Action;
-			a();
+			act._Action();
 
 			PlayBackAudio();
 		}
