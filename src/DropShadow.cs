@@ -37,13 +37,13 @@ public class DropShadow : MonoBehaviour {
 	void Start () {
 		car = carObject.GetComponent<CarController2D>();
 		
-		states = new eShadowState[4];
-		times = new float[4];
-		alphas = new float[4];
+		states = new eShadowState[CarController2D.NUM_WHEELS];
+		times = new float[CarController2D.NUM_WHEELS];
+		alphas = new float[CarController2D.NUM_WHEELS];
 		
-		colours = new Color[4];
+		colours = new Color[CarController2D.NUM_WHEELS];
 		
-		for ( int i = 0; i < 4; i++ )
+		for ( int i = 0; i < CarController2D.NUM_WHEELS; i++ )
 		{
 			alphas[i] = groundalpha;
 			times[i] = 0f;
@@ -65,7 +65,7 @@ public class DropShadow : MonoBehaviour {
 		
 		dirty = false;
 		
-		for ( int i = 0; i < 4; i++ )
+		for ( int i = 0; i < CarController2D.NUM_WHEELS; i++ )
 		{
 			UpdateWheel(i);
 		}
