@@ -18,26 +18,26 @@ public class AntiRoll : MonoBehaviour
 	private void FixedUpdate()
 	{
 		WheelHit hit;
-		float num = 1f;
-		float num2 = 1f;
-		bool groundHit = _WheelL.GetGroundHit(out hit);
-		if (groundHit)
+		float travelL = 1f;
+		float travelR = 1f;
+		bool groundedL = _WheelL.GetGroundHit(out hit);
+		if (groundedL)
 		{
-			num = (0f - _WheelL.transform.InverseTransformPoint(hit.point).y - _WheelL.radius) / _WheelL.suspensionDistance;
+			travelL = (-_WheelL.transform.InverseTransformPoint(hit.point).y - _WheelL.radius) / _WheelL.suspensionDistance;
 		}
-		bool groundHit2 = _WheelR.GetGroundHit(out hit);
-		if (groundHit2)
+		bool groundedR = _WheelR.GetGroundHit(out hit);
+		if (groundedR)
 		{
-			num2 = (0f - _WheelR.transform.InverseTransformPoint(hit.point).y - _WheelR.radius) / _WheelR.suspensionDistance;
+			travelR = (-_WheelR.transform.InverseTransformPoint(hit.point).y - _WheelR.radius) / _WheelR.suspensionDistance;
 		}
-		float num3 = (num - num2) * _AntiRoll;
-		if (groundHit)
+		float antiRollForce = (travelL - travelR) * _AntiRoll;
+		if (groundedL)
 		{
-			_RigidBody.AddForceAtPosition(_WheelL.transform.up * (0f - num3), _WheelL.transform.position);
+			_RigidBody.AddForceAtPosition(_WheelL.transform.up * -antiRollForce, _WheelL.transform.position);
 		}
-		if (groundHit2)
+		if (groundedR)
 		{
-			_RigidBody.AddForceAtPosition(_WheelR.transform.up * num3, _WheelR.transform.position);
+			_RigidBody.AddForceAtPosition(_WheelR.transform.up * antiRollForce, _WheelR.transform.position);
 		}
 	}
 }
