@@ -16,7 +16,7 @@ public class bodyRoll : MonoBehaviour
 
 	public float angleRange;
 
-	private float yVelocity;
+	private float rollVelocity;
 
 	public float smoothTime = 0.3f;
 
@@ -33,9 +33,9 @@ public class bodyRoll : MonoBehaviour
 		// Vector3.Angle gives 0 to 180, so the negated value falls in [-angleRange, 0]. For
 		// example, 30 with a range of 20 gives -20.
 		this.angle = Mathf.Clamp(-this.angle, -this.angleRange, this.angleRange);
-		// yVelocity keeps the damping state between frames, and damping goes on from the body's own
+		// rollVelocity keeps the damping state between frames, and damping goes on from the body's own
 		// roll the short way round, so a negative target is not reached through 360.
-		this.eulerAngles = new Vector3(base.transform.parent.rotation.eulerAngles.x, base.transform.parent.rotation.eulerAngles.y, Mathf.SmoothDampAngle(base.transform.eulerAngles.z, (float)this.cross * this.angle, ref this.yVelocity, this.smoothTime));
+		this.eulerAngles = new Vector3(base.transform.parent.rotation.eulerAngles.x, base.transform.parent.rotation.eulerAngles.y, Mathf.SmoothDampAngle(base.transform.eulerAngles.z, this.cross * this.angle, ref this.rollVelocity, this.smoothTime));
 		base.transform.eulerAngles = this.eulerAngles;
 	}
 }
