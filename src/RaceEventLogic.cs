@@ -411,7 +411,7 @@ public class RaceEventLogic : PrefabSingleton<RaceEventLogic>
 			_Timelines[(int)eventTimeline].Play();
 		}
 		if(Track.Instance.Timelines != null && Track.Instance.Timelines.Length > 0
-		   && (bool)Track.Instance.Timelines[(int)eventTimeline])
+		   && Track.Instance.Timelines[(int)eventTimeline])
 		{
 			Track.Instance.Timelines[(int)eventTimeline].Play();
 		}

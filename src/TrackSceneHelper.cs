@@ -80,7 +80,7 @@ public class TrackSceneHelper : SceneSingleton<TrackSceneHelper>
 		{
 			// In testing mode the debug variables replace the menu choices so a track scene can be
 			// played on its own.
-			EventConfig._GameMode = (GameMode)_DebugGameMode.Value<GameMode>();
+			EventConfig._GameMode = _DebugGameMode.Value<GameMode>();
 			if (_DebugReverse.Value)
 			{
 				EventConfig._Reverse = true;
