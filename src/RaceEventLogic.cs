@@ -128,10 +128,8 @@ public class RaceEventLogic : PrefabSingleton<RaceEventLogic>
 		{
 
 
-			foreach(Player p in PlayerManager.Instance.GridSortedPlayers)
+			foreach(Player player in PlayerManager.Instance.GridSortedPlayers)
 			{
-				Player player = p;
-
 				if(player.HasCar == false)
 				{							
 					Car car = player.CreateCar();

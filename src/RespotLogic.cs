@@ -144,10 +144,9 @@ public class RespotLogic : MonoBehaviour
 	{
 		foreach(Player p in PlayerManager.Instance.ConnectedPlayers)
 		{
-			Player localP = p;
-			if(localP.HasCar && CarObj != localP._Car)
+			if(p.HasCar && CarObj != p._Car)
 			{
-				Vector3 otherCarPosition = localP._Car.transform.position;
+				Vector3 otherCarPosition = p._Car.transform.position;
 				float distance2 = (otherCarPosition-position).sqrMagnitude;
 				if(distance2 < ( _RespotSafeZone*_RespotSafeZone))
 				{
