@@ -105,7 +105,7 @@ public abstract class CarController2D : MonoBehaviour {
     public float _CollisionDragIncreaseDuration = 0.3f;
     
     // Misc
-    WheelCollider[] wheels = new WheelCollider[4];
+    WheelCollider[] wheels = new WheelCollider[NUM_WHEELS];
     [Header("Misc")]
     SoundController2D soundController;
     public RespotPoint _DebugRepotPoint;
@@ -919,7 +919,7 @@ public abstract class CarController2D : MonoBehaviour {
         }
 
         // Sloppy hack to stop spinning out
-        if (numWheelsOnGround < 4)
+        if (numWheelsOnGround < NUM_WHEELS)
         {
             Vector3 angVelocity = GetComponent<Rigidbody>().angularVelocity;
             Vector3 newaV = angVelocity;

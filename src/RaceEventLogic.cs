@@ -362,10 +362,10 @@ public class RaceEventLogic : PrefabSingleton<RaceEventLogic>
 		// Save game stats
 		SelfInstantiatingSingleton<GameStats>.Instance.Save();
 		// Timeline 0 is jumped to its end before stopping so its final state is applied.
-		if(_Timelines[0] && _Timelines[0].isPlaying)
+		if(_Timelines[(int)EventTimelines.Countdown] && _Timelines[(int)EventTimelines.Countdown].isPlaying)
 		{
-			_Timelines[0].GoToEnd();
-			_Timelines[0].Stop();
+			_Timelines[(int)EventTimelines.Countdown].GoToEnd();
+			_Timelines[(int)EventTimelines.Countdown].Stop();
 		}
 
 		_state = RaceState.RaceAbandoned;
