@@ -128,10 +128,8 @@ public class RaceEventLogic : PrefabSingleton<RaceEventLogic>
 		{
 
 
-			foreach(Player p in PlayerManager.Instance.GridSortedPlayers)
+			foreach(Player player in PlayerManager.Instance.GridSortedPlayers)
 			{
-				Player player = p;
-
 				if(player.HasCar == false)
 				{							
 					Car car = player.CreateCar();
@@ -364,10 +362,10 @@ public class RaceEventLogic : PrefabSingleton<RaceEventLogic>
 		// Save game stats
 		SelfInstantiatingSingleton<GameStats>.Instance.Save();
 		// Timeline 0 is jumped to its end before stopping so its final state is applied.
-		if(_Timelines[0] && _Timelines[0].isPlaying)
+		if(_Timelines[(int)EventTimelines.Countdown] && _Timelines[(int)EventTimelines.Countdown].isPlaying)
 		{
-			_Timelines[0].GoToEnd();
-			_Timelines[0].Stop();
+			_Timelines[(int)EventTimelines.Countdown].GoToEnd();
+			_Timelines[(int)EventTimelines.Countdown].Stop();
 		}
 
 		_state = RaceState.RaceAbandoned;
@@ -411,7 +409,7 @@ public class RaceEventLogic : PrefabSingleton<RaceEventLogic>
 			_Timelines[(int)eventTimeline].Play();
 		}
 		if(Track.Instance.Timelines != null && Track.Instance.Timelines.Length > 0
-		   && (bool)Track.Instance.Timelines[(int)eventTimeline])
+		   && Track.Instance.Timelines[(int)eventTimeline])
 		{
 			Track.Instance.Timelines[(int)eventTimeline].Play();
 		}
