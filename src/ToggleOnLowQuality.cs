@@ -6,6 +6,6 @@ public class ToggleOnLowQuality : MonoBehaviour {
 	void Awake()
 	{
 		// Active only when this object's flag matches the quality setting.
-		gameObject.SetActive( (_EnabledInLowQuality && PrefabSingleton<QualityManager>.Instance.LowQualityEnabled) || (!_EnabledInLowQuality && !PrefabSingleton<QualityManager>.Instance.LowQualityEnabled) );
+		gameObject.SetActive( (_EnabledInLowQuality && QualityManager.Instance.LowQualityEnabled) || (!_EnabledInLowQuality && !QualityManager.Instance.LowQualityEnabled) );
 	}
 }
