@@ -24,8 +24,8 @@ public class PracticeEventLogic : PrefabSingleton<PracticeEventLogic>
 
 	void Awake()
 	{
-		PrefabSingleton<UIScreenController>.Instance.RegisterScreen(GetComponent<UIScreen>(),"Event");
-		PrefabSingleton<UIScreenController>.Instance.SetStartScreen("Event");
+		UIScreenController.Instance.RegisterScreen(GetComponent<UIScreen>(),"Event");
+		UIScreenController.Instance.SetStartScreen("Event");
 		_eventActive = true;
 		Track.Instance.GameCamera._HUDSafeZone.CopyFrom(_HUDSafeZone);
 		PlayEventTimeline(EventTimelines.Countdown);
@@ -134,7 +134,7 @@ public class PracticeEventLogic : PrefabSingleton<PracticeEventLogic>
 	    _eventActive = false;
 		Debug.Log("Finish Event");
 		EventConfig._GameState = GameState.PreEvent;
-		SceneSingleton<NetworkControllerServer>.Instance.UpdateGameState();
+		NetworkControllerServer.Instance.UpdateGameState();
 		foreach(Player player in PlayerManager.Instance.ConnectedPlayers)
 		{
 			if(player.HasCar)

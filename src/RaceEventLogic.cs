@@ -35,8 +35,8 @@ public class RaceEventLogic : PrefabSingleton<RaceEventLogic>
 	// Use this for initialization
 	void Awake () 
 	{
-		PrefabSingleton<UIScreenController>.Instance.RegisterScreen(GetComponent<UIScreen>(), "Event");
-		PrefabSingleton<UIScreenController>.Instance.SetStartScreen("Event");
+		UIScreenController.Instance.RegisterScreen(GetComponent<UIScreen>(), "Event");
+		UIScreenController.Instance.SetStartScreen("Event");
 
 		Track.Instance.GameCamera._HUDSafeZone.CopyFrom(_HUDSafeZone);
 	}
@@ -305,8 +305,8 @@ public class RaceEventLogic : PrefabSingleton<RaceEventLogic>
 	/// </summary>
 	public void RaceFinished()
 	{
-		SelfInstantiatingSingleton<GameStats>.Instance._NumberOfRaces++;
-		SelfInstantiatingSingleton<GameStats>.Instance.Save();
+		GameStats.Instance._NumberOfRaces++;
+		GameStats.Instance.Save();
 
 		for(int loop = 0; loop < _players.Count; ++loop)
 		{			
@@ -325,9 +325,9 @@ public class RaceEventLogic : PrefabSingleton<RaceEventLogic>
 			_finishedPlayers[loop]._FinishingPosition = loop;	
 			// _PlacePoints must have at least as many entries as there are players, or this
 			// indexing throws.
-			_finishedPlayers[loop]._GainedPoints = SingletonAsset<GlobalGameSettings>.Instance._PlacePoints[loop];
+			_finishedPlayers[loop]._GainedPoints = GlobalGameSettings.Instance._PlacePoints[loop];
 
-			_finishedPlayers[loop]._Points += SingletonAsset<GlobalGameSettings>.Instance._PlacePoints[loop];
+			_finishedPlayers[loop]._Points += GlobalGameSettings.Instance._PlacePoints[loop];
 
 			RaceResults.Instance.PlayerFinished(_finishedPlayers[loop]);
 
@@ -360,7 +360,7 @@ public class RaceEventLogic : PrefabSingleton<RaceEventLogic>
 	public void FinishEvent()
 	{
 		// Save game stats
-		SelfInstantiatingSingleton<GameStats>.Instance.Save();
+		GameStats.Instance.Save();
 		// Timeline 0 is jumped to its end before stopping so its final state is applied.
 		if(_Timelines[(int)EventTimelines.Countdown] && _Timelines[(int)EventTimelines.Countdown].isPlaying)
 		{
@@ -372,7 +372,7 @@ public class RaceEventLogic : PrefabSingleton<RaceEventLogic>
 
 		EventConfig._GameState = GameState.PreEvent;
 
-		SceneSingleton<NetworkControllerServer>.Instance.UpdateGameState();
+		NetworkControllerServer.Instance.UpdateGameState();
 
 		// Stop all cars
 		foreach(Player p in PlayerManager.Instance.ConnectedPlayers)

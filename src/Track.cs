@@ -118,7 +118,7 @@ public class Track : MonoBehaviour
 		// Low quality swaps the menu camera sweep for a static image.
 		if(CameraManager.Instance.GetCurrentCamera().name == "MainMenu")
 		{
-			if(PrefabSingleton<QualityManager>.Instance.LowQualityEnabled)
+			if(QualityManager.Instance.LowQualityEnabled)
 			{
 				CameraManager.Instance.MainCamera.enabled = false;
 				_ImageBackground.SetActive(true);
@@ -130,7 +130,7 @@ public class Track : MonoBehaviour
 		}
 		else
 		{
-			if(PrefabSingleton<QualityManager>.Instance.LowQualityEnabled)
+			if(QualityManager.Instance.LowQualityEnabled)
 			{
 				CameraManager.Instance.MainCamera.enabled = true;
 				_ImageBackground.SetActive(false);

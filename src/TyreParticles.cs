@@ -26,7 +26,7 @@ public class TyreParticles : MonoBehaviour {
 	void Start () {
 		// The quality setting decides at start which particle set is used, overriding the
 		// inspector value.
-		useOptimisedParticles = PrefabSingleton<QualityManager>.Instance.LowQualityEnabled;
+		useOptimisedParticles = QualityManager.Instance.LowQualityEnabled;
 		wheel = gameObject.GetComponent<Wheel2D>();
 		if (particles == null) {
 			enabled = false;

@@ -54,7 +54,7 @@ public class TyreTracks : MonoBehaviour {
 	Mesh[] meshDoubleBuffer = new Mesh[2];
 
 	void Start () {
-		if (PrefabSingleton<QualityManager>.Instance.LowQualityEnabled) {
+		if (QualityManager.Instance.LowQualityEnabled) {
 			enabled = false;
 			return;
 		}

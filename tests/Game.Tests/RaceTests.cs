@@ -32,7 +32,7 @@ public class RaceTests : GameTest
 		Assert.Contains("[Position] 1st\n[Name] Player 2\n[Points] +10\n[Position] 2nd\n[Name] Player 1\n[Points] +8", log);
 		Player[] players = PlayerManager.Instance.ConnectedPlayers.ToArray();
 		Assert.Equal(new[] { 8, 10 }, players.Select(p => p._Points));
-		Assert.Equal(1, SelfInstantiatingSingleton<GameStats>.Instance._NumberOfRaces);
+		Assert.Equal(1, GameStats.Instance._NumberOfRaces);
 
 		Press(KeyCode.Return, 60);
 		Assert.Contains("[Title] STANDINGS\n[Continue] CONTINUE\n[Standing] 1st\n[Name] Player 2\n[Points] 10 PTS", Log.ToString());
