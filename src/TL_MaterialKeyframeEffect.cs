@@ -61,7 +61,7 @@ public class TL_MaterialKeyframeEffect : TL_KeyframeEffect
             // The renderer is looked up again here, because it is not serialized and is null after
             // loading.
             t.GetRenderer();
-            LazilyCreatedSceneSingleton<TimelineMaterialManager>.Instance.AddMaterial(t.Renderer.material);
+            TimelineMaterialManager.Instance.AddMaterial(t.Renderer.material);
         }
     }
 }
