@@ -113,7 +113,7 @@ public class ControllerServerConnection
 		// A connection still waiting for the app's confirmation cannot send yet.
 		if (_established)
 		{
-			SceneSingleton<NetworkControllerServer>.Instance.SendMessage(_connectionId, message);
+			NetworkControllerServer.Instance.SendMessage(_connectionId, message);
 		}
 	}
 }
