@@ -57,7 +57,7 @@ public class BackButton : SceneSingleton<BackButton>
 		
 	private void BackButtonPressed()
 	{
-		if (PrefabSingleton<UIScreenController>.Instance.AnyTransitionActive() || Disable)
+		if (UIScreenController.Instance.AnyTransitionActive() || Disable)
 			return;
 		
 		if (_buttonActionStack.Count > 0)
@@ -71,11 +71,11 @@ public class BackButton : SceneSingleton<BackButton>
 		{
 			// With nothing on the stack, only Escape on the main menu opens the exit prompt; a
 			// gamepad Cancel does nothing there.
-			if (PrefabSingleton<UIScreenController>.Instance.CurrentScreenKey == "MainMenu" && Input.GetKeyDown(KeyCode.Escape))
+			if (UIScreenController.Instance.CurrentScreenKey == "MainMenu" && Input.GetKeyDown(KeyCode.Escape))
 			{
 				// Remembers the current selection so it can be restored when the prompt closes.
-				SetSelectedUI._PreviousSelected = PrefabSingleton<EventSystemPrefab>.Instance._EventSystem.currentSelectedGameObject;
-				PrefabSingleton<UIScreenController>.Instance.DoTransition("ExitPrompt", null);
+				SetSelectedUI._PreviousSelected = EventSystemPrefab.Instance._EventSystem.currentSelectedGameObject;
+				UIScreenController.Instance.DoTransition("ExitPrompt", null);
 			}
 		}
 	}
@@ -117,13 +117,13 @@ public class BackButton : SceneSingleton<BackButton>
 		_StackCount = _buttonActionStack.Count;
 
 		// Disable back button depending on what screen is the current screen
-		if (PrefabSingleton<UIScreenController>.Instance.AnyTransitionActive() || Disable)
+		if (UIScreenController.Instance.AnyTransitionActive() || Disable)
 		{
 			SetAllowExitToHome(false);
 			return;
 		}
 
-		if (PrefabSingleton<UIScreenController>.Instance.CurrentScreen && PrefabSingleton<UIScreenController>.Instance.CurrentScreen._DisallowBackButton)
+		if (UIScreenController.Instance.CurrentScreen && UIScreenController.Instance.CurrentScreen._DisallowBackButton)
 		{
 			SetAllowExitToHome(false);
 			return;
@@ -142,7 +142,7 @@ public class BackButton : SceneSingleton<BackButton>
 		}
 
 		//in the main menu we can go to the home screen
-		if (PrefabSingleton<UIScreenController>.Instance.CurrentScreenKey == "MainMenu")
+		if (UIScreenController.Instance.CurrentScreenKey == "MainMenu")
 		{
 			SetAllowExitToHome(true);
 			return;

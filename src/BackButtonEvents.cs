@@ -11,11 +11,11 @@ public class BackButtonEvents : EventReceiver
 	/// </summary>
 	public override void Trigger ()
 	{
-		SceneSingleton<BackButton>.Instance.RemoveLastAction(_RemoveLastActions);
-		PrefabSingleton<UIScreenController>.Instance.RemoveScreenFromStack(_RemoveBreadCrumbTrail);
+		BackButton.Instance.RemoveLastAction(_RemoveLastActions);
+		UIScreenController.Instance.RemoveScreenFromStack(_RemoveBreadCrumbTrail);
 		if (_Back)
 		{
-			SceneSingleton<BackButton>.Instance.Back();
+			BackButton.Instance.Back();
 		}
 	}
 }

@@ -41,11 +41,11 @@ public class LobbyScreen : SceneSingleton<LobbyScreen>
     {
         base.Awake();
 
-        PrefabSingleton<PlayerManager>.Instance.DebugAddPlayers( _DebugNumberOfPlayers.Value );
+        PlayerManager.Instance.DebugAddPlayers( _DebugNumberOfPlayers.Value );
 
         PlayerUIGroup lastItem = _TemplateItem;
 
-        for( int i = 0; i < PrefabSingleton<QualityManager>.Instance.MaxNumberOfPlayers; i++ ){
+        for( int i = 0; i < QualityManager.Instance.MaxNumberOfPlayers; i++ ){
 
             GameObject playerUIObject = lastItem.gameObject;
 
@@ -62,7 +62,7 @@ public class LobbyScreen : SceneSingleton<LobbyScreen>
     public void InitScreen()
     {
         for( int i = 0; i < EventDisplayItems.Length; i++ ){
-            EventDisplayItems[i].Initialise( SingletonAsset<EventDatas>.Instance._EventDatas[(int)EventConfig._GameMode] );
+            EventDisplayItems[i].Initialise( EventDatas.Instance._EventDatas[(int)EventConfig._GameMode] );
         }
 
         for( int i = 0; i < TrackDisplayItems.Length; i++ ){
@@ -74,28 +74,28 @@ public class LobbyScreen : SceneSingleton<LobbyScreen>
 
     void Update()
     {
-        if( PrefabSingleton<UIScreenController>.Instance.CurrentScreenKey == "Lobby" ){
-            SceneSingleton<ControllerManager>.Instance.CheckForControllerRemoval();
+        if( UIScreenController.Instance.CurrentScreenKey == "Lobby" ){
+            ControllerManager.Instance.CheckForControllerRemoval();
             
-            if( _lastPlayerCount != PrefabSingleton<PlayerManager>.Instance.ConnectedPlayers.Count ){
+            if( _lastPlayerCount != PlayerManager.Instance.ConnectedPlayers.Count ){
                 
-                if( PrefabSingleton<PlayerManager>.Instance.ConnectedPlayers.Count > 0 ){
+                if( PlayerManager.Instance.ConnectedPlayers.Count > 0 ){
                     _StartButton.interactable = true;
 
-                    PrefabSingleton<EventSystemPrefab>.Instance._EventSystem.SetSelectedGameObject( _StartButton.gameObject );
+                    EventSystemPrefab.Instance._EventSystem.SetSelectedGameObject( _StartButton.gameObject );
                 }
                 else{
                     _StartButton.interactable = false;
 
-                    PrefabSingleton<EventSystemPrefab>.Instance._EventSystem.SetSelectedGameObject( null );
+                    EventSystemPrefab.Instance._EventSystem.SetSelectedGameObject( null );
                 }
             }
 
-            _lastPlayerCount = PrefabSingleton<PlayerManager>.Instance.ConnectedPlayers.Count;
+            _lastPlayerCount = PlayerManager.Instance.ConnectedPlayers.Count;
         }
 
         int listIndex = 0;
-        foreach( Player p in PrefabSingleton<PlayerManager>.Instance.GridSortedPlayers ){
+        foreach( Player p in PlayerManager.Instance.GridSortedPlayers ){
             // prevent delegate overwriting
             Player cashedPlayer = p;
             _playerUIs[listIndex].Initialise( cashedPlayer, cashedPlayer._Controller );
@@ -106,7 +106,7 @@ public class LobbyScreen : SceneSingleton<LobbyScreen>
         int unassignedControllerIndex = 0;
         while( listIndex < _playerUIs.Count ){
             
-            _playerUIs[listIndex].Initialise( null, SceneSingleton<ControllerManager>.Instance.GetUnassignedController( unassignedControllerIndex ) );
+            _playerUIs[listIndex].Initialise( null, ControllerManager.Instance.GetUnassignedController( unassignedControllerIndex ) );
 
             listIndex++;
             unassignedControllerIndex++;

@@ -12,7 +12,7 @@ public class LobbyScreenEvents : EventReceiver
     {
         switch( _Type ){
             case EventType.Init:
-                SceneSingleton<LobbyScreen>.Instance.InitScreen();
+                LobbyScreen.Instance.InitScreen();
                 break;
         }
     }

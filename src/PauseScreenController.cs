@@ -36,8 +36,8 @@ public class PauseScreenController : SceneSingleton<PauseScreenController>
 		// that back unpauses.
 		Time.timeScale = 0f;
 		Fabric.EventManager.Instance.PostEvent("Logic/Pause", Fabric.EventAction.PauseSound);
-		PrefabSingleton<UIScreenController>.Instance.DoTransition("Pause");
-		SceneSingleton<BackButton>.Instance.PushAction(Resume);
+		UIScreenController.Instance.DoTransition("Pause");
+		BackButton.Instance.PushAction(Resume);
 	}
 
 	public void Resume()
@@ -45,9 +45,9 @@ public class PauseScreenController : SceneSingleton<PauseScreenController>
 		Debug.Log("Resume");
 		// The back stack is cleared before the Event screen is shown again, so back presses from
 		// the pause screen do not stay pending.
-		SceneSingleton<BackButton>.Instance.ClearActionStack();
+		BackButton.Instance.ClearActionStack();
 		UnPause();
-		PrefabSingleton<UIScreenController>.Instance.DoTransition("Event");
+		UIScreenController.Instance.DoTransition("Event");
 	}
 
 	public void UnPause()
@@ -66,7 +66,7 @@ public class PauseScreenController : SceneSingleton<PauseScreenController>
 		// Worked out again every frame; OnApplicationPause reads the last value, so suspension
 		// during a transition does not pause.
 		_allowPausing = true;
-		if (PrefabSingleton<UIScreenController>.Instance.CurrentScreenKey != "Event" || PrefabSingleton<UIScreenController>.Instance.AnyTransitionActive())
+		if (UIScreenController.Instance.CurrentScreenKey != "Event" || UIScreenController.Instance.AnyTransitionActive())
 		{
 			_allowPausing = false;
 		}
@@ -103,18 +103,18 @@ public class PauseScreenController : SceneSingleton<PauseScreenController>
 	/// </summary>
 	public void EndEvent()
 	{
-		SceneSingleton<PauseScreenController>.Instance.UnPause();
+		PauseScreenController.Instance.UnPause();
 		switch (EventConfig._ActiveGameMode)
 		{
 		case GameMode.Practice:
-			PrefabSingleton<PracticeEventLogic>.Instance.FinishEvent();
-			PrefabSingleton<UIScreenController>.Instance.DoTransition("PracticeResults");
+			PracticeEventLogic.Instance.FinishEvent();
+			UIScreenController.Instance.DoTransition("PracticeResults");
 			break;
 		case GameMode.Race:
-			PrefabSingleton<RaceEventLogic>.Instance.FinishEvent();
-			PrefabSingleton<UIScreenController>.Instance.DoTransition("Standings");
+			RaceEventLogic.Instance.FinishEvent();
+			UIScreenController.Instance.DoTransition("Standings");
 			break;
 		}
-		PrefabSingleton<UIScreenController>.Instance.StopGoingBack();
+		UIScreenController.Instance.StopGoingBack();
 	}
 }

@@ -17,13 +17,13 @@ public class PauseScreenControllerEvents : EventReceiver
 		switch (_EventType)
 		{
 		case EventType.Resume:
-			SceneSingleton<PauseScreenController>.Instance.Resume();
+			PauseScreenController.Instance.Resume();
 			break;
 		case EventType.Pause:
-			SceneSingleton<PauseScreenController>.Instance.Pause();
+			PauseScreenController.Instance.Pause();
 			break;
 		case EventType.EndEvent:
-			SceneSingleton<PauseScreenController>.Instance.EndEvent();
+			PauseScreenController.Instance.EndEvent();
 			break;
 		}
 	}

@@ -19,7 +19,7 @@ public class PlayerColourItem : PlayerDisplayItem
 		{
 		case Colour.Player:
 			// No modulo here, so the UI colour table needs an entry for each player number.
-			Widget.color = SingletonAsset<Cars>.Instance._UIColours[player._PlayerNumber];
+			Widget.color = Cars.Instance._UIColours[player._PlayerNumber];
 			break;
 		}
 		

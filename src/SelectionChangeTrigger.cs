@@ -19,7 +19,7 @@ public class SelectionChangeTrigger : SceneSingleton<SelectionChangeTrigger>
 
 	private void Update()
 	{
-		EventSystemPrefab eventSystem = PrefabSingleton<EventSystemPrefab>._instance;
+		EventSystemPrefab eventSystem = EventSystemPrefab._instance;
 		GameObject selected = (eventSystem != null) ? eventSystem._EventSystem.currentSelectedGameObject : null;
 
 		if (_ignoreNextChange)

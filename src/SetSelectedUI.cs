@@ -13,7 +13,7 @@ public class SetSelectedUI : EventReceiver
 	/// </summary>
 	public override void Trigger()
 	{
-		PrefabSingleton<EventSystemPrefab>.Instance._EventSystem.SetSelectedGameObject(_UsePrevious ? _PreviousSelected : _SelectedGO);
-		SceneSingleton<SelectionChangeTrigger>.Instance.IgnoreNextSelectionChange();
+		EventSystemPrefab.Instance._EventSystem.SetSelectedGameObject(_UsePrevious ? _PreviousSelected : _SelectedGO);
+		SelectionChangeTrigger.Instance.IgnoreNextSelectionChange();
 	}
 }

@@ -13,10 +13,10 @@ public class SwitchUIScreen : EventReceiver
 
 	public override void Trigger()
 	{
-		SetSelectedUI._PreviousSelected = PrefabSingleton<EventSystemPrefab>.Instance._EventSystem.currentSelectedGameObject;
+		SetSelectedUI._PreviousSelected = EventSystemPrefab.Instance._EventSystem.currentSelectedGameObject;
 		// Pops the given number of trail entries. A count above the trail size throws, because an
 		// empty Stack throws on Pop.
-		PrefabSingleton<UIScreenController>.Instance.RemoveScreenFromStack(_RemoveFromStack);
-		PrefabSingleton<UIScreenController>.Instance.DoTransition(_targetScreenKey);
+		UIScreenController.Instance.RemoveScreenFromStack(_RemoveFromStack);
+		UIScreenController.Instance.DoTransition(_targetScreenKey);
 	}
 }

@@ -93,7 +93,7 @@ public class UIScreenController : PrefabSingleton<UIScreenController>
 		_currentScreen = toScreen;
 		if (_previousScreen && _previousScreen._IncludeInBreadcrumbTrail)
 		{
-			SceneSingleton<BackButton>.Instance.PushAction(Back);
+			BackButton.Instance.PushAction(Back);
 		}
 	}
 
@@ -103,7 +103,7 @@ public class UIScreenController : PrefabSingleton<UIScreenController>
 	public void PushPhantomScreen(string screen)
 	{
 		_currentBreadcrumbTrail.Push(screen);
-		SceneSingleton<BackButton>.Instance.PushAction(Back);
+		BackButton.Instance.PushAction(Back);
 	}
 
 	public void DoTransition(UIScreen screen)
@@ -154,17 +154,17 @@ public class UIScreenController : PrefabSingleton<UIScreenController>
 	public void StopGoingBack()
 	{
 		_currentBreadcrumbTrail.Clear();
-		SceneSingleton<BackButton>.Instance.ClearActionStack();
+		BackButton.Instance.ClearActionStack();
 	}
 
 	public void RewriteBreadcrumbTrail(string[] newBreadcrumbTrail)
 	{
 		_currentBreadcrumbTrail.Clear();
-		SceneSingleton<BackButton>.Instance.ClearActionStack();
+		BackButton.Instance.ClearActionStack();
 		for (int i = 0; i < newBreadcrumbTrail.Length; i++)
 		{
 			_currentBreadcrumbTrail.Push(newBreadcrumbTrail[i]);
-			SceneSingleton<BackButton>.Instance.PushAction(Back);
+			BackButton.Instance.PushAction(Back);
 		}
 	}
 
@@ -312,19 +312,19 @@ public class UIScreenController : PrefabSingleton<UIScreenController>
 	private void Update()
 	{
 		// The main menu is the root: any leftover trail or back actions are dropped there.
-		if (CurrentScreenKey == "MainMenu" && (_currentBreadcrumbTrail.Count > 0 || SceneSingleton<BackButton>.Instance.StackCount > 0))
+		if (CurrentScreenKey == "MainMenu" && (_currentBreadcrumbTrail.Count > 0 || BackButton.Instance.StackCount > 0))
 		{
 			_currentBreadcrumbTrail.Clear();
-			SceneSingleton<BackButton>.Instance.ClearActionStack();
+			BackButton.Instance.ClearActionStack();
 		}
 		// UI input is disabled while any transition runs, so nothing can be clicked mid-animation.
 		if (AnyTransitionActive())
 		{
-			PrefabSingleton<EventSystemPrefab>._instance._EventSystem.enabled = false;
+			EventSystemPrefab._instance._EventSystem.enabled = false;
 		}
 		else
 		{
-			PrefabSingleton<EventSystemPrefab>._instance._EventSystem.enabled = true;
+			EventSystemPrefab._instance._EventSystem.enabled = true;
 		}
 	}
 }

@@ -91,12 +91,12 @@ public class UIScreenTransition : MonoBehaviour
 	{
 		if (_Type == Type.ON)
 		{
-			UIScreenTransition offTransition = PrefabSingleton<UIScreenController>.Instance.ActiveTransition(Type.OFF);
+			UIScreenTransition offTransition = UIScreenController.Instance.ActiveTransition(Type.OFF);
 			// An ON transition waits for a running OFF to finish when either side asks to queue.
 			// SkipQueue lets one OFF stop holding it back.
 			if (offTransition != null && offTransition.QueueOnOff || _QueueOnOff)
 			{
-				return PrefabSingleton<UIScreenController>.Instance.TransitionActive(Type.OFF);
+				return UIScreenController.Instance.TransitionActive(Type.OFF);
 			}
 		}
 		return false;
@@ -106,7 +106,7 @@ public class UIScreenTransition : MonoBehaviour
 	{
 		// Registered before waiting, so AnyTransitionActive is true from the request onward, not
 		// only while the animation plays.
-		PrefabSingleton<UIScreenController>.Instance.TransitionActivated(this);
+		UIScreenController.Instance.TransitionActivated(this);
 		while (_CanPlayCallback != null && !_CanPlayCallback() || WaitingForPreviousTransition())
 		{
 			yield return 0;
@@ -116,6 +116,6 @@ public class UIScreenTransition : MonoBehaviour
 		{
 			yield return 0;
 		}
-		PrefabSingleton<UIScreenController>.Instance.TransitionDeactivated(this);
+		UIScreenController.Instance.TransitionDeactivated(this);
 	}
 }
